@@ -7,7 +7,8 @@
 public enum UseYN {
     
     /// <remarks/>
-    Yes,
+    [System.Xml.Serialization.XmlEnumAttribute("Yes")]
+    Use,
     
     /// <remarks/>
     No,
