@@ -145,7 +145,7 @@ namespace NFC
 
     public static void StartNdefReader()
     {
-      StartNdefReader(NfcTargetType.NFCANY);
+      StartNdefReader(NfcTargetType.NdefTargetTypeAll);
     }
     /// <summary>
     /// Throws NfcNoProviderException until init has completed successfully, and
@@ -167,7 +167,7 @@ namespace NFC
 
     public static void StartNdefRecordReader(NdefRecordType recordType)
     {
-      StartNdefRecordReader(NfcTargetType.NFCANY, recordType);
+      StartNdefRecordReader(NfcTargetType.NdefTargetTypeAll, recordType);
     }
     /// <summary>
     /// Starts the shared NDEF listener only if none is pending, then registers the record type on
@@ -234,12 +234,12 @@ namespace NFC
       {
         throw new NotSupportedException("! Host CE Listener is not supported");
       }
-      if (isListening(NfcTargetType.NFCANY_EMU))
+      if (isListening(NfcTargetType.HostCeTargetTypeAll))
       {
         throw new InvalidOperationException("! Host CE listener already started");
       }
 
-      IHostCeListener listener = mProvider.CreateHostCeListener(NfcTargetType.ISO_14443_4A_EMU);
+      IHostCeListener listener = mProvider.CreateHostCeListener(NfcTargetType.HostCe14443A);
       if (listener == null)
       {
         throw new NotSupportedException("! Host CE Listener is not supported in provider");
@@ -267,12 +267,12 @@ namespace NFC
       {
         throw new NotSupportedException("! Host CE Listener is not supported");
       }
-      if (isListening(NfcTargetType.NFCANY_EMU))
+      if (isListening(NfcTargetType.HostCeTargetTypeAll))
       {
         throw new InvalidOperationException("! Host CE listener already started");
       }
 
-      IHostCeListener listener = mProvider.CreateHostCeListener(NfcTargetType.ISO_14443_4B_EMU);
+      IHostCeListener listener = mProvider.CreateHostCeListener(NfcTargetType.HostCe14443B);
       if (listener == null)
       {
         throw new NotSupportedException("! Host CE Listener is not supported in provider");
@@ -532,25 +532,25 @@ namespace NFC
       // MifareConnection, and ISO 14443-4A is treated as DESFire.
       switch (((NfcTagEventArgs)args).CardType)
       {
-        case NfcTargetType.MIFARE_1k:
+        case NfcTargetType.MifareStd1k:
           mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.MIFARE_4k:
+        case NfcTargetType.MifareStd4k:
           mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.MIFARE_ULTRA:
+        case NfcTargetType.MifareUL:
           mConnection = new MifareULConnection(mProvider.CreateUltraligthReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.ISO_14443_4A:
+        case NfcTargetType.Desfire:
           mConnection = new DesfireConnection(mProvider.CreateDesfireReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.ISO_14443_4B:
+        case NfcTargetType.Iso14443B:
           mConnection = new Iso14443Connection (mProvider.CreateIso144443BReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.JEWEL:
+        case NfcTargetType.Jewel:
           mConnection = new JewelConnection(mProvider.CreateJewelReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.FELICA:
+        case NfcTargetType.Felica:
           mConnection = new FelicaConnection(mProvider.CreateFelicaReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
         default:
@@ -611,11 +611,19 @@ namespace NFC
     /// </summary>
     static void onProviderInitCompleted(object sender, NfcProviderEventArgs args)
     {
-      if (args.Status == NfcStatus.Ok)
+      if (args.Status == NfcStatus.success)
       {
         mProviderInitialized = true;
         mSupportedTagTypes = mProvider.TagTypesSupported;
       }
+    }
+
+    /// <summary>
+    /// After Done the provider is closed, so checkProvider throws until a new init completes.
+    /// </summary>
+    static void onProviderDoneCompleted(object sender, NfcProviderEventArgs args)
+    {
+      mProviderInitialized = false;
     }
 
     private static void addNdefListener(NdefRecordType type)

@@ -29,14 +29,19 @@ namespace NFC
         /// 768 is Felica_212 | Felica_424 (256 + 512), so it matches either speed.
         /// </summary>
         Felica              =  768,
+        Iso14443_3          = 1<<10,
+        Iso14443_4B         = 1<<11,
         P2PInitiator        = 1<<12,
         P2PTarget           = 1<<13,
+        P2P                 = (P2PInitiator | P2PTarget),
+        Iso15693            = 1<<14,
 
 
         HostCe14443A        = 1<<16,
         HostCe14443B        = 1<<17,
         HostCeFelica        = 1<<18,
         HostCe14443B2       = 1<<19,
+        HostCeTargetTypeAll = (HostCe14443A | HostCe14443B | HostCeFelica | HostCe14443B2),
 
         /// <summary>
         /// This bit is ORed onto a tag type to mark a tag that holds NDEF data. NfcTagEventArgs

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using NFC.Ce;
 
 
 namespace NFC.Provider.Ixtanex
@@ -196,57 +197,57 @@ namespace NFC.Provider.Ixtanex
 
             // All ISO 14443 A family types share bit 0 of the native mask, so the exact chip type
             // is known only after detection.
-            if ((type & (NfcTargetType.NFC_TARGET_TYPE_MIFARE_1K |
-                         NfcTargetType.NFC_TARGET_TYPE_MIFARE_4K |
-                         NfcTargetType.NFC_TARGET_TYPE_MIFARE_UL |
-                         NfcTargetType.NFC_TARGET_TYPE_DESFIRE |
-                         NfcTargetType.NFC_TARGET_TYPE_ISO14443_A)) != 0)
+            if ((type & (NfcTargetType.MifareStd1k |
+                         NfcTargetType.MifareStd4k |
+                         NfcTargetType.MifareUL |
+                         NfcTargetType.Desfire |
+                         NfcTargetType.Iso14443A)) != 0)
             {
                 eventMask |= 1;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_ISO14443_B) != 0)
+            if ((type & NfcTargetType.Iso14443B) != 0)
             {
                 eventMask |= 2;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_ISO14443_3) != 0)
+            if ((type & NfcTargetType.Iso14443_3) != 0)
             {
                 eventMask |= 256;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_ISO14443_3) != 0)
+            if ((type & NfcTargetType.Iso14443_3) != 0)
             {
                 eventMask |= 256;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_JEWEL) != 0)
+            if ((type & NfcTargetType.Jewel) != 0)
             {
                 eventMask |= 1024;
             }
             // Bit 15 is requested only for NDEF; enumCapabilities never reports it as a supported
             // target type.
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_NDEF) != 0)
+            if ((type & NfcTargetType.Ndef) != 0)
             {
                 eventMask |= 32768;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_FELICA_212K) != 0)
+            if ((type & NfcTargetType.Felica_212) != 0)
             {
                 eventMask |= 1048576;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_FELICA_424K) != 0)
+            if ((type & NfcTargetType.Felica_424) != 0)
             {
                 eventMask |= 2097152;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_ISO15693) != 0)
+            if ((type & NfcTargetType.Iso15693) != 0)
             {
                 eventMask |= 8388608;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_ISO14443_4B) != 0)
+            if ((type & NfcTargetType.Iso14443_4B) != 0)
             {
                 eventMask |= 4194304;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_ECMA340_INITIATOR) != 0)
+            if ((type & NfcTargetType.P2PInitiator) != 0)
             {
                 eventMask |= 4096;
             }
-            if ((type & NfcTargetType.NFC_TARGET_TYPE_ECMA340_TARGET) != 0)
+            if ((type & NfcTargetType.P2PTarget) != 0)
             {
                 eventMask |= 8192;
             }
@@ -267,70 +268,70 @@ namespace NFC.Provider.Ixtanex
             {
                 if ((tagType & NfcapiTagType.MifareUL) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_MIFARE_UL_NDEF;
+                    mTargetType = NfcTargetType.NdefMifareUL;
                 }
                 else if ((tagType & NfcapiTagType.MifareStd1k) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_MIFARE_1K_NDEF;
+                    mTargetType = NfcTargetType.NdefMifareStd1k;
                 }
                 else if ((tagType & NfcapiTagType.MifareStd4k) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_MIFARE_4K_NDEF;
+                    mTargetType = NfcTargetType.NdefMifareStd4k;
                 }
                 else if ((tagType & NfcapiTagType.Jewel) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_JEWEL_NDEF;
+                    mTargetType = NfcTargetType.NdefJewel;
                 }
                 else if ((tagType & NfcapiTagType.Desfire) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_DESFIRE_NDEF;
+                    mTargetType = NfcTargetType.NdefDesfire;
                 }
                 else if ((tagType & NfcapiTagType.Felica) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_FELICA_NDEF;
+                    mTargetType = NfcTargetType.NdefFelica;
                 }
                 else if ((tagType & NfcapiTagType.Iso14443A) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_ISO14443_A_NDEF;
+                    mTargetType = NfcTargetType.NdefIso14443A;
                 }
                 else if ((tagType & NfcapiTagType.Iso14443B) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_ISO14443_B_NDEF;
+                    mTargetType = NfcTargetType.NdefIso14443B;
                 }
             }
             else 
             {
                 if ((tagType & NfcapiTagType.MifareUL) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_MIFARE_UL;
+                    mTargetType = NfcTargetType.MifareUL;
                 }
                 else if ((tagType & NfcapiTagType.MifareStd1k) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_MIFARE_1K;
+                    mTargetType = NfcTargetType.MifareStd1k;
                 }
                 else if ((tagType & NfcapiTagType.MifareStd4k) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_MIFARE_4K;
+                    mTargetType = NfcTargetType.MifareStd4k;
                 }
                 else if ((tagType & NfcapiTagType.Jewel) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_JEWEL;
+                    mTargetType = NfcTargetType.Jewel;
                 }
                 else if ((tagType & NfcapiTagType.Desfire) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_DESFIRE;
+                    mTargetType = NfcTargetType.Desfire;
                 }
                 else if ((tagType & NfcapiTagType.Felica) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_FELICA;
+                    mTargetType = NfcTargetType.Felica;
                 }
                 else if ((tagType & NfcapiTagType.Iso14443A) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_ISO14443_A;
+                    mTargetType = NfcTargetType.Iso14443A;
                 }
                 else if ((tagType & NfcapiTagType.Iso14443B) != 0)
                 {
-                    mTargetType = NfcTargetType.NFC_TARGET_TYPE_ISO14443_B;
+                    mTargetType = NfcTargetType.Iso14443B;
                 }
             }
             // If no flag matches, the previous mTargetType is returned unchanged.
@@ -415,13 +416,13 @@ namespace NFC.Provider.Ixtanex
         {
             // The listen type is overwritten, so after StartTarget or StartInitiator the type
             // passed to the constructor is lost for later Start calls.
-            mListenType = NfcTargetType.NFC_TARGET_TYPE_ECMA340_TARGET;
+            mListenType = NfcTargetType.P2PTarget;
             Start();
         }
 
         public void StartInitiator()
         {
-            mListenType = NfcTargetType.NFC_TARGET_TYPE_ECMA340_INITIATOR;
+            mListenType = NfcTargetType.P2PInitiator;
             Start();
         }
         #endregion

@@ -128,7 +128,7 @@ namespace NFC.Provider.Ixtanex
             // callers can tell failure only by the later "Reader not open" exception.
             if (OnInitCompleted != null)
             {
-                result = NfcStatus.Success;
+                result = NfcStatus.success;
                 OnInitCompleted(this, new NfcProviderEventArgs(result));
             }
         }
@@ -475,59 +475,59 @@ namespace NFC.Provider.Ixtanex
             if ((mNfcapiSupportedListener & 1) != 0)
             {
                 /* ISO 14443 A */
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_DESFIRE;
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_MIFARE_1K;
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_MIFARE_4K;
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_MIFARE_UL;
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_ISO14443_A;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Desfire;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.MifareStd1k;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.MifareStd4k;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.MifareUL;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443A;
             }
             if ((mNfcapiSupportedListener & 2) != 0)
             {
                 /* ISO 14443 B */
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_ISO14443_B;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443B;
             }
             if ((mNfcapiSupportedListener & 256) != 0)
             {
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_ISO14443_3;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443_3;
             }
             if ((mNfcapiSupportedListener & 256) != 0)
             {
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_ISO14443_3;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443_3;
             }
             if ((mNfcapiSupportedListener & 1024) != 0)
             {
                 /* Jewel */
-               mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_JEWEL;
+               mSupportedTargetTypes[supportCount++] = NfcTargetType.Jewel;
             }
             if ((mNfcapiSupportedListener & 1048576) != 0)
             {
                 /* Felica */
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_FELICA_212K;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Felica_212;
             }
             if ((mNfcapiSupportedListener & 2097152) != 0)
             {
                 /* Felica */
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_FELICA_424K;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Felica_424;
             }
             if ((mNfcapiSupportedListener & 8388608) != 0)
             {
                 /* ISO 15693 */
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_ISO15693;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso15693;
             }
             if ((mNfcapiSupportedListener & 4194304) != 0)
             {
                 /* ISO 14443 */
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_ISO14443_4B;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443_4B;
             }
             if ((mNfcapiSupportedListener & 4096) != 0)
             {
                 /* ECMA 340 INITIATOR */
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_ECMA340_INITIATOR;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.P2PInitiator;
             }
             if ((mNfcapiSupportedListener & 8192) != 0)
             {
                 /* ECMA 340 TARGET*/
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.NFC_TARGET_TYPE_ECMA340_TARGET;
+                mSupportedTargetTypes[supportCount++] = NfcTargetType.P2PTarget;
             }
         }
 

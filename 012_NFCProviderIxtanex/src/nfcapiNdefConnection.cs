@@ -53,7 +53,7 @@ namespace NFC.Provider.Ixtanex {
 
 		public NfcTargetType TagType {
 			get {
-				return NfcTargetType.NDef;
+				return NfcTargetType.Ndef;
 			}
 		}
 

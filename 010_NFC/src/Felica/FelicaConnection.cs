@@ -16,7 +16,7 @@ namespace NFC.Felica
 
     public override NfcTargetType TagType
     {
-      get { return NfcTargetType.FELICA; }
+      get { return NfcTargetType.Felica; }
     }
 
     

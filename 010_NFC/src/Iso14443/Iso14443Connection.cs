@@ -16,7 +16,7 @@ namespace NFC.Iso14443
     }
     public override NfcTargetType TagType
     {
-      get { return NfcTargetType.ISO_14443_4; }
+      get { return NfcTargetType.Iso14443A; }
     }
 
     /// <summary>

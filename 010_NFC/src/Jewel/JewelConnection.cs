@@ -24,7 +24,7 @@ namespace NFC.Jewel
 
     public override NfcTargetType TagType
     {
-      get { return NfcTargetType.JEWEL; }
+      get { return NfcTargetType.Jewel; }
     }
   }
 }

@@ -13,12 +13,12 @@ namespace NFC.Mifare
     }
 
     /// <summary>
-    /// Fixed to MIFARE_1k, so the sector and block counts below always take their 1k branch, even
+    /// Fixed to MifareStd1k, so the sector and block counts below always take their 1k branch, even
     /// for a 4k tag.
     /// </summary>
     public override NfcTargetType TagType
     {
-      get { return NfcTargetType.MIFARE_1k; }
+      get { return NfcTargetType.MifareStd1k; }
     }
     
     public override bool PollTag()
@@ -33,7 +33,7 @@ namespace NFC.Mifare
     {
       get
       {
-        if (TagType == NfcTargetType.MIFARE_1k)
+        if (TagType == NfcTargetType.MifareStd1k)
           return 16;
         else
           return 48;
@@ -47,7 +47,7 @@ namespace NFC.Mifare
     {
       get
       {
-        if (TagType == NfcTargetType.MIFARE_1k)
+        if (TagType == NfcTargetType.MifareStd1k)
           return 64;
         else
           return 256;

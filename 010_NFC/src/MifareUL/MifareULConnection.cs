@@ -76,7 +76,7 @@ namespace NFC.MifareUL
 		{
 			get
 			{
-				return NfcTargetType.MIFARE_ULTRALIGHT;
+				return NfcTargetType.MifareUL;
 			}
 		}
 

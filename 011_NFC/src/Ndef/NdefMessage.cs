@@ -87,6 +87,11 @@ namespace NFC.Ndef
         /// <summary>
         /// Returns a copy. Changing the array does not change the message.
         /// </summary>
+        public int Length
+        {
+            get { return packRecords().Length; }
+        }
+
         public NdefRecord[] Records
         {
             get
@@ -138,6 +143,11 @@ namespace NFC.Ndef
                 }
             }
             return result;
+        }
+
+        public byte[] ToByteArray()
+        {
+            return packRecords();
         }
 
         public void Dump()

@@ -1,0 +1,4 @@
+namespace NFC.Provider {
+    public interface IDesfireReader : IIso14443Reader {
+    }
+}

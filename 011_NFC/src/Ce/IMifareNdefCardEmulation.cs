@@ -1,0 +1,9 @@
+namespace NFC.Ce
+{
+    /// <summary>
+    /// NDEF emulation of a Mifare tag.
+    /// </summary>
+    public interface IMifareNdefCardEmulation
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NFC
+{
+    /// <summary>
+    /// Listener the provider hands out for plain tags; its tag readers are built on it.
+    /// </summary>
+    public interface ITagListener : INfcListener
+    {
+    }
+}
