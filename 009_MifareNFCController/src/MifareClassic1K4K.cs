@@ -137,7 +137,7 @@ namespace Mifare_NFC_Controller
         #region 통신명령
         Int32 SendAPDU(Buffer buf)
         {
-            pioSendRequest.dwProtocol = Aprotocol;
+            pioSendRequest.dwProtocol = Protocol;
             pioSendRequest.cbPciLength = 8;
 
             retCode = ModWinsCard.SCardTransmit(hCard, ref pioSendRequest, ref buf.SendBuff[0], buf.SendLen, ref pioSendRequest, ref buf.RecvBuff[0], ref buf.RecvLen);

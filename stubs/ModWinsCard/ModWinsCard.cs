@@ -76,9 +76,7 @@ namespace Mifare_NFC_Controller
 
         public static int SCardDisconnect(int hCard, int Disposition)
         {
-            if (!cards.TryRemove(hCard, out _)) return SCARD_E_INVALID_HANDLE;
-            if (Disposition == SCARD_UNPOWER_CARD) authSector = -1;
-            return SCARD_S_SUCCESS;
+            return cards.TryRemove(hCard, out _) ? SCARD_S_SUCCESS : SCARD_E_INVALID_HANDLE;
         }
 
         public static int SCardStatus(int hCard, string szReaderName, ref int pcchReaderLen, ref int State, ref int Protocol, ref byte ATR, ref int ATRLen)
