@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// Tests share process-wide state (environment, stand-in devices, windows): they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
