@@ -235,7 +235,7 @@ namespace CheckAiClientV3
             NFC.NfcDiscoveryManager.OnTagRemoved += NfcDiscoveryManager_OnTagRemoved;
 
             // Start to detect Mifare card connections
-            nfcTagListener = NFC.NfcDiscoveryManager.StartTagReader(NFC.NfcTargetType.Mifare_Classic_1K);
+            nfcTagListener = NFC.NfcDiscoveryManager.StartTagReader(NFC.NfcTargetType.MifareStd1k);
         }
 
         private void nfcTagListener_OnTargetRemoved(object sender, NFC.NfcListenerEventArgs args)
@@ -246,7 +246,7 @@ namespace CheckAiClientV3
         private void nfcTagListener_OnTargetDetected(object sender, NFC.NfcListenerEventArgs args)
         {
             //It is detected for every card type and we must ignore ones we don't want.
-            if (((NFC.NfcTagEventArgs)args).CardType == NFC.NfcTargetType.Mifare_Classic_1K)
+            if (((NFC.NfcTagEventArgs)args).CardType == NFC.NfcTargetType.MifareStd1k)
             {
                 nfcMifaeConnection = (NFC.Mifare.MifareConnection)((NFC.NfcTagEventArgs)args).Connection;
                 (nfcMifaeConnection as NFC.NfcTagConnection).Transceive(new byte[0]);
@@ -266,7 +266,7 @@ namespace CheckAiClientV3
         private void NfcDiscoveryManager_OnTagDetected(object sender, NFC.NfcTagEventArgs args)
         {
             //It is detected for every card type and we must ignore ones we don't want.
-            if (args.CardType == NFC.NfcTargetType.Mifare_Classic_1K)
+            if (args.CardType == NFC.NfcTargetType.MifareStd1k)
             {
                 nfcMifaeConnection = (NFC.Mifare.MifareConnection)args.Connection;
                 (nfcMifaeConnection as NFC.NfcTagConnection).Transceive(new byte[0]);

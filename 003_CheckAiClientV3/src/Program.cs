@@ -17,6 +17,10 @@ namespace CheckAiClientV3
             string mutexName = "CheckAi Client";
             bool firstExec;
             System.Threading.Mutex mutex = new System.Threading.Mutex(true, mutexName, out firstExec);
+            // Under Mono a named mutex is seen only inside its own process, so a lock on a file of
+            // that name beside the program keeps a second process of this install out as well.
+            System.IO.FileStream instanceLock = new System.IO.FileStream(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, mutexName + ".lock"), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
+            try { instanceLock.Lock(0, 1); } catch (System.IO.IOException) { firstExec = false; }
             if (firstExec)
             {
                 try
@@ -32,6 +36,7 @@ namespace CheckAiClientV3
                     Logger.Instance.WriteException("Main:", ex);
                 }
                 mutex.ReleaseMutex();
+                instanceLock.Close();
             }
             else
             {

@@ -4,17 +4,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Threading;
 
-using CheckAiClientV3.Mifare_NFC_Controller;
+using CheckAiSettings;
 
 
-using k201_ComPort;
-using NFC_ControllerTest;
 
 using BioStation_PortTest;
 
-using nfcbecon;
-using GlobalImplementation;
-using MultiLanguage;
 
 namespace CheckAiClientV3
 {

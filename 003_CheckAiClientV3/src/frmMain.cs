@@ -5,7 +5,6 @@ using System.Threading;
 using CheckAiClientV3.View;
 using CheckAiClientV3.Finger;
 using System.Net.Sockets;
-using BioStation;
 using System.Drawing;
 using CheckAiClientV3.Resources;
 
