@@ -21,6 +21,7 @@ namespace NFC
     private static INfcProvider mProvider = null;
     private static List<NdefRecordListener> mNdefRecordList = null;
     private static List<INfcListener> mListenerList = null;
+    private static Dictionary<INfcListener, NfcTargetType> mListenTypes = null;
     private static NfcTargetType[] mSupportedTagTypes = null;
 
     internal class NdefRecordListener
@@ -116,6 +117,7 @@ namespace NFC
       mLock = new object();
       mNdefRecordList = new List<NdefRecordListener>();
       mListenerList = new List<INfcListener>();
+      mListenTypes = new Dictionary<INfcListener, NfcTargetType>();
       scanProviderList();
       // Always takes the first provider file found.
       attachProvider(0);
@@ -219,6 +221,7 @@ namespace NFC
 
       // Kept in the list so FreeListener can later release it through the provider.
       mListenerList.Add(listener);
+      mListenTypes[listener] = tagType;
       listener.Start();
       return listener;
     }
@@ -252,6 +255,7 @@ namespace NFC
       Ndef14443CardEmulation emu = new Ndef14443CardEmulation(uid, sak, atqa, listener);
 
       mListenerList.Add(listener);
+      mListenTypes[listener] = NfcTargetType.HostCe14443A;
 
       emu.Start();
       return emu;
@@ -283,6 +287,7 @@ namespace NFC
       Ndef14443CardEmulation emu = new Ndef14443CardEmulation(uid, listener);
 
       mListenerList.Add(listener);
+      mListenTypes[listener] = NfcTargetType.HostCe14443B;
 
       emu.Start();
       return emu;
@@ -348,6 +353,7 @@ namespace NFC
       checkProvider();
       checkListener(listener);
       mListenerList.Remove(listener);
+      mListenTypes.Remove(listener);
       mProvider.FreeListener(listener);
     }
 
@@ -393,6 +399,7 @@ namespace NFC
       listener.OnTargetDetected += new NfcListenerHandler(onNdefListenerTargetDetected);
       listener.OnTargetRemoved += new NfcListenerHandler(onNdefListenerTargetRemoved);
       mListenerList.Add(listener);
+      mListenTypes[listener] = tagType;
       listener.Start();
     }
 
@@ -421,8 +428,16 @@ namespace NFC
       return false;
     }
 
+    /// <summary>
+    /// True when the type of a started listener lies within the given type.
+    /// </summary>
     private static bool isListening(NfcTargetType type)
     {
+      foreach (NfcTargetType t in mListenTypes.Values)
+      {
+        if ((t & type) == t)
+          return true;
+      }
       return false;
     }
     private static bool isNdefListenerSupported

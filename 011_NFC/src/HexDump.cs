@@ -51,7 +51,7 @@ namespace NFC
                 b.Append("| ");
                 b.Append(BytesToString(text));
             }
-            else if (remainder == 0)
+            else if (remainder == 0 && b.Length > 0)
                 b.Remove(b.Length - 2, 2);
             return b.ToString();
         }

@@ -1,7 +1,7 @@
 namespace NFC
 {
     /// <summary>
-    /// Uid has its own field here, so the base UID property stays null for these events.
+    /// Uid has its own field here; the base UID property carries the same value.
     /// </summary>
     public class NfcListenerEventArgs : NfcTagEventArgs
     {
@@ -16,7 +16,7 @@ namespace NFC
         public NfcListenerEventArgs(NfcTargetType cardType, NfcUid uid)
         {
             mCardType = cardType;
-            mUid = uid;
+            mUid = mUID = uid;
         }
 
         #endregion

@@ -24,8 +24,8 @@ namespace NFC.Provider.Ixtanex
                 {
                     throw new OutOfMemoryException("! Cannot alloc unmanaged memory");
                 }
-                // mUmData points past the reserved prefix; ToInt32 limits this to 32-bit pointers.
-                mUmData = new IntPtr(((IntPtr)mUmBuffer).ToInt32() + offset);
+                // mUmData points past the reserved prefix; ToInt64 keeps 64-bit pointers whole.
+                mUmData = new IntPtr(((IntPtr)mUmBuffer).ToInt64() + offset);
             }
             else
             {

@@ -229,11 +229,11 @@ namespace NFC.Provider.Ixtanex
             }
             if ((type & NfcTargetType.Felica_212) != 0)
             {
-                eventMask |= 1048576;
+                eventMask |= (uint)NfcapiListenType.tagFelica_212;
             }
             if ((type & NfcTargetType.Felica_424) != 0)
             {
-                eventMask |= 2097152;
+                eventMask |= (uint)NfcapiListenType.tagFelica_424;
             }
             if ((type & NfcTargetType.Iso15693) != 0)
             {
@@ -250,6 +250,14 @@ namespace NFC.Provider.Ixtanex
             if ((type & NfcTargetType.P2PTarget) != 0)
             {
                 eventMask |= 8192;
+            }
+            if ((type & NfcTargetType.HostCe14443A) != 0)
+            {
+                eventMask |= (uint)NfcapiListenType.cardEmulationHost14443A;
+            }
+            if ((type & NfcTargetType.HostCe14443B) != 0)
+            {
+                eventMask |= (uint)NfcapiListenType.cardEmulationHost14443B;
             }
             return eventMask;
         }
@@ -498,6 +506,7 @@ namespace NFC.Provider.Ixtanex
                 }
             }
             param = new CEParam14443A();
+            param.nfcID = new byte[10];
             // fieldMaskIndicator 7 sets bits 0, 1 and 2, so the native side uses all three of UID,
             // SAK and ATQA.
             param.length = 71;

@@ -677,14 +677,14 @@ namespace NFC.Provider.Ixtanex
             }
 
             /// <summary>
-            /// Has no event check. The value is whatever the buffer holds at offset 4, which may be
-            /// left over from an earlier event.
+            /// Has no event check. The value is whatever the buffer holds right after the data
+            /// pointer, which may be left over from an earlier event.
             /// </summary>
             public int CEDataLength
             {
                 get
                 {
-                    return this.readWord(4);  // only works for non-connection events since the event param union is different
+                    return this.readWord(IntPtr.Size);  // only works for non-connection events since the event param union is different
                 }
             }
 
@@ -692,10 +692,10 @@ namespace NFC.Provider.Ixtanex
             {
                 get
                 {
-                    // Treats the first four bytes as the address of the data, then copies
+                    // Treats the first pointer-sized bytes as the address of the data, then copies
                     // CEDataLength bytes from that address. With a length of 0, it returns an
                     // empty array.
-                    IntPtr dataPtr = new IntPtr(this.readDWord(0));
+                    IntPtr dataPtr = new IntPtr(IntPtr.Size == 8 ? BitConverter.ToInt64(this.streamBuffer, 0) : this.readDWord(0));
                     int length = this.CEDataLength;
 
                     byte[] result = new byte[this.CEDataLength];

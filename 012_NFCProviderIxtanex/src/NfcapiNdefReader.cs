@@ -60,9 +60,8 @@ namespace NFC.Provider.Ixtanex
                 throw new NfcContactlessException("NFCAPI nfcReadNdefMessage() returned invalid length " + length);
             }
             NdefMessage message;
-            // ToInt32 truncates pointers in a 64-bit process, so this copy of the pointer is only
-            // correct in a 32-bit process.
-            IntPtr pb = new IntPtr(pndefMsg.ToInt32());
+            // The pointer is kept whole, so the copy is correct in a 32-bit and a 64-bit process.
+            IntPtr pb = pndefMsg;
             byte[] data = new byte[length];
             Marshal.Copy(pb, data, 0, length);
             // The message is built from an exact-size managed copy, so the unmanaged block can be
@@ -85,8 +84,8 @@ namespace NFC.Provider.Ixtanex
             {
                 throw new OutOfMemoryException("! Cannot alloc unmanaged memory");
             }
-            // Same 32-bit pointer truncation as in readNdefMessage.
-            IntPtr pb = new IntPtr(pdata.ToInt32());
+            // The pointer is kept whole, as in readNdefMessage.
+            IntPtr pb = pdata;
             UInt16 length = (UInt16)message.Length;
             // Assumes ToByteArray returns at least message.Length bytes; a shorter array throws
             // before the native call.

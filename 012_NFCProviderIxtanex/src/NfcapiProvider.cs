@@ -442,10 +442,10 @@ namespace NFC.Provider.Ixtanex
             nfcGetCapabilities(hInstance, pvBuffer, 256);
 
             mMaxController = Marshal.ReadInt16(pvBuffer, 0);
-            // The supported-listener mask is read as a 32-bit value at byte offset 3 of the
+            // The supported-listener mask is read as a 32-bit value at byte offset 2 of the
             // capabilities buffer, right after the 16-bit controller count at offset 0; the layout
             // is set by nfcGetCapabilities, so both offsets must match it.
-            mNfcapiSupportedListener = (UInt32)Marshal.ReadInt32(pvBuffer, 3);
+            mNfcapiSupportedListener = (UInt32)Marshal.ReadInt32(pvBuffer, 2);
 
             // The buffer is freed only on the normal path; if nfcGetCapabilities throws, the
             // unmanaged memory is not released here.
@@ -463,9 +463,8 @@ namespace NFC.Provider.Ixtanex
                 supportedEntriesMask <<= 1;
             }
             // Four extra slots are reserved because bit 0 alone adds five entries (DESFire, MIFARE
-            // 1K, 4K, UL and ISO 14443 A) while it is counted once, and bit 8 is tested twice
-            // below. Example: a mask of 0x101 counts 2, plus 4 gives 6, which matches the 5 + 1 +
-            // 1 entries written below only if the count covers the duplicates too.
+            // 1K, 4K, UL and ISO 14443 A) while it is counted once. Example: a mask of 0x101
+            // counts 2, plus 4 gives 6, which matches the 5 + 1 entries written below.
             supportCount += 4;
             mSupportedTargetTypes = new NfcTargetType[supportCount];
 
@@ -485,10 +484,6 @@ namespace NFC.Provider.Ixtanex
             {
                 /* ISO 14443 B */
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443B;
-            }
-            if ((mNfcapiSupportedListener & 256) != 0)
-            {
-                mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443_3;
             }
             if ((mNfcapiSupportedListener & 256) != 0)
             {

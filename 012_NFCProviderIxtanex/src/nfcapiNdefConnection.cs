@@ -121,9 +121,8 @@ namespace NFC.Provider.Ixtanex {
 	        NdefMessage nm = null;
 
 			// The native read writes past a reader-specific offset, so the message starts
-			// TransferOffset bytes into the buffer. ToInt32 assumes a 32-bit process and would
-			// truncate a 64-bit pointer.
-			IntPtr p = new IntPtr (pBuffer.ToInt32 () + mNfcReader.TransferOffset);
+			// TransferOffset bytes into the buffer. ToInt64 keeps a 64-bit pointer whole.
+			IntPtr p = new IntPtr (pBuffer.ToInt64 () + mNfcReader.TransferOffset);
 			byte[] data = new byte[length];
 			Marshal.Copy (p, data, 0, length);
 	        nm = new NdefMessage(data);

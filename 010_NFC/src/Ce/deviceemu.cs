@@ -410,7 +410,10 @@ namespace NFC.Ce
 		{
 			byte[] data = message.Data;
 
-			Array.Copy(data, 0, mMemory, NFC_PAYLOAD_OFFSET, data.Length);
+			// the NDEF file starts with its two-byte length (NLEN), as updateBinary reads it
+			mMemory[NFC_PAYLOAD_OFFSET] = (byte)(data.Length >> 8);
+			mMemory[NFC_PAYLOAD_OFFSET + 1] = (byte)data.Length;
+			Array.Copy(data, 0, mMemory, NFC_PAYLOAD_OFFSET + 2, data.Length);
 		}
 	}
 }

@@ -32,7 +32,7 @@ namespace NFC.Ndef
             {
                 throw new NullReferenceException("! NdefMessage constructor, data contains NULL reference");
             }
-            createMessage(data, offset, length);
+            createMessage(data, offset, offset + length);
         }
 
         public NdefMessage(byte[] data)

@@ -85,15 +85,19 @@ namespace NFC.Ndef
 
         public NdefRecord(NdefRecordType recordType, string name, byte[] id, byte[] payload)
         {
+            mRecordType = recordType;
             validateEmptyRecord();
-            // Only the low three TNF bits of the type go into the header. MB and ME are then set
-            // so the record stands alone as a one-record message.
-            mHeader = (byte)((7 & (byte)recordType));
-            mRecordSize = 2;
+            // Only the low three TNF bits of the type go into the header, with SR set for the
+            // one-byte payload length. MB and ME are then set so the record stands alone as a
+            // one-record message.
+            mHeader = (byte)(0x10 | (7 & (byte)recordType));
+            mRecordSize = 3;
             mPayLoad = null;
             mID = null;
             if (name != null && name.Length > 0)
             {
+                mType = System.Text.Encoding.ASCII.GetBytes(name);
+                mTypeSize = (byte)mType.Length;
                 mRecordSize += name.Length;
             }
             if (recordType != NdefRecordType.Empty)
@@ -180,7 +184,7 @@ namespace NFC.Ndef
             }
             
             // Catches size bookkeeping that has drifted from the bytes actually written.
-            if( index != mRecordSize )
+            if( index - offset != mRecordSize )
                 throw new System.InvalidOperationException("Insert bytes does not match with given record size");
 
             return mRecordSize;
@@ -248,7 +252,7 @@ namespace NFC.Ndef
                 mRecordSize += length;
             }
             // check payload length format
-            if (mPayloadLength > 255 && oldPayloadLength < 255)
+            if (mPayloadLength > 255 && oldPayloadLength <= 255)
             {
                 // if short record - change to long record
                 mRecordSize += 3;

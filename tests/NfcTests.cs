@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using NFC;
+using NFC.Iso14443;
+using NFC.Mifare;
+using NFC.MifareUL;
+using NFC.Ndef;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The NFC library as a program drives it through NfcDiscoveryManager, with the nfcapi stand-in
+    /// (stubs/nfcapi) simulating the reader and the card named by NFCAPI_CARD.
+    /// </summary>
+    public class NfcTests : IClassFixture<NfcTests.Manager>, IDisposable
+    {
+        /// <summary>The manager is static: one instance for the whole class.</summary>
+        public class Manager : IDisposable
+        {
+            public Manager()
+            {
+                NfcDiscoveryManager.CreateInstance();
+                for (int i = 0; i < 100 && NfcDiscoveryManager.SupportedTypes == null; i++)
+                    Thread.Sleep(100);
+            }
+
+            public void Dispose() { NfcDiscoveryManager.ReleaseInstance(); }
+        }
+
+        readonly List<INfcListener> mStarted = new List<INfcListener>();
+
+        public void Dispose()
+        {
+            foreach (var listener in mStarted)
+                NfcDiscoveryManager.FreeListener(listener);
+        }
+
+        static byte[] Hex(string hex)
+        {
+            hex = hex.Replace(" ", "");
+            var bytes = new byte[hex.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+                bytes[i] = Convert.ToByte(hex.Substring(2 * i, 2), 16);
+            return bytes;
+        }
+
+        static string TempFile(string text)
+        {
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        /// <summary>Puts the card on the reader, starts the listener and waits for the detection.</summary>
+        NfcTagEventArgs Detect(string card, Func<INfcListener> start)
+        {
+            NfcTagEventArgs detected = null;
+            var seen = new ManualResetEvent(false);
+            NfcTagIndicationHandler onTag = (s, a) => { detected = a; seen.Set(); };
+            NfcNdefRecordHandler onNdef = (s, a) => { detected = a; seen.Set(); };
+            NfcDiscoveryManager.OnTagDetected += onTag;
+            NfcDiscoveryManager.OnNdefRecordDetected += onNdef;
+            Environment.SetEnvironmentVariable("NFCAPI_CARD", TempFile(card));
+            try
+            {
+                var listener = start();
+                if (listener != null)
+                    mStarted.Add(listener);
+                Assert.True(seen.WaitOne(10000), "no tag detected");
+                return detected;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("NFCAPI_CARD", null);
+                NfcDiscoveryManager.OnTagDetected -= onTag;
+                NfcDiscoveryManager.OnNdefRecordDetected -= onNdef;
+            }
+        }
+
+        [Fact]
+        public void MifareClassic1kIsDetectedAndReadAfterAuthentication()
+        {
+            var tag = Detect("type mifare1k\nuid 04A1B2C3\nmem 64 3132333435363738393A3B3C3D3E3F40\n"
+                             + "mem 112 A0A1A2A3A4A5 FF078069 FFFFFFFFFFFF\n",
+                             () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
+            Assert.Equal(NfcTargetType.MifareStd1k, tag.CardType);
+            Assert.Equal(Hex("04A1B2C3"), tag.UID.Uid);
+            var card = (MifareConnection)tag.Connection;
+            Assert.Null(card.Transceive(new byte[0]));
+            Assert.Throws<NfcAuthenticationException>(() => card.Transceive(Hex("6004 FFFFFFFFFFFF")));
+            card.Transceive(Hex("6004 A0A1A2A3A4A5"));
+            Assert.Equal(Hex("3132333435363738393A3B3C3D3E3F40"), card.Transceive(Hex("3004")));
+            card.Transceive(Hex("A005 000102030405060708090A0B0C0D0E0F"));
+            Assert.Equal(Hex("000102030405060708090A0B0C0D0E0F"), card.Transceive(Hex("3005")));
+        }
+
+        [Fact]
+        public void UltralightIsReadAndWritten()
+        {
+            var tag = Detect("type ultralight\nuid 04112233445566\nmem 16 CAFEBABE 01020304\n",
+                             () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareUL));
+            var card = (MifareULConnection)tag.Connection;
+            Assert.Equal(Hex("CAFEBABE0102"), card.Read(0, 6));
+            card.Write(5, Hex("AABBCC"));
+            Assert.Equal(Hex("CAFEBABE 01AABBCC"), card.Transceive(Hex("3004")).Take(8));
+        }
+
+        [Fact]
+        public void Iso14443CardAnswersARawExchange()
+        {
+            var tag = Detect("type desfire\nuid 04010203040506\nmem 256 E103E104\n",
+                             () => NfcDiscoveryManager.StartTagReader(NfcTargetType.Desfire));
+            var card = (Iso14443Connection)tag.Connection;
+            Assert.Equal(Hex("E103E104 9000"), card.Transceive(Hex("00B0010004")));
+        }
+
+        [Fact]
+        public void NdefMessageIsReadFromAndWrittenToATag()
+        {
+            var tag = Detect("type ultralight\nuid 04112233445566\nndef D1 01 03 54 02 68 69\n",
+                             () => { NfcDiscoveryManager.StartNdefReader(); return null; });
+            Assert.Equal(NfcTargetType.NdefMifareUL, tag.CardType);
+            var card = (INdefConnection)tag.Connection;
+            Assert.Equal(Hex("02 68 69"), card.Message[0].PayLoad);
+            card.Message = new NdefMessage(new[] { new NdefRecord(NdefRecordType.NfcForumRtd, "U", null, Hex("04 61 2E 62")) });
+            Assert.Equal(Hex("D1 01 04 55 04 61 2E 62"), card.Message.Data);
+        }
+
+        [Fact]
+        public void NdefMessageAndRecordsAreBuiltAndParsedBack()
+        {
+            var text = new NdefRecord(NdefRecordType.NfcForumRtd, "T", Hex("01"), Hex("02 68 69"));
+            var mime = new NdefRecord(NdefRecordType.Mime, "a/b", null, new byte[255]);
+            mime.AppendPayload(new byte[45]);
+            var data = new byte[2 + text.Length + mime.Length];
+            Assert.Equal(text.Length, text.InsertData(data, 2));
+            mime.InsertData(data, 2 + text.Length);
+            var message = new NdefMessage(data, 2, data.Length - 2);
+            Assert.Equal(new[] { NdefRecordType.NfcForumRtd, NdefRecordType.Mime }, message.RecordTypes);
+            Assert.Equal(Hex("01"), message[0].ID);
+            Assert.Equal(Hex("02 68 69"), message[0].PayLoad);
+            Assert.Equal(300, message[1].PayloadLength);
+            Assert.Equal(data.Skip(2), message.Data);
+        }
+
+        [Fact]
+        public void Type4CardEmulationAnswersSelectAndReadBinary()
+        {
+            var reader = Path.GetTempFileName();
+            File.Delete(reader);
+            Environment.SetEnvironmentVariable("NFCAPI_READER", reader);
+            try
+            {
+                var emulation = NfcDiscoveryManager.StartNdefIso14443ACardEmulation(new NfcUid(Hex("08112233")), 0x20, 0x0004);
+                mStarted.Add(emulation.Listener);
+                emulation.Message = new NdefMessage(Hex("D1 01 03 54 02 68 69"));
+                File.WriteAllText(reader + ".in", "00A4040007D2760000850100\n00A4000C02E104\n00B0000002\n00B0000207\n");
+                File.Move(reader + ".in", reader);
+                for (int i = 0; i < 100 && !File.Exists(reader + ".out"); i++)
+                    Thread.Sleep(100);
+                Assert.Equal(new[] { "9000", "9000", "00079000", "D1010354026869" + "9000" }, File.ReadAllLines(reader + ".out"));
+            }
+            finally { Environment.SetEnvironmentVariable("NFCAPI_READER", null); }
+        }
+
+        [Fact]
+        public void HexDumpShowsBytesThenText()
+        {
+            Assert.Equal("41 42 43 " + new string(' ', 39) + "| ABC" + new string(' ', 13), HexDump.Dump(Hex("414243")));
+            Assert.Equal("", HexDump.Dump(new byte[0]));
+        }
+
+        [Fact]
+        public void TagReaderIsRefusedForAnUnsupportedTypeAndWhenAlreadyStarted()
+        {
+            Assert.Throws<NotSupportedException>(() => NfcDiscoveryManager.StartTagReader(NfcTargetType.Felica));
+            mStarted.Add(NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd4k));
+            Assert.Throws<InvalidOperationException>(() => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd4k));
+        }
+
+        [Fact]
+        public void NothingStartsWithoutAProviderBesideTheProgram()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "lib"));
+            foreach (var dll in Directory.GetFiles(Repo.Bin, "*.dll"))
+                File.Copy(dll, Path.Combine(dir, "lib", Path.GetFileName(dll)));
+            var domain = AppDomain.CreateDomain("no provider", null, new AppDomainSetup { ApplicationBase = dir, PrivateBinPath = "lib" });
+            try
+            {
+                domain.DoCallBack(StartWithoutProvider);
+                Assert.Equal("NfcNoProviderException NfcNoProviderException", domain.GetData("result"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        static void StartWithoutProvider()
+        {
+            string result = "";
+            try { NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k); }
+            catch (Exception e) { result += e.GetType().Name; }
+            try { NfcDiscoveryManager.CreateInstance(); }
+            catch (Exception e) { result += " " + e.GetType().Name; }
+            AppDomain.CurrentDomain.SetData("result", result);
+        }
+    }
+}
