@@ -36,11 +36,11 @@ namespace CheckAiClientV3
             int index = lbDevices.Items.IndexOf(camInfo);
             if (index >= 0)
             {
-                Shown += (sender, e) => { Select(index); };
+                Shown += (sender, e) => { SelectCamera(index); };
             }
         }
 
-        private void Select(int index)
+        private void SelectCamera(int index)
         {
             bSelected = true;
             camWindow._strCamInfo = videoDevices[index].Name;
@@ -52,7 +52,7 @@ namespace CheckAiClientV3
         {
             if (lbDevices.SelectedIndex >= 0)
             {
-                Select(lbDevices.SelectedIndex);
+                SelectCamera(lbDevices.SelectedIndex);
             }
         }
 

@@ -105,12 +105,6 @@ namespace AForge.Video.DirectShow
             stop = true;
         }
 
-        public void WaitForStop()
-        {
-            while (running)
-                Thread.Sleep(10);
-        }
-
         private void Run()
         {
             while (!stop)

@@ -32,7 +32,6 @@ namespace CefSharp
 
     public class DownloadItem
     {
-        public string Url { get; set; }
         public string SuggestedFileName { get; set; }
     }
 
@@ -48,13 +47,11 @@ namespace CefSharp
 
     public class FrameLoadEndEventArgs : EventArgs
     {
-        public FrameLoadEndEventArgs(string url, int httpStatusCode)
+        public FrameLoadEndEventArgs(string url)
         {
             Url = url;
-            HttpStatusCode = httpStatusCode;
         }
         public string Url { get; private set; }
-        public int HttpStatusCode { get; private set; }
     }
 
     public static class WebBrowserExtensions
@@ -121,19 +118,17 @@ namespace CefSharp.WinForms
         private void Load()
         {
             string text;
-            int status = 0;
             try
             {
                 using (var response = (HttpWebResponse)WebRequest.Create(Address).GetResponse())
                 {
-                    status = (int)response.StatusCode;
                     var data = new MemoryStream();
                     response.GetResponseStream().CopyTo(data);
                     string disposition = response.Headers["Content-Disposition"] ?? "";
                     if (disposition.StartsWith("attachment") && DownloadHandler != null)
                     {
                         var name = Regex.Match(disposition, "filename=\"?([^\";]+)").Groups[1].Value;
-                        DownloadHandler.OnBeforeDownload(this, new DownloadItem { Url = Address, SuggestedFileName = name }, new SaveCallback(data.ToArray()));
+                        DownloadHandler.OnBeforeDownload(this, new DownloadItem { SuggestedFileName = name }, new SaveCallback(data.ToArray()));
                         text = "Downloaded " + name;
                     }
                     else
@@ -144,7 +139,7 @@ namespace CefSharp.WinForms
                     }
                 }
             }
-            catch (WebException ex)
+            catch (Exception ex) // shown as a browser shows an error page
             {
                 text = ex.Message;
             }
@@ -157,7 +152,7 @@ namespace CefSharp.WinForms
                 return; // closed while loading
             }
             if (FrameLoadEnd != null)
-                FrameLoadEnd(this, new FrameLoadEndEventArgs(Address, status));
+                FrameLoadEnd(this, new FrameLoadEndEventArgs(Address));
         }
     }
 }

@@ -8,8 +8,6 @@ namespace CheckAiClientV3.Resources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
@@ -21,121 +19,121 @@ namespace CheckAiClientV3.Resources {
 
         internal static string MenuCamViewOn {
             get {
-                return ResourceManager.GetString("MenuCamViewOn", resourceCulture);
+                return ResourceManager.GetString("MenuCamViewOn");
             }
         }
 
         internal static string MenuCamViewOff {
             get {
-                return ResourceManager.GetString("MenuCamViewOff", resourceCulture);
+                return ResourceManager.GetString("MenuCamViewOff");
             }
         }
 
         internal static string MenuMultiViewOn {
             get {
-                return ResourceManager.GetString("MenuMultiViewOn", resourceCulture);
+                return ResourceManager.GetString("MenuMultiViewOn");
             }
         }
 
         internal static string MenuMultiViewOff {
             get {
-                return ResourceManager.GetString("MenuMultiViewOff", resourceCulture);
+                return ResourceManager.GetString("MenuMultiViewOff");
             }
         }
 
         internal static string MenuPortSetting {
             get {
-                return ResourceManager.GetString("MenuPortSetting", resourceCulture);
+                return ResourceManager.GetString("MenuPortSetting");
             }
         }
 
         internal static string MenuCancelPortSetting {
             get {
-                return ResourceManager.GetString("MenuCancelPortSetting", resourceCulture);
+                return ResourceManager.GetString("MenuCancelPortSetting");
             }
         }
 
         internal static string MsgBoxCamReOpen {
             get {
-                return ResourceManager.GetString("MsgBoxCamReOpen", resourceCulture);
+                return ResourceManager.GetString("MsgBoxCamReOpen");
             }
         }
 
         internal static string MsgBoxCheckCamera {
             get {
-                return ResourceManager.GetString("MsgBoxCheckCamera", resourceCulture);
+                return ResourceManager.GetString("MsgBoxCheckCamera");
             }
         }
 
         internal static string MsgBoxFailReconnection {
             get {
-                return ResourceManager.GetString("MsgBoxFailReconnection", resourceCulture);
+                return ResourceManager.GetString("MsgBoxFailReconnection");
             }
         }
 
         internal static string MsgBoxExitText {
             get {
-                return ResourceManager.GetString("MsgBoxExitText", resourceCulture);
+                return ResourceManager.GetString("MsgBoxExitText");
             }
         }
 
         internal static string MsgBoxExitCaption {
             get {
-                return ResourceManager.GetString("MsgBoxExitCaption", resourceCulture);
+                return ResourceManager.GetString("MsgBoxExitCaption");
             }
         }
 
         internal static string MsgBoxFailSetting {
             get {
-                return ResourceManager.GetString("MsgBoxFailSetting", resourceCulture);
+                return ResourceManager.GetString("MsgBoxFailSetting");
             }
         }
 
         internal static string MsgBoxLoginFirstText {
             get {
-                return ResourceManager.GetString("MsgBoxLoginFirstText", resourceCulture);
+                return ResourceManager.GetString("MsgBoxLoginFirstText");
             }
         }
 
         internal static string MsgBoxLoginFirstCaption {
             get {
-                return ResourceManager.GetString("MsgBoxLoginFirstCaption", resourceCulture);
+                return ResourceManager.GetString("MsgBoxLoginFirstCaption");
             }
         }
 
         internal static string MsgBoxMainCamFirstText {
             get {
-                return ResourceManager.GetString("MsgBoxMainCamFirstText", resourceCulture);
+                return ResourceManager.GetString("MsgBoxMainCamFirstText");
             }
         }
 
         internal static string MsgBoxMainCamFirstCaption {
             get {
-                return ResourceManager.GetString("MsgBoxMainCamFirstCaption", resourceCulture);
+                return ResourceManager.GetString("MsgBoxMainCamFirstCaption");
             }
         }
 
         internal static string MsgBoxNeedTwoCamera {
             get {
-                return ResourceManager.GetString("MsgBoxNeedTwoCamera", resourceCulture);
+                return ResourceManager.GetString("MsgBoxNeedTwoCamera");
             }
         }
 
         internal static string MsgBoxNotOpenCam {
             get {
-                return ResourceManager.GetString("MsgBoxNotOpenCam", resourceCulture);
+                return ResourceManager.GetString("MsgBoxNotOpenCam");
             }
         }
 
         internal static string MsgBoxOnlyNoText {
             get {
-                return ResourceManager.GetString("MsgBoxOnlyNoText", resourceCulture);
+                return ResourceManager.GetString("MsgBoxOnlyNoText");
             }
         }
 
         internal static string MsgBoxOnlyNoCaption {
             get {
-                return ResourceManager.GetString("MsgBoxOnlyNoCaption", resourceCulture);
+                return ResourceManager.GetString("MsgBoxOnlyNoCaption");
             }
         }
     }
