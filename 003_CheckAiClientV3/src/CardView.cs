@@ -711,8 +711,8 @@ namespace CheckAiClientV3
 
 
 
-                // InitDevices runs only in reader-only mode. ResultURL is then opened through
-                // Util.OpenURL instead of an embedded browser.
+                // In reader-only mode InitDevices runs here and ResultURL is opened through
+                // Util.OpenURL; otherwise the embedded browser runs it once its page has loaded.
                 if (_bOnlyReader)
                 {
                     bCheckFirstLogin = false;
@@ -731,6 +731,8 @@ namespace CheckAiClientV3
                     CefSharp.Cef.Initialize(settings);
 
                     webView1 = new CefSharp.WinForms.ChromiumWebBrowser(Settings.ResultURL);
+                    webView1.RegisterJsObject("cardView", this);
+                    webView1.FrameLoadEnd += (o, args) => BeginInvoke(new MethodInvoker(InitDevices));
 
                     //File DL Dir path:
                     var userdownloads = Path.GetDirectoryName(
@@ -1505,6 +1507,17 @@ namespace CheckAiClientV3
                     MessageBox.Show(ex.Message);
                 }
             }
+
+            try
+            {
+                nfc.InitDevice();
+                nfcTimer.Tick += nfcTimer_Tick;
+                nfcTimer.Start();
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.WriteException("InitDevices:: NFC", ex);
+            }
         }
 
         /// <summary>
@@ -1627,7 +1640,7 @@ namespace CheckAiClientV3
 
                                 if (g_cv.frmcamwindow1 != null && !g_cv.frmcamwindow1.IsDisposed)
                                 {
-                                    g_cv.CardNumber = temp[5];
+                                    g_cv.CardNumber = g_type == KJTECHType.FPS200 ? temp[3] : temp[5];
                                     switch (g_type)
                                     {
                                         case KJTECHType.SF20003000:

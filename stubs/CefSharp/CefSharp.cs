@@ -1,10 +1,14 @@
 // Stand-in for CefSharp, the Chromium browser control (Windows only; Mono has no usable browser engine).
 // A plain browser: ChromiumWebBrowser fetches its address over HTTP once it has a window, shows the page as text,
 // raises FrameLoadEnd from its loading thread, and shows each script it is asked to run below the page instead of
-// running it. A page sent as an attachment goes to the DownloadHandler. Called members only.
+// running it, save that it makes the script's calls of objects bound with RegisterJsObject. A page sent as an
+// attachment goes to the DownloadHandler. Called members only.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -64,7 +68,7 @@ namespace CefSharp
 
         public static void ExecuteScriptAsync(ChromiumWebBrowser browser, string script)
         {
-            browser.BeginInvoke(new MethodInvoker(() => browser.Page.AppendText(Environment.NewLine + "> " + script)));
+            browser.BeginInvoke(new MethodInvoker(() => browser.Run(script)));
         }
     }
 
@@ -108,6 +112,32 @@ namespace CefSharp.WinForms
         public IDownloadHandler DownloadHandler { get; set; }
 
         public event EventHandler<FrameLoadEndEventArgs> FrameLoadEnd;
+
+        private readonly Dictionary<string, object> bound = new Dictionary<string, object>();
+
+        /// <summary>Binds the object to the page's script under that name.</summary>
+        public void RegisterJsObject(string name, object objectToBind)
+        {
+            bound[name] = objectToBind;
+        }
+
+        /// <summary>
+        /// Shows the script run in the page below it. Of the script, this stand-in runs only the calls of a bound object's
+        /// methods with text arguments, name.method('text', ...), the method's name in camel case as CEF binds it.
+        /// </summary>
+        internal void Run(string script)
+        {
+            Page.AppendText(Environment.NewLine + "> " + script);
+            foreach (Match call in Regex.Matches(script, @"(\w+)\.(\w+)\(((?:\s*'[^']*'\s*,?)*)\s*\)"))
+            {
+                object target;
+                if (!bound.TryGetValue(call.Groups[1].Value, out target))
+                    continue;
+                MethodInfo method = target.GetType().GetMethods().FirstOrDefault(m => char.ToLowerInvariant(m.Name[0]) + m.Name.Substring(1) == call.Groups[2].Value);
+                if (method != null)
+                    method.Invoke(target, Regex.Matches(call.Groups[3].Value, "'([^']*)'").Cast<Match>().Select(m => (object)m.Groups[1].Value).ToArray());
+            }
+        }
 
         protected override void OnHandleCreated(EventArgs e)
         {
