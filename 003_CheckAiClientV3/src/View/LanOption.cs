@@ -105,7 +105,8 @@ namespace CheckAiClientV3.View
             this.Controls.Add(this.btnSearch);
             this.Controls.Add(this.btnSelect);
             this.Name = "LanOption";
-            this.Size = new System.Drawing.Size(324, 205);
+            // frmMain gives its dialog form this size, frame included: room for the frame below and to the right
+            this.Size = new System.Drawing.Size(340, 245);
             this.ResumeLayout(false);
         }
     }
