@@ -45,7 +45,7 @@ namespace JaldeZo {
         }
         
         public void Dispose() {
-            this.Finalize();
+            if (this.m_ConnectionPoint != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
             // The cleanup has already run, so the collector skips finalizing this object.
             System.GC.SuppressFinalize(this);
         }
