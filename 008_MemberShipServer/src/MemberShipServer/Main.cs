@@ -1708,7 +1708,7 @@ namespace MemberShipServer
 			this.SYTETORStandard1.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("SYTETORStandard1.OcxState")));
 			this.SYTETORStandard1.Size = new System.Drawing.Size(188, 39);
 			this.SYTETORStandard1.TabIndex = 54;
-			this.SYTETORStandard1.Visible = false;
+			if (Type.GetType("Mono.Runtime") == null) this.SYTETORStandard1.Visible = false;
 			// 
 			// button1
 			// 
@@ -1803,7 +1803,7 @@ namespace MemberShipServer
 			this.Controls.Add(this.lbDemo);
 			this.Controls.Add(this.lbIdentifyMsg1);
 			this.Controls.Add(this.btIdentify);
-			this.Controls.Add(this.SYTETORStandard1);
+			if (Type.GetType("Mono.Runtime") == null) this.Controls.Add(this.SYTETORStandard1);
 			this.Controls.Add(this.panel3);
 			this.Controls.Add(this.panel1);
 			this.Controls.Add(this.pictureBox1);
