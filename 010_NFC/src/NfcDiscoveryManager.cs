@@ -21,6 +21,7 @@ namespace NFC
     private static INfcProvider mProvider = null;
     private static List<NdefRecordListener> mNdefRecordList = null;
     private static List<INfcListener> mListenerList = null;
+    private static Dictionary<INfcListener, NfcTargetType> mListenTypes = null;
     private static NfcTargetType[] mSupportedTagTypes = null;
 
     internal class NdefRecordListener
@@ -116,6 +117,7 @@ namespace NFC
       mLock = new object();
       mNdefRecordList = new List<NdefRecordListener>();
       mListenerList = new List<INfcListener>();
+      mListenTypes = new Dictionary<INfcListener, NfcTargetType>();
       scanProviderList();
       // Always takes the first provider file found.
       attachProvider(0);
@@ -145,7 +147,7 @@ namespace NFC
 
     public static void StartNdefReader()
     {
-      StartNdefReader(NfcTargetType.NFCANY);
+      StartNdefReader(NfcTargetType.NdefTargetTypeAll);
     }
     /// <summary>
     /// Throws NfcNoProviderException until init has completed successfully, and
@@ -167,7 +169,7 @@ namespace NFC
 
     public static void StartNdefRecordReader(NdefRecordType recordType)
     {
-      StartNdefRecordReader(NfcTargetType.NFCANY, recordType);
+      StartNdefRecordReader(NfcTargetType.NdefTargetTypeAll, recordType);
     }
     /// <summary>
     /// Starts the shared NDEF listener only if none is pending, then registers the record type on
@@ -219,6 +221,7 @@ namespace NFC
 
       // Kept in the list so FreeListener can later release it through the provider.
       mListenerList.Add(listener);
+      mListenTypes[listener] = tagType;
       listener.Start();
       return listener;
     }
@@ -234,12 +237,12 @@ namespace NFC
       {
         throw new NotSupportedException("! Host CE Listener is not supported");
       }
-      if (isListening(NfcTargetType.NFCANY_EMU))
+      if (isListening(NfcTargetType.HostCeTargetTypeAll))
       {
         throw new InvalidOperationException("! Host CE listener already started");
       }
 
-      IHostCeListener listener = mProvider.CreateHostCeListener(NfcTargetType.ISO_14443_4A_EMU);
+      IHostCeListener listener = mProvider.CreateHostCeListener(NfcTargetType.HostCe14443A);
       if (listener == null)
       {
         throw new NotSupportedException("! Host CE Listener is not supported in provider");
@@ -252,6 +255,7 @@ namespace NFC
       Ndef14443CardEmulation emu = new Ndef14443CardEmulation(uid, sak, atqa, listener);
 
       mListenerList.Add(listener);
+      mListenTypes[listener] = NfcTargetType.HostCe14443A;
 
       emu.Start();
       return emu;
@@ -267,12 +271,12 @@ namespace NFC
       {
         throw new NotSupportedException("! Host CE Listener is not supported");
       }
-      if (isListening(NfcTargetType.NFCANY_EMU))
+      if (isListening(NfcTargetType.HostCeTargetTypeAll))
       {
         throw new InvalidOperationException("! Host CE listener already started");
       }
 
-      IHostCeListener listener = mProvider.CreateHostCeListener(NfcTargetType.ISO_14443_4B_EMU);
+      IHostCeListener listener = mProvider.CreateHostCeListener(NfcTargetType.HostCe14443B);
       if (listener == null)
       {
         throw new NotSupportedException("! Host CE Listener is not supported in provider");
@@ -283,6 +287,7 @@ namespace NFC
       Ndef14443CardEmulation emu = new Ndef14443CardEmulation(uid, listener);
 
       mListenerList.Add(listener);
+      mListenTypes[listener] = NfcTargetType.HostCe14443B;
 
       emu.Start();
       return emu;
@@ -348,6 +353,7 @@ namespace NFC
       checkProvider();
       checkListener(listener);
       mListenerList.Remove(listener);
+      mListenTypes.Remove(listener);
       mProvider.FreeListener(listener);
     }
 
@@ -393,6 +399,7 @@ namespace NFC
       listener.OnTargetDetected += new NfcListenerHandler(onNdefListenerTargetDetected);
       listener.OnTargetRemoved += new NfcListenerHandler(onNdefListenerTargetRemoved);
       mListenerList.Add(listener);
+      mListenTypes[listener] = tagType;
       listener.Start();
     }
 
@@ -421,8 +428,16 @@ namespace NFC
       return false;
     }
 
+    /// <summary>
+    /// True when the type of a started listener lies within the given type.
+    /// </summary>
     private static bool isListening(NfcTargetType type)
     {
+      foreach (NfcTargetType t in mListenTypes.Values)
+      {
+        if ((t & type) == t)
+          return true;
+      }
       return false;
     }
     private static bool isNdefListenerSupported
@@ -532,25 +547,25 @@ namespace NFC
       // MifareConnection, and ISO 14443-4A is treated as DESFire.
       switch (((NfcTagEventArgs)args).CardType)
       {
-        case NfcTargetType.MIFARE_1k:
+        case NfcTargetType.MifareStd1k:
           mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.MIFARE_4k:
+        case NfcTargetType.MifareStd4k:
           mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.MIFARE_ULTRA:
+        case NfcTargetType.MifareUL:
           mConnection = new MifareULConnection(mProvider.CreateUltraligthReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.ISO_14443_4A:
+        case NfcTargetType.Desfire:
           mConnection = new DesfireConnection(mProvider.CreateDesfireReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.ISO_14443_4B:
+        case NfcTargetType.Iso14443B:
           mConnection = new Iso14443Connection (mProvider.CreateIso144443BReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.JEWEL:
+        case NfcTargetType.Jewel:
           mConnection = new JewelConnection(mProvider.CreateJewelReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
-        case NfcTargetType.FELICA:
+        case NfcTargetType.Felica:
           mConnection = new FelicaConnection(mProvider.CreateFelicaReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
           break;
         default:
@@ -611,11 +626,19 @@ namespace NFC
     /// </summary>
     static void onProviderInitCompleted(object sender, NfcProviderEventArgs args)
     {
-      if (args.Status == NfcStatus.Ok)
+      if (args.Status == NfcStatus.success)
       {
         mProviderInitialized = true;
         mSupportedTagTypes = mProvider.TagTypesSupported;
       }
+    }
+
+    /// <summary>
+    /// After Done the provider is closed, so checkProvider throws until a new init completes.
+    /// </summary>
+    static void onProviderDoneCompleted(object sender, NfcProviderEventArgs args)
+    {
+      mProviderInitialized = false;
     }
 
     private static void addNdefListener(NdefRecordType type)
