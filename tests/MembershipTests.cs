@@ -168,8 +168,7 @@ namespace Tests
         public void TheFirstTickConnectsAndIdentifiesAndClosingWaitsForStop()
         {
             Do(() => main.Timer1.Enabled = true);
-            Wait(() => main.btStop.Enabled);
-            Assert.StartsWith("등록된 지문을", Get(() => main.lbIdentifyMsg1.Text));
+            Wait(() => main.btStop.Enabled && main.lbIdentifyMsg1.Text.StartsWith("등록된 지문을"));
             Assert.True(File.Exists("DataBase/FingerDatabase.db"));
             Do(main.Close);
             Assert.True(Get(() => main.Visible));
