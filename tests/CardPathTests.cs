@@ -53,7 +53,8 @@ namespace Tests
         /// </summary>
         static void WithPolling(string path, Action<ClientHost> test, params string[] appSettings)
         {
-            string mapped = path.Replace('\\', '/');
+            string mapped = path.Replace('\\', '/'), top = mapped.Split('/')[0];
+            bool made = !Directory.Exists(top);
             Directory.CreateDirectory(Path.GetDirectoryName(mapped));
             // Under MONO_IOMAP=all Mono finds and deletes a C:\ path under that whole name in the working directory,
             // but opens it in the folders its backslashes map to: a link there to that name joins the two.
@@ -77,7 +78,8 @@ namespace Tests
             finally
             {
                 File.Delete(path);
-                Directory.Delete(mapped.Split('/')[0], true);
+                if (made)
+                    Directory.Delete(top, true);
             }
         }
 
@@ -195,6 +197,32 @@ namespace Tests
             {
                 Environment.SetEnvironmentVariable("CAMERA_DIR", null);
                 Directory.Delete(cameras, true);
+            }
+        }
+
+        [Fact]
+        public void TheClientChecksInTheMemberThatTheMembershipProgramIdentifies()
+        {
+            // the membership program's folder Membership_SureM is this one, where both programs run
+            Process.Start("ln", "-s . Membership_SureM").WaitForExit();
+            try
+            {
+                using (var membership = new MembershipTests())
+                {
+                    membership.Connect();
+                    membership.Register("1234", "홍길동", 1);
+                    WithPolling(Fps200History, host =>
+                    {
+                        membership.main.BeginInvoke(new Action(() => membership.main.btIdentify.PerformClick()));
+                        membership.Touch(1);
+                        Assert.Equal(new[] { "/check\t1234\tA1\t1\tsuc_1\t" }, Received(host, 1));
+                        host.WaitFor("frmMain", (f, _) => ClientHost.Text(f, "lbName") == "홍길동");
+                    }, "Type=3", "AiCode=A1", "KJType=1");
+                }
+            }
+            finally
+            {
+                File.Delete("Membership_SureM");
             }
         }
 

@@ -20,7 +20,7 @@ namespace Tests
     public class MembershipTests : IDisposable
     {
         const string Registered = "정상적으로 등록되었습니다.";
-        Main main;
+        internal Main main;
         readonly Thread ui;
         readonly List<string> messages = new List<string>();
         int touches;
@@ -93,7 +93,7 @@ namespace Tests
         }
 
         /// <summary>Puts an image of finger number <paramref name="finger"/> on the sensor's glass.</summary>
-        void Touch(int finger)
+        internal void Touch(int finger)
         {
             var r = new Random(finger);
             string tmp = Path.GetTempFileName();
@@ -110,7 +110,7 @@ namespace Tests
             File.Move(tmp, Path.Combine("Finger", (++touches).ToString("0000") + ".png"));
         }
 
-        void Connect()
+        internal void Connect()
         {
             Do(() => main.cmdOpen.PerformClick());
             Assert.True(Get(() => main.cmdClose.Enabled));
@@ -130,7 +130,7 @@ namespace Tests
         }
 
         /// <summary>Registers a member with three captures of the finger.</summary>
-        void Register(string id, string name, int finger)
+        internal void Register(string id, string name, int finger)
         {
             int before = messages.Count;
             Fill(id, name);
