@@ -32,7 +32,7 @@ namespace Tests
         }
 
         /// <summary>The check-ins the server took, once there are as many as expected.</summary>
-        static string[] Received(ClientHost host, int count)
+        internal static string[] Received(ClientHost host, int count)
         {
             string file = Path.Combine(host.Dir, "server", "received.txt");
             for (int i = 0; i < 100 && (!File.Exists(file) || File.ReadAllLines(file).Length < count); i++)

@@ -1224,8 +1224,8 @@ namespace CheckAiClientV3
         {
 
             // Images go under CAMImage in the current working directory, not the executable's
-            // folder.
-            string folderPath = string.Format(@"{0}\CAMImage\", System.Environment.CurrentDirectory);
+            // folder. The native image library saves them, so the paths take the system's separator.
+            string folderPath = Path.Combine(System.Environment.CurrentDirectory, "CAMImage");
 
             // 디렉토리(폴더) 존재 유무 체크 및 자동 생성
             if (!(Directory.Exists(folderPath)))
@@ -1233,7 +1233,7 @@ namespace CheckAiClientV3
 
             // File names carry the time only to hundredths of a second, so two captures within the
             // same 10 ms share a name and the second overwrites the first.
-            string imagePath = string.Format(@"{0}\{1}.jpg", folderPath, DateTime.Now.ToString("yyyyMMddHHmmssff"));
+            string imagePath = Path.Combine(folderPath, DateTime.Now.ToString("yyyyMMddHHmmssff") + ".jpg");
 
             // A null image is reported to the operator, and the literal "fail" is sent as the
             // image value.
@@ -2040,13 +2040,14 @@ namespace CheckAiClientV3
 
         }
         /// <summary>
-        /// ComVisible exposes this method to COM callers. If storing AiCode fails, the operator is
-        /// asked to set it manually.
+        /// ComVisible exposes this method to COM callers. The page calls it on login, which lets the
+        /// camera menu open. If storing AiCode fails, the operator is asked to set it manually.
         /// </summary>
         [ComVisible(true)]
         [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
         public void setAiCodeWithLogin(string id)
         {
+            bCheckFirstLogin = false;
             try { 
             Util.setValue("AiCode", id);
             }catch (Exception ex)

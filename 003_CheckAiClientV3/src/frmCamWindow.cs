@@ -154,7 +154,7 @@ namespace CheckAiClientV3
         private void tm_Tick(object sender, EventArgs e)
         {
             // Polls the camera's running state; nothing is checked until InitCam has created
-            // MyWebCam.
+            // MyWebCam, nor after CloseVideoSource has dropped it (while reselecting).
             if(MyWebCam != null)
             {
                 if (!MyWebCam.IsRunning)
@@ -627,6 +627,7 @@ namespace CheckAiClientV3
         */
         private void setCamWindow(int selectedIndex)
         {
+            strCamInfo = videoDevices[selectedIndex].Name;
             InitCam(selectedIndex);
         }
 
@@ -751,6 +752,7 @@ namespace CheckAiClientV3
             if(MyWebCam != null)
             {
                 MyWebCam.closeWebCam();
+                MyWebCam = null;
             }
         }
 

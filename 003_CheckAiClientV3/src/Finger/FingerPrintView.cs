@@ -25,9 +25,13 @@ namespace CheckAiClientV3.Finger
             Load += new EventHandler(FingerPrintView_Load);
         }
 
+        /// <summary>
+        /// The CardView inside is the main window's card view too: its camera menu opens that view's camera windows.
+        /// </summary>
         public void setMainView(frmMain _mainView)
         {
             cardView.setMainView(_mainView);
+            _mainView.cdv = cardView;
         }
 
         public CheckAiSettingsXSD Settings
