@@ -39,6 +39,8 @@ namespace Tests
                     frame.Save(Path.Combine(cameras, (char)('A' + i) + ".png"));
                 }
             Environment.SetEnvironmentVariable("CAMERA_DIR", cameras);
+            if (Directory.Exists("CAMImage")) // where the client saves the images it sends
+                Directory.Delete("CAMImage", true);
             var socat = Process.Start(new ProcessStartInfo("socat", "pty,link=COM1,raw,echo=0 pty,link=READER1,raw,echo=0") { UseShellExecute = false });
             try
             {
@@ -58,6 +60,8 @@ namespace Tests
                 File.Delete("READER1");
                 Environment.SetEnvironmentVariable("CAMERA_DIR", null);
                 Directory.Delete(cameras, true);
+                if (Directory.Exists("CAMImage"))
+                    Directory.Delete("CAMImage", true);
             }
         }
 
@@ -151,15 +155,11 @@ namespace Tests
                 Assert.Equal("A", host.Ui("frmCamInfo", (f, _) => f.Controls[0].Text));
 
                 // the card is sent by POST with the frame as pimg, a JPEG of CamWeight x CamHeight saved under CAMImage
-                Directory.CreateDirectory("CAMImage");
-                var saved = Directory.GetFiles("CAMImage");
                 read();
                 string pimg = Path.Combine(host.Dir, "server", "1-pimg.jpg");
                 Assert.Equal(new[] { "/check\t1234\tA1\t1\tsuc_1\t" + pimg }, CardPathTests.Received(host, 1));
                 Assert.Equal("160x100 2", Jpeg(pimg));
-                string local = Directory.GetFiles("CAMImage").Except(saved).Single();
-                Assert.Equal(File.ReadAllBytes(pimg), File.ReadAllBytes(local));
-                File.Delete(local);
+                Assert.Equal(File.ReadAllBytes(pimg), File.ReadAllBytes(Directory.GetFiles("CAMImage").Single()));
             }, new[] { Grey }, "Type=3", "AiCode=A1", "CamWeight=160", "CamHeight=100");
         }
 
