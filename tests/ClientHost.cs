@@ -47,6 +47,9 @@ namespace Tests
             Config = Path.Combine(Dir, "CheckAiClientV3.exe.config");
             config.Save(Config);
 
+            // the single-instance mutex of a client started before goes with its domain: until then a start only warns
+            for (int i = 0; i < 300 && Mutex.TryOpenExisting("CheckAi Client", out Mutex before); i++, Thread.Sleep(100))
+                before.Dispose();
             domain = AppDomain.CreateDomain(Dir, null, new AppDomainSetup { ApplicationBase = Repo.Bin, ConfigurationFile = Config });
             runner = (ClientRunner)domain.CreateInstanceAndUnwrap(typeof(ClientRunner).Assembly.FullName, typeof(ClientRunner).FullName);
             main = new Thread(() => domain.ExecuteAssembly(Path.Combine(Repo.Bin, "CheckAiClientV3.exe")));
@@ -78,7 +81,10 @@ namespace Tests
         {
             runner.Exit();
             main.Join(10000);
-            AppDomain.Unload(domain);
+            // bounded, so that a client left in a modal box by a failed test does not hold up the whole run
+            var unload = new Thread(() => { try { AppDomain.Unload(domain); } catch (CannotUnloadAppDomainException) { } }) { IsBackground = true };
+            unload.Start();
+            unload.Join(30000);
             Server.Dispose();
             Directory.Delete(Dir, true);
         }

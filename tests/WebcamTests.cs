@@ -86,15 +86,15 @@ namespace Tests
             return Application.OpenForms.OfType<frmCamWindow>().All(w => ((PictureBox)w.Controls.Find("pictureBox1", true)[0]).Image != null);
         }
 
-        /// <summary>Waits for a message box, answers OK until it has gone, and gives its text (Mono's keeps it in msgbox_text).</summary>
+        /// <summary>Waits for a message box, answers OK until none has come for a second (under Mono a text set from code
+        /// passes through "" first, so a bad brightness shows its box twice), and gives its text (Mono's keeps it in msgbox_text).</summary>
         static string Ok(ClientHost host)
         {
             string text = null;
-            for (int i = 0; i < 100; i++, Thread.Sleep(100))
+            for (int i = 0, quiet = 0; i < 100 && quiet < 10; i++, Thread.Sleep(100))
             {
                 string shown = Box(host);
-                if (shown == null && text != null)
-                    break;
+                quiet = shown == null && text != null ? quiet + 1 : 0;
                 text = text ?? shown;
             }
             return text;
