@@ -62,7 +62,7 @@ namespace CheckAiClientV3.Finger
                 }
                 else
                 {
-                    CheckAiSettingsXSD s = new ConfigurationSettings(Util.getValue("SettingFilePath")).CheckAiSettings;
+                    CheckAiSettingsXSD s = Settings; // loaded by the card view inside, whose Load comes first
                     bioStationController.openConnection(new bool[] { s.UsePort1 == UseYN.Use, s.UsePort2 == UseYN.Use, s.UsePort3 == UseYN.Use, s.UsePort4 == UseYN.Use,
                         s.UsePort5 == UseYN.Use, s.UsePort6 == UseYN.Use, s.UsePort7 == UseYN.Use, s.UsePort8 == UseYN.Use });
                 }
