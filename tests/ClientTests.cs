@@ -105,6 +105,46 @@ namespace Tests
             }
         }
 
+        static bool Eventually(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+                Thread.Sleep(100);
+            return condition();
+        }
+
+        static bool LoggedSince(string since, string pattern)
+        {
+            using (var log = new FileStream(Path.Combine(Repo.Bin, "CheckAiClient_" + DateTime.Now.ToString("yyyyMMdd") + ".log"), FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+                return new StreamReader(log).ReadToEnd().Split('\n').Any(l => string.CompareOrdinal(l, since) >= 0 && System.Text.RegularExpressions.Regex.IsMatch(l, pattern));
+        }
+
+        [Fact]
+        public void TheReaderViewOpensTheResultPageInTheBrowserAndTheLogHasThisProcesssResources()
+        {
+            string opened = Path.GetTempFileName(), script = opened + ".sh", since = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
+            File.WriteAllText(script, "echo \"$1\" >> " + opened + "\n");
+            Environment.SetEnvironmentVariable("BROWSER", "sh " + script); // the browser xdg-open starts
+            try
+            {
+                using (var host = new ClientHost(0, "Type=3", "AiCode=A1"))
+                {
+                    string url = new CheckAiSettings.ConfigurationSettings(host.SettingsFile).CheckAiSettings.ResultURL;
+                    // opened at the start, then by the button
+                    Assert.True(Eventually(() => File.ReadAllText(opened) == url + "\n"));
+                    host.Ui("frmMain", (f, _) => { ((Button)f.Controls.Find("btnOpenWeb", true).Single()).PerformClick(); return 0; });
+                    Assert.True(Eventually(() => File.ReadAllText(opened) == url + "\n" + url + "\n"));
+                    // the start's resource line gives this process's working set
+                    Assert.True(Eventually(() => LoggedSince(since, @"SYSTEM RESOURCE : CPU: +\d+, MEM : [1-9]\d{6,} ")));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BROWSER", null);
+                File.Delete(opened);
+                File.Delete(script);
+            }
+        }
+
         static void IsAbout(string time, int minutesFromNow)
         {
             Assert.Matches(@"^\d\d:\d\d:\d\d$", time);

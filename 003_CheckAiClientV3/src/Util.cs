@@ -85,10 +85,10 @@ namespace CheckAiClientV3
             set { setValue("RotateFlipType", value.ToString()); }
         }
 
-        /// <summary>Opens the address in the desktop's web browser.</summary>
+        /// <summary>Opens the address in the desktop's web browser (xdg-open's, or the command named by $BROWSER).</summary>
         public static void OpenURL(string url)
         {
-            Process.Start(url);
+            Process.Start("xdg-open", url);
         }
     }
 }

@@ -87,11 +87,12 @@ namespace CheckAiClientV3
             Logger.Instance.WriteLog("InitPerformanceCounter");
             try
             {
+                // Mono names a process instance by its ID.
                 cpuCounter = new PerformanceCounter("Process", "% Processor Time",
-                    Process.GetCurrentProcess().ProcessName);
+                    Process.GetCurrentProcess().Id.ToString());
 
                 memCounter = new PerformanceCounter("Process", "Working Set",
-                    Process.GetCurrentProcess().ProcessName);
+                    Process.GetCurrentProcess().Id.ToString());
 
                 // This is set only after both counters are built. If either constructor throws,
                 // every timer tick skips sampling.
