@@ -159,6 +159,7 @@ namespace CheckAiClientV3
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "환경설정";
             this.ResumeLayout(false);
+            this.PerformLayout();
         }
     }
 }
