@@ -122,5 +122,27 @@ namespace Tests
             }
             finally { controller.stopCapture(); }
         }
+
+        [Fact]
+        public void ATerminalThatComesBackIsReconnectedAndItsNewRecordsSeen()
+        {
+            var dir = Terminals("127.0.0.2");
+            var controller = NewController();
+            controller.openSocket();
+            var observer = new Observer(controller);
+            controller.AddObserver(observer);
+            controller.startCapture();
+            try
+            {
+                File.Delete(Path.Combine(dir, "127.0.0.2"));
+                Assert.True(WaitFor(() => controller.State == -1));
+                File.WriteAllText(Path.Combine(dir, "127.0.0.2"), "300\n");
+                Assert.True(WaitFor(() => { lock (observer.Seen) return observer.Seen.Count > 0; }));
+                Assert.True(controller.BioStation.Count > 1);
+                lock (observer.Seen)
+                    Assert.Equal(new[] { "TCP:300" }, observer.Seen);
+            }
+            finally { controller.stopCapture(); }
+        }
     }
 }

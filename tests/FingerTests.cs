@@ -78,9 +78,10 @@ namespace Tests
                     });
                     // both found, and the select button within the dialog
                     Assert.Equal("7 0 127.0.0.2/9 0 127.0.0.3 True", list);
-                    // the running view takes the chosen terminal at once
+                    // the running view takes the chosen terminal at once, without its older record
                     File.AppendAllText(Path.Combine(dir, "127.0.0.3_9"), "1234\n");
                     host.WaitFor("frmMain", (f, _) => Page(f).Contains("> RecvEvent('홍길동|1234|"));
+                    Assert.Equal(new[] { "1234 A1 1 suc_1" }, Received(host));
                     chosen = new[] { "LanDeviceID", "LanDeviceType", "LanDeviceAddr" }.Select(k => k + "=" + host.Ui("frmMain", (f, key) => Util.getValue(key), k)).ToArray();
                 }
                 Assert.Equal(new[] { "LanDeviceID=9", "LanDeviceType=0" }, chosen.Take(2));

@@ -76,7 +76,7 @@ namespace CheckAiClientV3.Finger
         }
 
         /// <summary>
-        /// Connects the LAN terminal chosen in LanOption; the polling that runs takes it up.
+        /// Connects the LAN terminal chosen in LanOption; the polling that runs takes up its new records.
         /// </summary>
         public void ConnectLan(uint deviceID, int deviceType, uint deviceAddr)
         {
@@ -84,6 +84,8 @@ namespace CheckAiClientV3.Finger
             bioStationController.LoadLanOption(new uint[] { deviceID }, new int[] { deviceType }, new uint[] { deviceAddr });
             BSSDK.BS_InitSDK();
             int ret = BSSDK.BS_OpenSocket(new IPAddress((long)deviceAddr).ToString(), 1470, ref handle);
+            if (ret == 0)
+                new BioStation(handle, "TCP").readLogCache(); // drops the older records, as startCapture does at the start
             bioStationController.TCPIP(ret, ref handle);
         }
 
