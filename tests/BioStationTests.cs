@@ -117,8 +117,7 @@ namespace Tests
             {
                 File.WriteAllText(Path.Combine(dir, "127.0.0.3"), "");
                 File.AppendAllText(Path.Combine(dir, "127.0.0.2"), code + "\n");
-                Assert.True(WaitFor(() => controller.BioStation.Count > 1));
-                Assert.Equal("127.0.0.3", new IPAddress(controller.m_DeviceAddr[0]).ToString());
+                Assert.True(WaitFor(() => new IPAddress(controller.m_DeviceAddr[0]).ToString() == "127.0.0.3" && controller.BioStation.Count == 1));
             }
             finally { controller.stopCapture(); }
         }
@@ -138,7 +137,7 @@ namespace Tests
                 Assert.True(WaitFor(() => controller.State == -1));
                 File.WriteAllText(Path.Combine(dir, "127.0.0.2"), "300\n");
                 Assert.True(WaitFor(() => { lock (observer.Seen) return observer.Seen.Count > 0; }));
-                Assert.True(controller.BioStation.Count > 1);
+                Assert.Single(controller.BioStation);
                 lock (observer.Seen)
                     Assert.Equal(new[] { "TCP:300" }, observer.Seen);
             }

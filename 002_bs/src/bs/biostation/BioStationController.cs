@@ -219,10 +219,9 @@ public class BioStationController : bs.observer.Subject {
         // Runs only for a negative SDK code, and only when a first LAN address is known.
         if (numOfLog < 0 && m_DeviceAddr[0] != 0u) {
             try {
+                int stations = bioStation.Count;
                 switch (numOfLog) {
                 case -102:
-                    // openSocket adds newly found terminals to the list without removing the old
-                    // ones.
                     openSocket();
                     LanInfo(ref m_NumOfDevice, m_DeviceID, m_DeviceType, m_DeviceAddr);
                     System.Console.WriteLine("바이오스테이션 재 연결 시도");
@@ -244,6 +243,8 @@ public class BioStationController : bs.observer.Subject {
                     System.Console.WriteLine("바이오스테이션 재 연결 시도");
                     break;
                 }
+                // The failed station gives way to the terminals that openSocket found again.
+                if (bioStation.Count > stations) bioStation.Remove(tempBioStation);
                 // Set even when the code matched no case. The next round that reads records sets
                 // it back to 0.
                 State = -1;
