@@ -315,7 +315,7 @@ namespace NFC
     }
 
     /// <summary>
-    /// Checks provider and support, then returns null without starting anything.
+    /// A peer in the field raises OnP2pPeerDetected; only one P2P listener, initiator or target, runs at a time.
     /// </summary>
     public static IP2PListener StartP2PInitiator()
     {
@@ -328,7 +328,9 @@ namespace NFC
       {
         throw new InvalidOperationException("! P2P Initiator already started");
       }
-      return null;
+      IP2PListener listener = startP2PListener(NfcTargetType.P2PInitiator);
+      listener.StartInitiator();
+      return listener;
     }
 
     public static IP2PListener StartP2PTarget()
@@ -342,7 +344,9 @@ namespace NFC
       {
         throw new InvalidOperationException("! P2P Initiator already started");
       }
-      return null;
+      IP2PListener listener = startP2PListener(NfcTargetType.P2PTarget);
+      listener.StartTarget();
+      return listener;
     }
 
     /// <summary>
@@ -401,6 +405,19 @@ namespace NFC
       mListenerList.Add(listener);
       mListenTypes[listener] = tagType;
       listener.Start();
+    }
+
+    private static IP2PListener startP2PListener(NfcTargetType type)
+    {
+      IP2PListener listener = mProvider.CreateP2PListener(type);
+      if (listener == null)
+      {
+        throw new NotSupportedException("! P2P Listener is not supported in provider");
+      }
+      listener.OnTargetDetected += new NfcListenerHandler(onP2PListenerTargetDetected);
+      mListenerList.Add(listener);
+      mListenTypes[listener] = type;
+      return listener;
     }
 
     /// <summary>
@@ -619,6 +636,9 @@ namespace NFC
       {
         throw new NfcContactlessException("! IP-1 listen started without installed OnP2PPeerDetected delegate");
       }
+      // The provider is the sender: the application exchanges data with the peer through its P2P
+      // connections (NfcapiProvider.CreateConnection).
+      OnP2pPeerDetected(mProvider, args);
     }
 
     /// <summary>

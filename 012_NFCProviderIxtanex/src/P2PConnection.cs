@@ -47,6 +47,8 @@ namespace NFC.Provider.Ixtanex
         public void Connect()
         {
             NfcapiStatus status = NfcapiStatus.Failed;
+            // Set before the request: its Connected event may arrive before the call returns.
+            mState = P2PState.connectPending;
             try
             {
                 status = nfcP2PConnectRequest(
@@ -70,10 +72,8 @@ namespace NFC.Provider.Ixtanex
                 onHandleConnectFailed(12);
                 return;
             }
-            // A failed status throws here, before the state changes, so the state stays at its
-            // previous value.
+            // A failed status throws here, leaving the state pending.
             validateStatus(status);
-            mState = P2PState.connectPending;
             // The pending-transmit counter restarts at zero for each new connection.
             mTransmitPendingCount = 0;
         }
@@ -91,6 +91,7 @@ namespace NFC.Provider.Ixtanex
         public void Listen()
         {
             NfcapiStatus status = NfcapiStatus.Failed;
+            mState = P2PState.listenPending;
             try
             {
                 status = nfcP2PListenRequest(
@@ -107,21 +108,20 @@ namespace NFC.Provider.Ixtanex
             catch (Exception e)
             {
                 System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + ((IntPtr)hInstance).ToInt32() + " " + e.ToString());
-                // Unlike Connect, this path leaves mState unchanged when the native call throws.
+                // Unlike Connect, this path leaves mState pending when the native call throws.
                 onHandleConnectFailed(12);
                 return;
             }
             validateStatus(status);
-            mState = P2PState.listenPending;
         }
         /*=======================================================================*/
         public void Disconnect(int cause)
         {
+            // The state becomes idle only when a later native event arrives, which may come before
+            // the call returns; the cause argument is not used.
+            mState = P2PState.disconnectPending;
             NfcapiStatus status = nfcP2PDisconnectRequest(hConnection);
             validateStatus(status);
-            // The state becomes idle only when a later native event arrives; the cause argument is
-            // not used.
-            mState = P2PState.disconnectPending;
         }
         /*=======================================================================*/
         public void Transmit(byte[] data)
@@ -279,8 +279,10 @@ namespace NFC.Provider.Ixtanex
                         break;
                     /*=======*/
                     case NfcapiEvent.DataIndication:
-                        // Received data is ignored here, so onHandleDataIndication is never
-                        // reached from this callback.
+                        {
+                            P2PDataParam data = (P2PDataParam)System.Runtime.InteropServices.Marshal.PtrToStructure(param, typeof(P2PDataParam));
+                            onHandleDataIndication(data.pvData, data.dataLength);
+                        }
                         break;
                     /*=======*/
                     case NfcapiEvent.Connected:

@@ -13,6 +13,8 @@
  * A host card emulation listener meets a simulated reader: it waits for the file named by
  * $NFCAPI_READER (one command APDU in hex a line), sends each command to the emulation and writes
  * the answers, one a line, to the same name plus ".out".
+ * A peer-to-peer listener or connection meets another NFC device, the peer of $NFCAPI_PEER (see
+ * the end of this file).
  */
 #include <pthread.h>
 #include <stdint.h>
@@ -27,6 +29,7 @@ enum { EV_TAG_DETECTED = 1, EV_READER_REQUEST = 12 };
 /* listen mask bits and tag type bits, as NfcNative declares them */
 enum { LISTEN_14443A = 0x1, LISTEN_14443B = 0x2, LISTEN_JEWEL = 0x400, LISTEN_NDEF = 0x8000,
        LISTEN_HOST_CE = 0x100000 | 0x200000 };
+enum { LISTEN_P2P = 0x1000 | 0x2000 };
 #define TAG_NDEF 0x80000000u
 #define MEM_SIZE 4096
 
@@ -181,13 +184,15 @@ int nfcDestroy(reader *rd)
 int nfcGetCapabilities(reader *rd, uint8_t *caps, uint16_t size)
 {
     uint16_t controllers = 1;
-    uint32_t mask = LISTEN_14443A | LISTEN_14443B | LISTEN_JEWEL;
+    uint32_t mask = LISTEN_14443A | LISTEN_14443B | LISTEN_JEWEL | LISTEN_P2P;
     if (!rd) return INVALID_HANDLE;
     if (size < 6) return INVALID_PARAMETER;
     memcpy(caps, &controllers, 2);
     memcpy(caps + 2, &mask, 4);
     return SUCCESS;
 }
+
+static void *detect_peer(void *arg);
 
 int nfcRegisterListener(reader *rd, void *ctx, uint16_t controller, uint32_t mask, void *param,
                         listener **out)
@@ -196,7 +201,7 @@ int nfcRegisterListener(reader *rd, void *ctx, uint16_t controller, uint32_t mas
     int card;
     (void)controller; (void)param;
     if (!rd) return INVALID_HANDLE;
-    if (!(mask & (LISTEN_14443A | LISTEN_14443B | LISTEN_JEWEL | LISTEN_NDEF | LISTEN_HOST_CE)))
+    if (!(mask & (LISTEN_14443A | LISTEN_14443B | LISTEN_JEWEL | LISTEN_NDEF | LISTEN_HOST_CE | LISTEN_P2P)))
         return NOT_SUPPORTED;
     l = calloc(1, sizeof *l);
     l->rd = rd;
@@ -208,6 +213,8 @@ int nfcRegisterListener(reader *rd, void *ctx, uint16_t controller, uint32_t mas
     card = card_index(l->type);
     if ((mask & LISTEN_HOST_CE) && getenv("NFCAPI_READER"))
         pthread_create(&l->thread, NULL, run_reader, l);
+    else if ((mask & LISTEN_P2P) && getenv("NFCAPI_PEER"))
+        pthread_create(&l->thread, NULL, detect_peer, l);
     else if (card >= 0 && (mask & card_types[card].listen) && (!(mask & LISTEN_NDEF) || l->has_ndef))
         pthread_create(&l->thread, NULL, report_tag, l);
     *out = l;
@@ -334,4 +341,174 @@ int nfcTransmitPdu(listener *l, const uint8_t *data, uint16_t len)
     memcpy(l->resp, data, len);
     l->resp_len = len;
     return SUCCESS;
+}
+
+/*
+ * Peer-to-peer: the other NFC device is described by the text file named by $NFCAPI_PEER, and is
+ * in the field while that file exists:
+ *   uid  01FE0A0B0C0D0E0F                 (its NFCID, hex)
+ *   send <hex bytes>                      (data it sends once connected, one message a line)
+ * A P2P listener (initiator or target) sees it come into the field. It accepts a connect request,
+ * or connects to a listen request once in the field, then sends each message in frames of at
+ * most the connection's frame length, the next once the last is answered (nfcP2PDataResponse).
+ * Each frame transmitted to it is written, in hex, as one line of the same name plus ".out".
+ */
+enum { EV_CONNECTED = 5, EV_CONNECT_FAILED = 7, EV_DISCONNECTED = 8, EV_DATA_TRANSMITTED = 10,
+       EV_DATA_INDICATION = 11 };
+
+typedef struct p2p_connection {
+    reader *rd;
+    void *ctx;
+    event_cb cb;
+    char *path;
+    int max_frame, listening, connected, closing, transmitted, answered;
+    pthread_mutex_t lock;
+} p2p_connection;
+
+#pragma pack(push, 1)
+typedef struct { const uint8_t *data; uint16_t length, handle; } p2p_data_indication;
+#pragma pack(pop)
+
+static void *detect_peer(void *arg)
+{
+    listener *l = arg;
+    char line[256], word[16];
+    int skip;
+    FILE *f = NULL;
+    do usleep(50000); while (l->active && l->rd->alive && !(f = fopen(getenv("NFCAPI_PEER"), "r")));
+    if (!f) return NULL;
+    while (fgets(line, sizeof line, f))
+        if (sscanf(line, "%15s %n", word, &skip) == 1 && !strcmp(word, "uid"))
+            l->uid_len = (uint16_t)parse_hex(line + skip, l->uid, sizeof l->uid);
+    fclose(f);
+    l->type = l->mask & LISTEN_P2P;
+    return report_tag(l);
+}
+
+/* The peer's side of one connection: all its events are raised from this thread. */
+static void *run_peer(void *arg)
+{
+    p2p_connection *c = arg;
+    char line[2 * 4096 + 64], word[16];
+    uint8_t message[4096];
+    uint32_t status = SUCCESS;
+    p2p_data_indication ind = { message, 0, 0 };
+    int len = 0, sent = 0, skip, ev;
+    FILE *f = NULL;
+    while (c->path && !(f = fopen(c->path, "r")) && c->listening && !c->closing && c->rd->alive) usleep(50000);
+    pthread_mutex_lock(&c->lock);
+    c->connected = f != NULL;
+    ev = f ? EV_CONNECTED : c->closing ? EV_DISCONNECTED : EV_CONNECT_FAILED;
+    pthread_mutex_unlock(&c->lock);
+    c->cb(c->ctx, ev, NULL, &status);
+    pthread_mutex_lock(&c->lock);
+    while (c->connected && c->rd->alive) {
+        while (sent == len && c->answered && fgets(line, sizeof line, f))
+            if (sscanf(line, "%15s %n", word, &skip) == 1 && !strcmp(word, "send"))
+                len = parse_hex(line + skip, message, sizeof message), sent = 0;
+        if (c->closing) {
+            c->connected = 0;
+            ev = EV_DISCONNECTED;
+        } else if (c->transmitted) {
+            c->transmitted--;
+            ev = EV_DATA_TRANSMITTED;
+        } else if (sent < len && c->answered) {
+            ind.data = message + sent;
+            ind.length = (uint16_t)(len - sent < c->max_frame ? len - sent : c->max_frame);
+            sent += ind.length;
+            c->answered = 0;
+            ev = EV_DATA_INDICATION;
+        } else {
+            pthread_mutex_unlock(&c->lock);
+            usleep(10000);
+            pthread_mutex_lock(&c->lock);
+            continue;
+        }
+        pthread_mutex_unlock(&c->lock);
+        c->cb(c->ctx, ev, NULL, ev == EV_DATA_INDICATION ? (void *)&ind : &status);
+        pthread_mutex_lock(&c->lock);
+    }
+    pthread_mutex_unlock(&c->lock);
+    if (f) fclose(f);
+    return NULL;
+}
+
+/* Stays allocated: the provider may still call with its handle after the peer has gone. */
+static int p2p_request(reader *rd, void *ctx, event_cb cb, int32_t max_frame, int listening,
+                       p2p_connection **out)
+{
+    p2p_connection *c;
+    pthread_t thread;
+    if (!rd || !rd->alive) return INVALID_HANDLE;
+    if (!cb || !out || max_frame <= 0) return INVALID_PARAMETER;
+    c = calloc(1, sizeof *c);
+    c->rd = rd;
+    c->ctx = ctx;
+    c->cb = cb;
+    c->path = getenv("NFCAPI_PEER") ? strdup(getenv("NFCAPI_PEER")) : NULL;
+    c->max_frame = max_frame;
+    c->listening = listening;
+    c->answered = 1;
+    pthread_mutex_init(&c->lock, NULL);
+    pthread_create(&thread, NULL, run_peer, c);
+    pthread_detach(thread);
+    *out = c;
+    return SUCCESS;
+}
+
+int nfcP2PConnectRequest(reader *rd, void *ctx, event_cb cb, int32_t window, int32_t max_frame,
+                         int32_t offset, int32_t connectionless, uint8_t ssap, uint8_t dsap,
+                         p2p_connection **out)
+{
+    (void)window; (void)offset; (void)connectionless; (void)ssap; (void)dsap;
+    return p2p_request(rd, ctx, cb, max_frame, 0, out);
+}
+
+int nfcP2PListenRequest(reader *rd, void *ctx, event_cb cb, int32_t window, int32_t max_frame,
+                        int32_t offset, uint8_t ssap, uint8_t dsap, p2p_connection **out)
+{
+    (void)window; (void)offset; (void)ssap; (void)dsap;
+    return p2p_request(rd, ctx, cb, max_frame, 1, out);
+}
+
+/* The frame starts offset bytes into data; the peer records it before it is reported sent. */
+int nfcP2PDataRequest(p2p_connection *c, const uint8_t *data, int32_t length, int32_t offset)
+{
+    char out[4096];
+    FILE *o;
+    int status = SUCCESS;
+    if (!c) return INVALID_HANDLE;
+    if (length < 0 || length > c->max_frame) return INVALID_PARAMETER;
+    pthread_mutex_lock(&c->lock);
+    if (!c->connected || c->closing) status = INVALID_STATE;
+    else if (snprintf(out, sizeof out, "%s.out", c->path), !(o = fopen(out, "a"))) status = FAILED;
+    else {
+        for (int i = 0; i < length; i++) fprintf(o, "%02X", data[offset + i]);
+        fputc('\n', o);
+        fclose(o);
+        c->transmitted++;
+    }
+    pthread_mutex_unlock(&c->lock);
+    return status;
+}
+
+/* The received frame is answered: the peer may send its next one. */
+int nfcP2PDataResponse(p2p_connection *c)
+{
+    if (!c) return INVALID_HANDLE;
+    pthread_mutex_lock(&c->lock);
+    c->answered = 1;
+    pthread_mutex_unlock(&c->lock);
+    return SUCCESS;
+}
+
+int nfcP2PDisconnectRequest(p2p_connection *c)
+{
+    int status;
+    if (!c) return INVALID_HANDLE;
+    pthread_mutex_lock(&c->lock);
+    status = c->closing ? INVALID_STATE : SUCCESS;
+    c->closing = 1;
+    pthread_mutex_unlock(&c->lock);
+    return status;
 }
