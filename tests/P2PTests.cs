@@ -27,6 +27,7 @@ namespace Tests
             var connected = new ManualResetEvent(false);
             var indicated = new ManualResetEvent(false);
             var transmitted = new ManualResetEvent(false);
+            var disconnected = new ManualResetEvent(false);
             NfcP2PHandler onPeer = (s, a) => { provider = (NfcapiProvider)s; detected = a; seen.Set(); };
             NfcDiscoveryManager.OnP2pPeerDetected += onPeer;
             Environment.SetEnvironmentVariable("NFCAPI_PEER", peer);
@@ -42,6 +43,7 @@ namespace Tests
                 connection.OnConnected += (s, a) => connected.Set();
                 connection.OnDataIndication += (s, a) => { received = Encoding.ASCII.GetString(a.Data, 0, a.Size); indicated.Set(); };
                 connection.OnDataTransmitted += (s, a) => transmitted.Set();
+                connection.OnDisconnected += (s, a) => disconnected.Set();
                 connection.Connect(1, 128, 0x10, 0x20, false);
                 Assert.True(connected.WaitOne(10000), "not connected");
                 connection.Transmit(Encoding.ASCII.GetBytes("Hi"));
@@ -50,6 +52,7 @@ namespace Tests
                 Assert.Equal("Hello", received);
                 Assert.Equal(new[] { "4869" }, File.ReadAllLines(peer + ".out"));
                 connection.Disconnect(0);
+                Assert.True(disconnected.WaitOne(10000), "not disconnected");
             }
             finally
             {

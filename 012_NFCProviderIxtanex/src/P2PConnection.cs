@@ -294,9 +294,8 @@ namespace NFC.Provider.Ixtanex
                     /*=======*/
                     case NfcapiEvent.ConnectFailed:
                         {
-                            // No event is raised here; OnConnectFailed fires only from the Connect
-                            // and Listen exception paths.
                             mState = P2PState.idle;
+                            onHandleConnectFailed(System.Runtime.InteropServices.Marshal.ReadInt32(param));
                         }
                         break;
                     /*=======*/
@@ -306,9 +305,8 @@ namespace NFC.Provider.Ixtanex
                     /*=======*/
                     case NfcapiEvent.Disconnected:
                         {
-                            // Only the state changes; onHandleDisconnected is not called, so the
-                            // transmit queue is kept and OnDisconnected does not fire.
                             mState = P2PState.idle;
+                            onHandleDisconnected(System.Runtime.InteropServices.Marshal.ReadInt32(param));
                         }
                         break;
                     /*=======*/
