@@ -4,10 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using NFC;
+using NFC.Ce;
 using NFC.Iso14443;
 using NFC.Mifare;
 using NFC.MifareUL;
 using NFC.Ndef;
+using NFC.Provider;
+using NFC.Provider.Ixtanex;
 using Xunit;
 
 namespace Tests
@@ -21,7 +24,10 @@ namespace Tests
         /// <summary>The manager is static: one instance for the whole class.</summary>
         public class Manager : IDisposable
         {
-            public Manager()
+            public Manager() { Create(); }
+
+            /// <summary>Creates the manager and waits for its provider's init.</summary>
+            public static void Create()
             {
                 NfcDiscoveryManager.CreateInstance();
                 for (int i = 0; i < 100 && NfcDiscoveryManager.SupportedTypes == null; i++)
@@ -30,6 +36,9 @@ namespace Tests
 
             public void Dispose() { NfcDiscoveryManager.ReleaseInstance(); }
         }
+
+        /// <summary>The provider's readers as a program makes them on a started tag listener.</summary>
+        static readonly INfcProvider Readers = new NfcapiProvider();
 
         readonly List<INfcListener> mStarted = new List<INfcListener>();
 
@@ -99,6 +108,49 @@ namespace Tests
         }
 
         [Fact]
+        public void MifareReaderAuthenticatesWithKeyB()
+        {
+            Detect("type mifare1k\nuid 04A1B2C3\nmem 64 3132333435363738393A3B3C3D3E3F40\n"
+                   + "mem 112 A0A1A2A3A4A5 FF078069 B0B1B2B3B4B5\n",
+                   () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
+            var reader = Readers.CreateMifareReader((ITagListener)mStarted[0]);
+            Assert.Throws<NfcAuthenticationException>(() => reader.AuthenticateB(4, Hex("A0A1A2A3A4A5")));
+            reader.AuthenticateB(4, Hex("B0B1B2B3B4B5"));
+            Assert.Equal(Hex("3132333435363738393A3B3C3D3E3F40"), reader.Read(4));
+        }
+
+        [Fact]
+        public void TagTakenAwayIsReportedWithItsTypeUidAndConnection()
+        {
+            string card = null;
+            var tag = Detect("type mifare1k\nuid 04A1B2C3\n", () =>
+            {
+                card = Environment.GetEnvironmentVariable("NFCAPI_CARD");
+                return NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k);
+            });
+            var removed = TakeAway(card);
+            Assert.Equal(NfcTargetType.MifareStd1k, removed.CardType);
+            Assert.Equal(Hex("04A1B2C3"), removed.UID.Uid);
+            Assert.Same(tag.Connection, removed.Connection);
+        }
+
+        /// <summary>Deletes the card's file and waits for the removal the manager reports.</summary>
+        static NfcTagEventArgs TakeAway(string card)
+        {
+            NfcTagEventArgs removed = null;
+            var gone = new ManualResetEvent(false);
+            NfcTagIndicationHandler onRemoved = (s, a) => { removed = a; gone.Set(); };
+            NfcDiscoveryManager.OnTagRemoved += onRemoved;
+            try
+            {
+                File.Delete(card);
+                Assert.True(gone.WaitOne(10000), "no removal reported");
+                return removed;
+            }
+            finally { NfcDiscoveryManager.OnTagRemoved -= onRemoved; }
+        }
+
+        [Fact]
         public void UltralightIsReadAndWritten()
         {
             var tag = Detect("type ultralight\nuid 04112233445566\nmem 16 CAFEBABE 01020304\n",
@@ -107,6 +159,9 @@ namespace Tests
             Assert.Equal(Hex("CAFEBABE0102"), card.Read(0, 6));
             card.Write(5, Hex("AABBCC"));
             Assert.Equal(Hex("CAFEBABE 01AABBCC"), card.Transceive(Hex("3004")).Take(8));
+            var page = new byte[16];
+            Assert.True(Readers.CreateUltraligthReader((ITagListener)mStarted[0]).Read(4, page, 0, 16));
+            Assert.Equal(Hex("CAFEBABE 01AABBCC"), page.Take(8));
         }
 
         [Fact]
@@ -121,8 +176,10 @@ namespace Tests
         [Fact]
         public void NdefMessageIsReadFromAndWrittenToATag()
         {
+            mStarted.Add(NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
             var tag = Detect("type ultralight\nuid 04112233445566\nndef D1 01 03 54 02 68 69\n",
                              () => { NfcDiscoveryManager.StartNdefReader(); return null; });
+            Assert.Throws<InvalidOperationException>(() => NfcDiscoveryManager.StartNdefReader());
             Assert.Equal(NfcTargetType.NdefMifareUL, tag.CardType);
             var card = (INdefConnection)tag.Connection;
             Assert.Equal(Hex("02 68 69"), card.Message[0].PayLoad);
@@ -145,10 +202,76 @@ namespace Tests
             Assert.Equal(Hex("02 68 69"), message[0].PayLoad);
             Assert.Equal(300, message[1].PayloadLength);
             Assert.Equal(data.Skip(2), message.Data);
+            Assert.Equal(Hex("D1 01 05 54 02 65 6E 68 69"), new NdefRecordText("hi").Data);
+            Assert.Equal(Hex("D1 01 02 55 23 78"), new NdefRecordUri("URN:nfc:x").Data);
+            Assert.Equal(Hex("C1 01 00 00 00 01 54 41"), new NdefMessage(Hex("C1 01 00 00 00 01 54 41")).Data);
+            mime.PayLoad = Hex("01");
+            Assert.Equal(Hex("D2 03 01 61 2F 62 01"), mime.Data);
+        }
+
+        [Fact]
+        public void NdefRecordReaderIsToldOnlyOfMessagesHoldingItsRecordType()
+        {
+            var seen = new List<string>();
+            NfcNdefRecordHandler onNdef = (s, a) => { lock (seen) seen.Add(BitConverter.ToString(a.UID.Uid)); };
+            NfcDiscoveryManager.OnNdefRecordDetected += onNdef;
+            try
+            {
+                Restart();
+                Detect("type ultralight\nuid 02\nndef 91 01 03 54 02 68 69 52 03 01 61 2F 62 00\n",
+                       () => { NfcDiscoveryManager.StartNdefRecordReader(NdefRecordType.Mime); return null; });
+                Assert.Throws<InvalidOperationException>(() => NfcDiscoveryManager.StartNdefRecordReader(NdefRecordType.Mime));
+                Restart();
+                var card = TempFile("type ultralight\nuid 01\nndef D1 01 03 54 02 68 69\n");
+                Environment.SetEnvironmentVariable("NFCAPI_CARD", card);
+                NfcDiscoveryManager.StartNdefRecordReader(NdefRecordType.Mime);
+                Environment.SetEnvironmentVariable("NFCAPI_CARD", null);
+                // Its removal follows its detection, which the pool then handles before a later tag reader's.
+                TakeAway(card);
+                Detect("type mifare1k\nuid 03\n", () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
+                lock (seen) Assert.Equal(new[] { "02" }, seen);
+            }
+            finally
+            {
+                Restart();
+                NfcDiscoveryManager.OnNdefRecordDetected -= onNdef;
+            }
+        }
+
+        /// <summary>Releases the manager and creates it again: no listener of an earlier test remains.</summary>
+        static void Restart()
+        {
+            NfcDiscoveryManager.ReleaseInstance();
+            Manager.Create();
         }
 
         [Fact]
         public void Type4CardEmulationAnswersSelectAndReadBinary()
+        {
+            Emulate(new NdefMessage(Hex("D1 01 03 54 02 68 69")), "00B0000002\n00B0000207\n", null,
+                    "00079000", "D1010354026869" + "9000");
+        }
+
+        [Fact]
+        public void Type4CardEmulationHoldsALongMessageTheReaderReadsAndUpdatesPastByte255()
+        {
+            var payload = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
+            NdefMessage changed = null;
+            var emulation = Emulate(new NdefMessage(new[] { new NdefRecord(NdefRecordType.Mime, "a/b", null, payload) }),
+                                    "00D6010102AABB\n00B0010004\n00D60000020135\n", (s, a) => changed = a.Message,
+                                    "9000", "F5AABBF8" + "9000", "9000");
+            payload[246] = 0xAA;
+            payload[247] = 0xBB;
+            Assert.Equal(payload, emulation.Message[0].PayLoad);
+            Assert.Equal(payload, changed[0].PayLoad);
+        }
+
+        /// <summary>
+        /// Emulates a type-4 tag holding the message; the simulated reader selects the NDEF application
+        /// and file, then sends the given commands, whose answers must be those expected.
+        /// </summary>
+        IIso14443NdefCardEmulation Emulate(NdefMessage message, string commands, OnTagContentsChangedHandler onChanged,
+                                           params string[] answers)
         {
             var reader = Path.GetTempFileName();
             File.Delete(reader);
@@ -157,12 +280,15 @@ namespace Tests
             {
                 var emulation = NfcDiscoveryManager.StartNdefIso14443ACardEmulation(new NfcUid(Hex("08112233")), 0x20, 0x0004);
                 mStarted.Add(emulation.Listener);
-                emulation.Message = new NdefMessage(Hex("D1 01 03 54 02 68 69"));
-                File.WriteAllText(reader + ".in", "00A4040007D2760000850100\n00A4000C02E104\n00B0000002\n00B0000207\n");
+                emulation.Message = message;
+                if (onChanged != null)
+                    emulation.OnTagContentsChanged += onChanged;
+                File.WriteAllText(reader + ".in", "00A4040007D2760000850100\n00A4000C02E104\n" + commands);
                 File.Move(reader + ".in", reader);
                 for (int i = 0; i < 100 && !File.Exists(reader + ".out"); i++)
                     Thread.Sleep(100);
-                Assert.Equal(new[] { "9000", "9000", "00079000", "D1010354026869" + "9000" }, File.ReadAllLines(reader + ".out"));
+                Assert.Equal(new[] { "9000", "9000" }.Concat(answers), File.ReadAllLines(reader + ".out"));
+                return emulation;
             }
             finally { Environment.SetEnvironmentVariable("NFCAPI_READER", null); }
         }
@@ -180,6 +306,20 @@ namespace Tests
             Assert.Throws<NotSupportedException>(() => NfcDiscoveryManager.StartTagReader(NfcTargetType.Felica));
             mStarted.Add(NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd4k));
             Assert.Throws<InvalidOperationException>(() => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd4k));
+        }
+
+        [Fact]
+        public void ANewInstanceWaitsForItsOwnProvidersInit()
+        {
+            NfcDiscoveryManager.ReleaseInstance();
+            try
+            {
+                Assert.Null(NfcDiscoveryManager.SupportedTypes);
+                Assert.Throws<NfcNoProviderException>(() => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
+            }
+            finally { Manager.Create(); }
+            var tag = Detect("type mifare1k\nuid 04A1B2C3\n", () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
+            Assert.Equal(Hex("04A1B2C3"), tag.UID.Uid);
         }
 
         [Fact]

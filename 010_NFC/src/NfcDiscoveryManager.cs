@@ -103,6 +103,9 @@ namespace NFC
           mProvider.OnDoneCompleted -= new NfcProviderHandler(onProviderDoneCompleted);
           mProvider.OnInitCompleted -= new NfcProviderHandler(onProviderInitCompleted);
           mProvider.Done();
+          // Done's completion is not heard here, so a new instance waits for its own provider's init.
+          mProviderInitialized = false;
+          mSupportedTagTypes = null;
         }
         mManager = null;
       }
@@ -173,7 +176,7 @@ namespace NFC
     }
     /// <summary>
     /// Starts the shared NDEF listener only if none is pending, then registers the record type on
-    /// top of it.
+    /// top of it; under the lock, so a tag the new listener finds at once waits for the record type.
     /// </summary>
     public static void StartNdefRecordReader(NfcTargetType tagType, NdefRecordType recordType)
     {
@@ -187,11 +190,14 @@ namespace NFC
         throw new InvalidOperationException("! Listener with given record type already pending");
       }
 
-      if (!isNdefListenerPending)
+      lock (mLock)
       {
-        startNdefListener(tagType);
+        if (!isNdefListenerPending)
+        {
+          startNdefListener(tagType);
+        }
+        addNdefListener(recordType);
       }
-      addNdefListener(recordType);
     }
 
     /// <summary>
@@ -354,6 +360,7 @@ namespace NFC
       checkListener(listener);
       mListenerList.Remove(listener);
       mListenTypes.Remove(listener);
+      mNdefRecordList.RemoveAll(r => r.Listener == listener);
       mProvider.FreeListener(listener);
     }
 
@@ -425,17 +432,18 @@ namespace NFC
 
     private static bool isListening(NdefRecordType recordType)
     {
-      return false;
+      return mNdefRecordList.Exists(r => r.RecordType == recordType);
     }
 
     /// <summary>
-    /// True when the type of a started listener lies within the given type.
+    /// True when the type of a started listener of the same kind (tag or NDEF) lies within the
+    /// given type.
     /// </summary>
     private static bool isListening(NfcTargetType type)
     {
       foreach (NfcTargetType t in mListenTypes.Values)
       {
-        if ((t & type) == t)
+        if ((t & type) == t && (t & NfcTargetType.Ndef) == (type & NfcTargetType.Ndef))
           return true;
       }
       return false;
@@ -520,6 +528,7 @@ namespace NFC
     {
       if (OnTagRemoved != null)
       {
+        OnTagRemoved(mManager, new NfcTagEventArgs(args.CardType, args.UID, mConnection));
       }
     }
 
@@ -592,6 +601,15 @@ namespace NFC
 
       // A new NDEF connection is built for each detection and is not stored by the manager.
       IRfidTagConnection conn = new NdefConnection(mProvider.CreateNdefReader(sender as INdefListener), (((NfcTagEventArgs)args).CardType), ((NfcTagEventArgs)args).UID);
+      // Record readers on this listener are told only of messages holding one of their record types.
+      lock (mLock)
+      {
+        if (mNdefRecordList.Exists(r => r.Listener == sender) &&
+            !mNdefRecordList.Exists(r => r.Listener == sender && Array.IndexOf(((INdefConnection)conn).Message.RecordTypes, r.RecordType) >= 0))
+        {
+          return;
+        }
+      }
 
       OnNdefRecordDetected(mManager, new NfcTagEventArgs(((NfcTagEventArgs)args).CardType, ((NfcTagEventArgs)args).UID, conn));
 
@@ -643,11 +661,12 @@ namespace NFC
 
     private static void addNdefListener(NdefRecordType type)
     {
+      mNdefRecordList.Add(new NdefRecordListener(type, (INdefListener)mListenerList.Find(l => l is INdefListener)));
     }
 
     private static bool isNdefListenerPending
     {
-      get { return false; }
+      get { return mListenerList.Exists(l => l is INdefListener); }
     }
     private static void startTagPolling()
     {

@@ -42,7 +42,10 @@ namespace NFC.Provider.Ixtanex
         /*=======================================================================*/
         public void AuthenticateB(int blockIndex, byte[] key)
         {
-            /* not supported */
+            pdu[0] = MIFARE_AUTHENT_B;
+            pdu[1] = (byte)blockIndex;
+            Array.Copy(key, 0, pdu, 2, 6);
+            Transceive(pdu, 0, 8);
         }
         /*=======================================================================*/
         public void Write(int blockIndex, byte[] data, int offset)

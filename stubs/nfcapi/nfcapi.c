@@ -9,7 +9,9 @@
  *   mem  <byte offset> <hex bytes>        (card memory, zero elsewhere)
  *   ndef <hex bytes>                      (the NDEF message the card holds, if any)
  * Mifare Classic keys are those in each sector trailer of that memory; Ultralight pages are 4 bytes;
- * DESFire and ISO 14443-B cards answer READ BINARY / UPDATE BINARY on their memory.
+ * DESFire and ISO 14443-B cards answer READ BINARY / UPDATE BINARY on their memory. Writes change
+ * only the listener's copy of the card, never the file. Deleting the file takes the card away: each
+ * listener it was reported to gets the removal event.
  * A host card emulation listener meets a simulated reader: it waits for the file named by
  * $NFCAPI_READER (one command APDU in hex a line), sends each command to the emulation and writes
  * the answers, one a line, to the same name plus ".out".
@@ -23,7 +25,7 @@
 
 enum { SUCCESS = 0, FAILED = 1, ALREADY_INITIALIZED = 3, INVALID_HANDLE = 5, INVALID_PARAMETER = 6,
        AUTHENTICATION_FAILED = 8, NOT_SUPPORTED = 10, INVALID_STATE = 11 };
-enum { EV_TAG_DETECTED = 1, EV_READER_REQUEST = 12 };
+enum { EV_TAG_DETECTED = 1, EV_TAG_REMOVED = 2, EV_READER_REQUEST = 12 };
 /* listen mask bits and tag type bits, as NfcNative declares them */
 enum { LISTEN_14443A = 0x1, LISTEN_14443B = 0x2, LISTEN_JEWEL = 0x400, LISTEN_NDEF = 0x8000,
        LISTEN_HOST_CE = 0x100000 | 0x200000 };
@@ -36,6 +38,7 @@ typedef struct reader { event_cb cb; void *ctx; int alive; } reader;
 
 typedef struct listener {
     reader *rd;
+    char card[4096];
     void *ctx;
     uint32_t mask, type;
     uint8_t uid[16];
@@ -85,6 +88,7 @@ static void load_card(listener *l)
     char line[3 * MEM_SIZE], word[16], *rest;
     int offset, skip;
     if (!f) return;
+    snprintf(l->card, sizeof l->card, "%s", path);
     while (fgets(line, sizeof line, f)) {
         if (sscanf(line, "%15s %n", word, &skip) < 1) continue;
         rest = line + skip;
@@ -105,7 +109,8 @@ static void load_card(listener *l)
     fclose(f);
 }
 
-/* The card enters the field: reported to the listener from this thread. */
+/* The card enters the field, then leaves it when its file is deleted: both reported to the
+ * listener from this thread. */
 static void *report_tag(void *arg)
 {
     listener *l = arg;
@@ -113,6 +118,8 @@ static void *report_tag(void *arg)
     memcpy(ind.uid, l->uid, sizeof ind.uid);
     if (l->mask & LISTEN_NDEF) ind.type |= TAG_NDEF;
     if (l->active) l->rd->cb(l->rd->ctx, EV_TAG_DETECTED, l->ctx, &ind);
+    while (l->active && l->rd->alive && access(l->card, F_OK) == 0) usleep(50000);
+    if (l->active && l->rd->alive) l->rd->cb(l->rd->ctx, EV_TAG_REMOVED, l->ctx, NULL);
     return NULL;
 }
 
@@ -305,6 +312,19 @@ int nfcExchangePdu(listener *l, const uint8_t *in, uint16_t len, uint8_t *out, u
     case 0x80: case 0x2: return exchange_iso(l, in, len, out, out_len);
     default: return NOT_SUPPORTED;
     }
+}
+
+/* Ultralight READ from the given page: 16 bytes, of which the first length are given. */
+int nfcUltralightRead(listener *l, uint16_t page, uint8_t *data, uint16_t length)
+{
+    uint8_t in[2] = { 0x30, (uint8_t)page }, out[16];
+    uint16_t out_len;
+    int status;
+    if (!l) return INVALID_HANDLE;
+    if (l->type != 0x40 || page >= 16 || length > 16) return INVALID_PARAMETER;
+    status = exchange_ultralight(l, in, 2, out, &out_len);
+    memcpy(data, out, length);
+    return status;
 }
 
 int nfcReadNdefMessage(listener *l, uint8_t *data, uint16_t *len)

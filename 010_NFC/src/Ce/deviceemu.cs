@@ -203,7 +203,7 @@ namespace NFC.Ce
 				// READ BINARY 
 				case ISO_CMD_READ:
 				{
-					readBinary(pdu[3], pdu[4]);
+					readBinary(pdu[2] << 8 | pdu[3], pdu[4]);
 					break;
 				}
 				// WRITE BINARY 
@@ -213,7 +213,7 @@ namespace NFC.Ce
 						notSupportedResponse();
 						break;
 					}
-					updateBinary(pdu[3], pdu, 5, pdu[4]);
+					updateBinary(pdu[2] << 8 | pdu[3], pdu, 5, pdu[4]);
 					break;
 				}
 				default:
@@ -371,7 +371,7 @@ namespace NFC.Ce
 				{
 					if (addressOffset == 0 && length >= 2)
 					{
-						bytesWritten = data[offset+1];
+						bytesWritten = data[offset] << 8 | data[offset+1];
 						Debug.WriteLine(String.Format("Write CC {0:X2} {1:X2}", data[offset], bytesWritten));
 
 						if (bytesWritten == 0)
@@ -401,7 +401,9 @@ namespace NFC.Ce
 
 		private NdefMessage getNdefMessage()
 		{
-			NdefMessage message = new NdefMessage();
+			// the NDEF file starts with its two-byte length (NLEN)
+			int length = mMemory[NFC_PAYLOAD_OFFSET] << 8 | mMemory[NFC_PAYLOAD_OFFSET + 1];
+			NdefMessage message = length == 0 ? new NdefMessage() : new NdefMessage(mMemory, NFC_PAYLOAD_OFFSET + 2, length);
 			return message;
 		}
 

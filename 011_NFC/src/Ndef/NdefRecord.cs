@@ -57,7 +57,7 @@ namespace NFC.Ndef
         public NdefRecord()
         {
             mRecordType = NdefRecordType.Empty;
-            mHeader = 0;
+            mHeader = 0x10;
             mRecordSize = 3;
         }
 
@@ -141,8 +141,8 @@ namespace NFC.Ndef
             data[index++] = mHeader;
             data[index++] = mTypeSize;
 
-            // A payload of up to 255 bytes is written with a one-byte length.
-            if (mPayloadLength <= 0xff)
+            // A short record (SR set) is written with a one-byte length.
+            if ((mHeader & 0x10) != 0)
             {
 
                 data[index++] = (byte)mPayloadLength;
@@ -230,9 +230,6 @@ namespace NFC.Ndef
                 throw new NfcIllegalArgumentException("! illegal length/offset info");
             }
 
-            int         oldPayloadLength;
-
-            oldPayloadLength = mPayloadLength;
             if (mPayLoad == null)
             {
                 mPayLoad = new byte[length];
@@ -252,7 +249,7 @@ namespace NFC.Ndef
                 mRecordSize += length;
             }
             // check payload length format
-            if (mPayloadLength > 255 && oldPayloadLength <= 255)
+            if (mPayloadLength > 255 && (mHeader & 0x10) != 0)
             {
                 // if short record - change to long record
                 mRecordSize += 3;
@@ -282,9 +279,11 @@ namespace NFC.Ndef
         public byte[] PayLoad
         {
             get { return mPayLoad; }
-            // Assigning replaces the payload. Null leaves the payload empty.
+            // Assigning replaces the payload, as a short record again. Null leaves the payload empty.
             set
             {
+                mRecordSize -= (mHeader & 0x10) != 0 ? mPayloadLength : mPayloadLength + 3;
+                mHeader |= 0x10;
                 mPayLoad = null;
                 mPayloadLength = 0;
                 AppendPayload(value);

@@ -1,11 +1,13 @@
 namespace NFC.Ndef
 {
     /// <summary>
-    /// Built through the base default constructor, so it starts as an Empty record of size 3.
+    /// NFC Forum well-known text record "T": the status byte (UTF-8, language code length 2), the
+    /// language code "en", then the text in UTF-8.
     /// </summary>
     public class NdefRecordText : NdefRecord
     {
         public NdefRecordText(string text)
+            : base(NdefRecordType.NfcForumRtd, "T", null, System.Text.Encoding.UTF8.GetBytes("\u0002en" + text))
         {
         }
     }

@@ -48,7 +48,8 @@ namespace NFC.Ndef
     }
 
     /// <summary>
-    /// Ndef Record, containing Uri optimized data type
+    /// Ndef Record, containing Uri optimized data type: the NFC Forum well-known record "U", whose
+    /// payload is the prefix code and then the rest of the URI in UTF-8
     /// </summary>
     public class NdefRecordUri : NdefRecord
     {
@@ -66,22 +67,26 @@ namespace NFC.Ndef
         /// <summary>
         /// constructor with absulte path containing known Uri types
         /// </summary>
-        public NdefRecordUri( string name )
+        public NdefRecordUri( string name ) : base(NdefRecordType.NfcForumRtd, "U", null, null)
         {
+            int prefixLength;
             if (mValidTypes == null)
             {
                 createReferenceTable();
             }
-            mType = getType(name);
+            mType = getType(name, out prefixLength);
+            mName = name.Substring(prefixLength);
+            setPayload();
         }
 
         /// <summary>
         /// This constructor takes the prefix type as given and does not build the table.
         /// </summary>
-        public NdefRecordUri( string name, NdefUri uriType )
+        public NdefRecordUri( string name, NdefUri uriType ) : base(NdefRecordType.NfcForumRtd, "U", null, null)
         {
             mType = uriType;
             mName = name;
+            setPayload();
         }
 
         #endregion
@@ -90,23 +95,45 @@ namespace NFC.Ndef
         public string Text
         {
             get { return mName; }
-            set { mName = value; }
+            set { mName = value; setPayload(); }
         }
 
         public NdefUri Type
         {
             get { return mType; }
-            set { mType = value; }
+            set { mType = value; setPayload(); }
         }
         #endregion
 
         #region local methods
 
-        private NdefUri getType(string url)
+        /// <summary>
+        /// The longest prefix of the table that the URI starts with gives the code.
+        /// </summary>
+        private NdefUri getType(string url, out int prefixLength)
         {
+            NdefUri type = NdefUri.None;
             // Lowercased so that prefix matching ignores case.
             url = url.ToLower();
-            return NdefUri.None;
+            prefixLength = 0;
+            foreach (KeyValuePair<string, NdefUri> prefix in mValidTypes)
+            {
+                if (prefix.Key.Length > prefixLength && url.StartsWith(prefix.Key))
+                {
+                    prefixLength = prefix.Key.Length;
+                    type = prefix.Value;
+                }
+            }
+            return type;
+        }
+
+        private void setPayload()
+        {
+            byte[] text = System.Text.Encoding.UTF8.GetBytes(mName);
+            byte[] payload = new byte[text.Length + 1];
+            payload[0] = (byte)mType;
+            Array.Copy(text, 0, payload, 1, text.Length);
+            PayLoad = payload;
         }
 
         private void createReferenceTable()
@@ -116,17 +143,17 @@ namespace NFC.Ndef
             mValidTypes.Add("https://www.", NdefUri.HttpsWww);
             mValidTypes.Add("http://", NdefUri.Http);
             mValidTypes.Add("https://", NdefUri.Https);
-            mValidTypes.Add("tel", NdefUri.Tel);
+            mValidTypes.Add("tel:", NdefUri.Tel);
             mValidTypes.Add("mailto:", NdefUri.Mailto);
             mValidTypes.Add("ftp://anonymous:anonymous@",NdefUri.FtpAnonymous);
             mValidTypes.Add("ftp://ftp.", NdefUri.FtpFtp);
-            mValidTypes.Add("ftps//:", NdefUri.Ftps);
+            mValidTypes.Add("ftps://", NdefUri.Ftps);
             mValidTypes.Add("sftp://", NdefUri.Sftp);
             mValidTypes.Add("smb://", NdefUri.Smb);
             mValidTypes.Add("nfs://", NdefUri.Nfs);
             mValidTypes.Add("ftp://", NdefUri.Ftp);
             mValidTypes.Add("dav://", NdefUri.Dav);
-            mValidTypes.Add("news://", NdefUri.News);
+            mValidTypes.Add("news:", NdefUri.News);
             mValidTypes.Add("telnet://", NdefUri.Telnet);
             mValidTypes.Add("imap:", NdefUri.Imap);
             mValidTypes.Add("rtsp://", NdefUri.Rtsp);
@@ -134,18 +161,19 @@ namespace NFC.Ndef
             mValidTypes.Add("pop:", NdefUri.Pop);
             mValidTypes.Add("sip:", NdefUri.Sip);
             mValidTypes.Add("sips:", NdefUri.Sips);
-            mValidTypes.Add("tftp", NdefUri.Tftp);
+            mValidTypes.Add("tftp:", NdefUri.Tftp);
             mValidTypes.Add("btspp://",NdefUri.Btspp);
             mValidTypes.Add("btl2cap://",NdefUri.Btl2cap);
+            mValidTypes.Add("btgoep://",NdefUri.Btgoep);
             mValidTypes.Add("tcpobex://",NdefUri.TcpObex);
             mValidTypes.Add("irdaobex://",NdefUri.IrdaObex);
             mValidTypes.Add("file://", NdefUri.File);
             mValidTypes.Add("urn:epc:id:", NdefUri.UrnEpcEid);
-            mValidTypes.Add("urn:epc:tag", NdefUri.UrnEpcTag);
-            mValidTypes.Add("urn:epc:pat", NdefUri.UrnEpcPat);
-            mValidTypes.Add("urn:epc:raw", NdefUri.UrnEpcRaw);
-            mValidTypes.Add("urn:epc", NdefUri.UrnEpc);
-            mValidTypes.Add("urn:nfc", NdefUri.UrnNfc);
+            mValidTypes.Add("urn:epc:tag:", NdefUri.UrnEpcTag);
+            mValidTypes.Add("urn:epc:pat:", NdefUri.UrnEpcPat);
+            mValidTypes.Add("urn:epc:raw:", NdefUri.UrnEpcRaw);
+            mValidTypes.Add("urn:epc:", NdefUri.UrnEpc);
+            mValidTypes.Add("urn:nfc:", NdefUri.UrnNfc);
         }
 
         #endregion
