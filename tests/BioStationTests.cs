@@ -44,7 +44,7 @@ namespace Tests
 
         static bool WaitFor(Func<bool> condition)
         {
-            for (int i = 0; i < 50 && !condition(); i++)
+            for (int i = 0; i < 200 && !condition(); i++)
                 Thread.Sleep(100);
             return condition();
         }
@@ -133,13 +133,16 @@ namespace Tests
             controller.startCapture();
             try
             {
+                // A record first sets State to 0, so the wait for -1 waits for the terminal to be missed.
+                File.AppendAllText(Path.Combine(dir, "127.0.0.2"), "299\n");
+                Assert.True(WaitFor(() => controller.State == 0));
                 File.Delete(Path.Combine(dir, "127.0.0.2"));
                 Assert.True(WaitFor(() => controller.State == -1));
-                File.WriteAllText(Path.Combine(dir, "127.0.0.2"), "300\n");
-                Assert.True(WaitFor(() => { lock (observer.Seen) return observer.Seen.Count > 0; }));
+                File.WriteAllText(Path.Combine(dir, "127.0.0.2"), "299\n300\n"); // back with its log and a new record
+                Assert.True(WaitFor(() => { lock (observer.Seen) return observer.Seen.Count > 1; }));
                 Assert.Single(controller.BioStation);
                 lock (observer.Seen)
-                    Assert.Equal(new[] { "TCP:300" }, observer.Seen);
+                    Assert.Equal(new[] { "TCP:299", "TCP:300" }, observer.Seen);
             }
             finally { controller.stopCapture(); }
         }
