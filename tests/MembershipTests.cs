@@ -170,6 +170,8 @@ namespace Tests
             Do(() => main.Timer1.Enabled = true);
             Wait(() => main.btStop.Enabled && main.lbIdentifyMsg1.Text.StartsWith("등록된 지문을"));
             Assert.True(File.Exists("DataBase/FingerDatabase.db"));
+            string time = Get(() => main.lbTime.Text);
+            Wait(() => main.lbTime.Text != time); // the clock goes on while it identifies
             Do(main.Close);
             Assert.True(Get(() => main.Visible));
         }

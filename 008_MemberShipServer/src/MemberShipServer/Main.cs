@@ -994,13 +994,13 @@ namespace MemberShipServer
 		private void Timer1_Tick(object sender, EventArgs e)
 		{
 			// iStarted makes the first tick the only one that opens the device and starts
-			// identifying. Identify runs its own DoEvents loop, so later ticks still fire while it
-			// runs.
+			// identifying. Identify is posted to run after this tick returns (in its own DoEvents
+			// loop), because Mono fires no tick of a timer whose previous tick hasn't returned.
 			if(iStarted == 0)
             {
                 iStarted = 1;
                 if(OpenDevice() == true)
-				  Identify();
+				  BeginInvoke(new MethodInvoker(Identify));
  
             }
 
@@ -1029,7 +1029,7 @@ namespace MemberShipServer
 			{
 				if ((this.btIdentify.Enabled == true && this.btStop.Enabled == false) && bMenuIn == false)
 				{
-					Identify();
+					BeginInvoke(new MethodInvoker(Identify));
 				}
 			}
 		 
