@@ -75,7 +75,7 @@ namespace Tests
             Do(() => main.btStop.PerformClick());
             Wait(() => !main.btStop.Enabled);
             main.BeginInvoke(new Action(main.Close));
-            ui.Join(30000);
+            Assert.True(ui.Join(30000));
         }
 
         void Do(Action a) => main.Invoke(a);
@@ -245,11 +245,13 @@ namespace Tests
             Connect();
             Register("M001", "Kim", 1);
             ToolStripItemCollection menu = Get(() => main.btManagement.ContextMenuStrip.Items);
+            IAsyncResult click = null; // done once the menu item's ShowDialog has returned
 
             Form Open(int item, string type)
             {
+                if (click != null) Wait(() => click.IsCompleted);
                 Do(() => main.btManagement.PerformClick());
-                Post(() => menu[item].PerformClick());
+                click = main.BeginInvoke(new Action(() => menu[item].PerformClick()));
                 Wait(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == type));
                 return Get(() => Application.OpenForms.Cast<Form>().First(f => f.GetType().Name == type));
             }
@@ -270,7 +272,10 @@ namespace Tests
                 setup.Controls.OfType<TextBox>().Single().Text = "Gym 1";
                 setup.Controls.OfType<Button>().Single().PerformClick();
             });
-            Wait(() => !setup.Visible);
+            // Closing the program while the dialog's ShowDialog is still unwinding would be taken by that
+            // modal loop: Mono's Application.Run would then never return, and this UI thread's box closer
+            // would go on closing the next test's message boxes.
+            Wait(() => click.IsCompleted);
             gv.sPosName = null;
             gv.MdbFun.Database_ReadSetup();
             Assert.Equal("Gym 1", gv.sPosName);
