@@ -1,9 +1,10 @@
 // Stand-in for the fingerprint sensor, the ActiveX control behind JaldeZo._DSFEStandard, which this
 // machine can't have. A finger is an image file put in the folder Finger of the working folder (or
-// $FINGER_DIR): each file is one touch, which the next Capture takes and removes; the finger is then off
-// the glass until the next file. A template is the 32 x 32 block means of the 256 x 256 grey image behind a
-// header (ID, finger number, manager flag); two templates match when their block means correlate by 0.9
-// or more. The database file, and a template file too, holds templates one after the other.
+// $FINGER_DIR): each file is one touch, which a Capture takes and removes once the file is complete
+// (unchanged for half a second and readable); the finger is then off the glass until the next file. A
+// template is the 32 x 32 block means of the 256 x 256 grey image behind a header (ID, finger number,
+// manager flag); two templates match when their block means correlate by 0.9 or more. The database file,
+// and a template file too, holds templates one after the other.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -97,8 +98,8 @@ namespace Sensor
 		}
 
 		/// <summary>
-		/// Reads the glass: after a touch the finger is lifted once, then the oldest file in the folder
-		/// becomes the finger on the glass.
+		/// Reads the glass: after a touch the finger is lifted once, then the first file in the folder
+		/// by name becomes the finger on the glass once it is complete.
 		/// </summary>
 		public int Capture()
 		{
@@ -114,14 +115,19 @@ namespace Sensor
 				string[] files = Directory.GetFiles(Folder);
 				if (files.Length == 0) return 0;
 				Array.Sort(files, StringComparer.Ordinal);
+				// A file written to in the last half second may still be being copied in, and a
+				// JPEG cut short still reads: it and a file that can't be read yet wait for a later poll.
+				if (DateTime.UtcNow - File.GetLastWriteTimeUtc(files[0]) < TimeSpan.FromMilliseconds(500))
+					return 0;
 				try
 				{
 					image = Grey(files[0]);
 				}
-				finally
+				catch (Exception)
 				{
-					File.Delete(files[0]);
+					return 0;
 				}
+				File.Delete(files[0]);
 			}
 			catch (Exception)
 			{
