@@ -19,7 +19,8 @@ namespace MemberShipServer
 			this.btSearch = new System.Windows.Forms.Button();
 			this.lvEvent = new System.Windows.Forms.ListView();
 			this.dtDate.Location = new System.Drawing.Point(12, 12);
-			this.btSearch.Location = new System.Drawing.Point(230, 11);
+			this.dtDate.Size = new System.Drawing.Size(240, 20);
+			this.btSearch.Location = new System.Drawing.Point(260, 11);
 			this.btSearch.Text = gv.iLanguage == 1 ? "검색" : "Search";
 			this.btSearch.Click += new System.EventHandler(this.btSearch_Click);
 			this.lvEvent.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -34,6 +35,7 @@ namespace MemberShipServer
 			else
 				foreach (string sColumn in new string[] { "Place", "Event", "Date", "Time", "MemberID", "FingerID", "Name", "Social Number", "Mobile", "Address", "Gender" })
 					this.lvEvent.Columns.Add(sColumn, 75);
+			this.lvEvent.Columns[7].Width = this.lvEvent.Columns[8].Width = 120;
 
 			this.ClientSize = new System.Drawing.Size(860, 450);
 			this.Controls.Add(this.dtDate);

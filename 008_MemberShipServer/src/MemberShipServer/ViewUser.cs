@@ -22,6 +22,7 @@ namespace MemberShipServer
 			else
 				foreach (string sColumn in new string[] { "MemberID", "Name", "Gender", "Mobile", "Social Number", "FingerID", "Address" })
 					this.lvUser.Columns.Add(sColumn, 100);
+			this.lvUser.Columns[3].Width = this.lvUser.Columns[4].Width = 120;
 
 			for (int i = 0; i < gv.iUserTotal; i++)
 				this.lvUser.Items.Add(new ListViewItem(new string[] { gv.sUserMemberShipID[i], gv.sUserName[i], gv.sUserGender[i],
