@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -25,7 +26,8 @@ namespace Tests
         private readonly ClientRunner runner;
         private readonly Thread main;
 
-        /// <param name="appSettings">"key=value" pairs put into the client's config.</param>
+        /// <param name="appSettings">"key=value" pairs put into the client's config, or into its settings file where the
+        /// config has no such key (e.g. "ResultURL=http://127.0.0.1:8080/result?ai_code=A1").</param>
         public ClientHost(int minutes, params string[] appSettings)
         {
             Directory.CreateDirectory(Dir);
@@ -37,13 +39,18 @@ namespace Tests
             File.WriteAllText(Path.Combine(Dir, "server", "members.txt"), "1234\t홍길동\n");
 
             SettingsFile = Path.Combine(Dir, "CheckAiSettings.xml");
-            File.WriteAllText(SettingsFile, File.ReadAllText(Path.Combine(Repo.Root, "003_CheckAiClientV3", "CheckAiSettings.xml")).Replace("127.0.0.1:8080", "127.0.0.1:" + port));
+            string settings = File.ReadAllText(Path.Combine(Repo.Root, "003_CheckAiClientV3", "CheckAiSettings.xml"));
             var config = XDocument.Load(Path.Combine(Repo.Bin, "CheckAiClientV3.exe.config"));
             foreach (string pair in appSettings.Concat(new[] { "SettingFilePath=" + SettingsFile }))
             {
                 string[] kv = pair.Split(new[] { '=' }, 2);
-                config.Descendants("add").Single(e => (string)e.Attribute("key") == kv[0]).SetAttributeValue("value", kv[1]);
+                XElement add = config.Descendants("add").SingleOrDefault(e => (string)e.Attribute("key") == kv[0]);
+                if (add == null)
+                    settings = Regex.Replace(settings, "<" + kv[0] + ">.*</", "<" + kv[0] + ">" + kv[1] + "</");
+                else
+                    add.SetAttributeValue("value", kv[1]);
             }
+            File.WriteAllText(SettingsFile, settings.Replace("127.0.0.1:8080", "127.0.0.1:" + port));
             Config = Path.Combine(Dir, "CheckAiClientV3.exe.config");
             config.Save(Config);
 

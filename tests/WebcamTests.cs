@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -100,11 +101,12 @@ namespace Tests
             return text;
         }
 
+        /// <summary>Answers the latest message box (one on another thread closes only once the UI thread's has) and gives its text.</summary>
         static string Box(ClientHost host)
         {
             return host.Ui("frmMain", (f, _) =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
+                Form box = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.GetType().Name == "MessageBoxForm");
                 if (box == null)
                     return null;
                 box.BeginInvoke(new MethodInvoker(((Button[])box.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box))[0].PerformClick));
@@ -219,6 +221,38 @@ namespace Tests
                 Click(host, "frmMain", "캠보기ToolStripMenuItem");
                 host.WaitFor("frmMain", (f, _) => Application.OpenForms.Count == 2 && ShowsFrames(f, _));
             }, new[] { Grey }, "Type=2", "AiCode=A1");
+        }
+
+        [Fact]
+        public void InTheCardReaderPageTheCameraOpensAfterThePagesOwnLogin()
+        {
+            WithCameras((host, read) =>
+            {
+                host.WaitFor("frmMain", (f, _) => !((frmMain)f).cdv.bCheckFirstLogin && Util.getValue("AiCode") == "B7");
+                Click(host, "frmMain", "캠보기ToolStripMenuItem");
+                host.WaitFor("frmMain", (f, _) => Application.OpenForms.Count == 2 && ShowsFrames(f, _));
+            }, new[] { Grey }, "Type=0", "AiCode=A1", "ResultURL=http://127.0.0.1:8080/result?ai_code=B7");
+        }
+
+        [Fact]
+        public void ACameraWhoseFileIsDeletedAndPutBackAsAPaletteImageIsShownAgain()
+        {
+            WithCameras((host, read) =>
+            {
+                Click(host, "frmMain", "캠보기ToolStripMenuItem");
+                host.WaitFor("frmMain", (f, _) => Application.OpenForms.Count == 2 && ShowsFrames(f, _));
+                string camera = Directory.GetFiles(Environment.GetEnvironmentVariable("CAMERA_DIR")).Single(), gif = Path.GetTempFileName();
+                using (var image = new Bitmap(camera))
+                    image.Save(gif, ImageFormat.Gif); // 8 bits a pixel with a palette
+                File.Delete(camera);
+                // each attempt to reopen the window fails and closes it until the camera is back
+                for (int i = 0; i < 300 && Box(host) != "캠 재연결에 실패했습니다. 캠 장치를 확인해주십시오."; i++)
+                    Thread.Sleep(100);
+                File.Move(gif, Path.ChangeExtension(camera, ".gif"));
+                for (int i = 0; i < 300 && !host.Ui("frmMain", (f, _) => !((frmMain)f).isReconn && Application.OpenForms.Count == 2 && ShowsFrames(f, _)); i++, Thread.Sleep(100))
+                    Box(host);
+                Assert.Equal("{Width=40, Height=20} FF606060 FF081018", Shown(host));
+            }, new[] { Grey }, "Type=3", "AiCode=A1");
         }
     }
 }

@@ -142,20 +142,20 @@ namespace CheckAiClientV3
         /// </summary>
         public void SetCameraWindow(int camnum)
         {
-            // The menu handlers toggle, so two calls 2 s apart close an open view and reopen it.
-            // This runs on the UI thread and blocks it for the whole pause.
+            // The menu handlers toggle: an open view is closed, and 2 s later a closed one is opened (a failed
+            // attempt has already closed its window). This runs on the UI thread and blocks it for the whole pause.
             switch (camnum)
             {
                 case 1:
-                    캠보기ToolStripMenuItem_Click(this, null);
+                    if (m_bCamViewOn) 캠보기ToolStripMenuItem_Click(this, null);
                     System.Threading.Thread.Sleep(2000);
-                    캠보기ToolStripMenuItem_Click(this, null);
+                    if (!m_bCamViewOn) 캠보기ToolStripMenuItem_Click(this, null);
                     break;
 
                 case 2:
-                    멀티뷰ToolStripMenuItem_Click(this, null);
+                    if (m_bMultiViewOn) 멀티뷰ToolStripMenuItem_Click(this, null);
                     System.Threading.Thread.Sleep(2000);
-                    멀티뷰ToolStripMenuItem_Click(this, null);
+                    if (!m_bMultiViewOn) 멀티뷰ToolStripMenuItem_Click(this, null);
                     break;
             }
         }

@@ -118,8 +118,10 @@ namespace AForge.Video.DirectShow
                 try
                 {
                     using (var image = new Bitmap(new MemoryStream(File.ReadAllBytes(path))))
-                    using (var frame = image.Clone(new Rectangle(Point.Empty, image.Size), PixelFormat.Format24bppRgb))
+                    using (var frame = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb))
                     {
+                        using (var g = Graphics.FromImage(frame)) // Mono's Clone keeps a palette image's format
+                            g.DrawImage(image, new Rectangle(Point.Empty, image.Size));
                         if (NewFrame != null)
                             NewFrame(this, new NewFrameEventArgs(frame));
                     }

@@ -1,8 +1,8 @@
 // Stand-in for CefSharp, the Chromium browser control (Windows only; Mono has no usable browser engine).
 // A plain browser: ChromiumWebBrowser fetches its address over HTTP once it has a window, shows the page as text,
 // raises FrameLoadEnd from its loading thread, and shows each script it is asked to run below the page instead of
-// running it, save that it makes the script's calls of objects bound with RegisterJsObject. A page sent as an
-// attachment goes to the DownloadHandler. Called members only.
+// running it, save that it makes the script's calls of objects bound with RegisterJsObject, as it does for the page's
+// own scripts once it is shown. A page sent as an attachment goes to the DownloadHandler. Called members only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -128,6 +128,11 @@ namespace CefSharp.WinForms
         internal void Run(string script)
         {
             Page.AppendText(Environment.NewLine + "> " + script);
+            Call(script);
+        }
+
+        private void Call(string script)
+        {
             foreach (Match call in Regex.Matches(script, @"(\w+)\.(\w+)\(((?:\s*'[^']*'\s*,?)*)\s*\)"))
             {
                 object target;
@@ -148,6 +153,7 @@ namespace CefSharp.WinForms
         private void Load()
         {
             string text;
+            var scripts = new List<string>();
             try
             {
                 using (var response = (HttpWebResponse)WebRequest.Create(Address).GetResponse())
@@ -164,6 +170,7 @@ namespace CefSharp.WinForms
                     else
                     {
                         text = Encoding.UTF8.GetString(data.ToArray());
+                        scripts = Regex.Matches(text, "<script[^>]*>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Cast<Match>().Select(m => m.Groups[1].Value).ToList();
                         text = Regex.Replace(text, "<(script|style|title)[^>]*>.*?</\\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
                         text = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(text, "<[^>]*>", "\n"), "\\s*\n\\s*", Environment.NewLine)).Trim();
                     }
@@ -175,7 +182,7 @@ namespace CefSharp.WinForms
             }
             try
             {
-                Invoke(new MethodInvoker(() => Page.Text = text));
+                Invoke(new MethodInvoker(() => { Page.Text = text; scripts.ForEach(Call); }));
             }
             catch (InvalidOperationException)
             {

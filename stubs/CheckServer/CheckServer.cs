@@ -64,16 +64,19 @@ namespace CheckServer
             }
             string answer;
             lock (today)
-                answer = context.Request.Url.AbsolutePath == "/result" ? Page() : CheckIn(context.Request);
+                answer = context.Request.Url.AbsolutePath == "/result" ? Page(context.Request.QueryString["ai_code"]) : CheckIn(context.Request);
             byte[] body = Encoding.UTF8.GetBytes(answer);
             context.Response.ContentType = context.Request.Url.AbsolutePath == "/result" ? "text/html; charset=utf-8" : "text/plain; charset=utf-8";
             context.Response.OutputStream.Write(body, 0, body.Length);
             context.Response.Close();
         }
 
-        private string Page()
+        /// <summary>With an academy code, the page once logged in with it: its script calls setAiCodeWithLogin, as the
+        /// real page's login does.</summary>
+        private string Page(string code)
         {
-            return "<html><head><title>출결 결과</title><script>function RecvEvent(r) { document.getElementById('last').innerText = r; }</script></head>"
+            return "<html><head><title>출결 결과</title><script>function RecvEvent(r) { document.getElementById('last').innerText = r; }</script>"
+                + (code == null ? "" : "<script>cardView.setAiCodeWithLogin('" + WebUtility.HtmlEncode(code) + "');</script>") + "</head>"
                 + "<body><h1>오늘의 출결</h1><p id=\"last\"></p><ul>" + string.Concat(results.Select(r => "<li>" + WebUtility.HtmlEncode(r) + "</li>")) + "</ul></body></html>";
         }
 
