@@ -109,7 +109,7 @@ namespace Tests
         {
             for (int i = 0; i < 300; i++)
             {
-                Form form = Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault(x => x.Name == name && x.IsHandleCreated);
+                Form form = Forms().FirstOrDefault(x => x.Name == name && x.IsHandleCreated);
                 if (form != null)
                     return (T)form.Invoke(new Func<T>(() => f(form, arg)));
                 Thread.Sleep(100);
@@ -117,9 +117,17 @@ namespace Tests
             throw new TimeoutException("No form " + name);
         }
 
+        static Form[] Forms()
+        {
+            // another of the client's threads may open or close a form meanwhile
+            for (;;)
+                try { return Application.OpenForms.Cast<Form>().ToArray(); }
+                catch (InvalidOperationException) { }
+        }
+
         public void Exit()
         {
-            Form form = Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault();
+            Form form = Forms().FirstOrDefault();
             if (form != null)
                 form.Invoke(new MethodInvoker(Application.Exit));
         }
