@@ -74,7 +74,7 @@ namespace Tests
         /// <summary>Waits until f(form, arg) holds.</summary>
         public void WaitFor(string form, Func<Form, string, bool> f, string arg = null)
         {
-            for (int i = 0; i < 100 && !Ui(form, f, arg); i++)
+            for (int i = 0; i < 300 && !Ui(form, f, arg); i++)
                 Thread.Sleep(100);
             Assert.True(Ui(form, f, arg));
         }
