@@ -621,10 +621,15 @@ namespace NFC
       // Record readers on this listener are told only of messages holding one of their record types.
       lock (mLock)
       {
-        if (mNdefRecordList.Exists(r => r.Listener == sender) &&
-            !mNdefRecordList.Exists(r => r.Listener == sender && Array.IndexOf(((INdefConnection)conn).Message.RecordTypes, r.RecordType) >= 0))
+        List<NdefRecordListener> readers = mNdefRecordList.FindAll(r => r.Listener == sender);
+        if (readers.Count > 0)
         {
-          return;
+          // the message is read from the tag once, not once a record reader
+          NdefRecordType[] types = ((INdefConnection)conn).Message.RecordTypes;
+          if (!readers.Exists(r => Array.IndexOf(types, r.RecordType) >= 0))
+          {
+            return;
+          }
         }
       }
 
