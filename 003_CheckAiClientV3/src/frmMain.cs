@@ -149,12 +149,16 @@ namespace CheckAiClientV3
             {
                 case 1:
                     if (m_bCamViewOn) 캠보기ToolStripMenuItem_Click(this, null);
+                    // Mono ignores Close() while a modal box of another thread (the reconnect alert) is up, and
+                    // CloseWebcam1 disposes the window without its FormClosing: mark it closed, so it is reopened.
+                    if (m_bCamViewOn) camClose(1);
                     System.Threading.Thread.Sleep(2000);
                     if (!m_bCamViewOn) 캠보기ToolStripMenuItem_Click(this, null);
                     break;
 
                 case 2:
                     if (m_bMultiViewOn) 멀티뷰ToolStripMenuItem_Click(this, null);
+                    if (m_bMultiViewOn) camClose(2);
                     System.Threading.Thread.Sleep(2000);
                     if (!m_bMultiViewOn) 멀티뷰ToolStripMenuItem_Click(this, null);
                     break;
