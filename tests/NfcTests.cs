@@ -176,11 +176,29 @@ namespace Tests
         [Fact]
         public void NdefMessageIsReadFromAndWrittenToATag()
         {
-            mStarted.Add(NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
-            var tag = Detect("type ultralight\nuid 04112233445566\nndef D1 01 03 54 02 68 69\n",
-                             () => { NfcDiscoveryManager.StartNdefReader(); return null; });
+            // Both readers find the card, each told of it with its own type.
+            NfcTagEventArgs found = null, tag = null;
+            var seen = new[] { new ManualResetEvent(false), new ManualResetEvent(false) };
+            NfcTagIndicationHandler onTag = (s, a) => { found = a; seen[0].Set(); };
+            NfcNdefRecordHandler onNdef = (s, a) => { tag = a; seen[1].Set(); };
+            NfcDiscoveryManager.OnTagDetected += onTag;
+            NfcDiscoveryManager.OnNdefRecordDetected += onNdef;
+            Environment.SetEnvironmentVariable("NFCAPI_CARD", TempFile("type mifare1k\nuid 04112233\nndef D1 01 03 54 02 68 69\n"));
+            try
+            {
+                mStarted.Add(NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
+                NfcDiscoveryManager.StartNdefReader();
+                Assert.True(WaitHandle.WaitAll(seen, 10000), "not detected by both readers");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("NFCAPI_CARD", null);
+                NfcDiscoveryManager.OnTagDetected -= onTag;
+                NfcDiscoveryManager.OnNdefRecordDetected -= onNdef;
+            }
             Assert.Throws<InvalidOperationException>(() => NfcDiscoveryManager.StartNdefReader());
-            Assert.Equal(NfcTargetType.NdefMifareUL, tag.CardType);
+            Assert.Equal(NfcTargetType.MifareStd1k, found.CardType);
+            Assert.Equal(NfcTargetType.NdefMifareStd1k, tag.CardType);
             var card = (INdefConnection)tag.Connection;
             Assert.Equal(Hex("02 68 69"), card.Message[0].PayLoad);
             card.Message = new NdefMessage(new[] { new NdefRecord(NdefRecordType.NfcForumRtd, "U", null, Hex("04 61 2E 62")) });

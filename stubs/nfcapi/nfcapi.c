@@ -62,6 +62,15 @@ static const struct { const char *name; uint32_t type, listen; int size; } card_
     { "iso14443b", 0x2, LISTEN_14443B, MEM_SIZE }, { "jewel", 0x400, LISTEN_JEWEL, 120 },
 };
 static int initialized;
+static pthread_mutex_t events = PTHREAD_MUTEX_INITIALIZER;
+
+/* Events reach the reader's callbacks one at a time, as from the native API's one event thread. */
+static void raise_event(event_cb cb, void *ctx, int ev, void *listener_ctx, void *param)
+{
+    pthread_mutex_lock(&events);
+    cb(ctx, ev, listener_ctx, param);
+    pthread_mutex_unlock(&events);
+}
 
 static int card_index(uint32_t type)
 {
@@ -120,9 +129,9 @@ static void *report_tag(void *arg)
     tag_indication ind = { l->type, { 0 }, l->uid_len, 0 };
     memcpy(ind.uid, l->uid, sizeof ind.uid);
     if (l->mask & LISTEN_NDEF) ind.type |= TAG_NDEF;
-    if (l->active) l->rd->cb(l->rd->ctx, EV_TAG_DETECTED, l->ctx, &ind);
+    if (l->active) raise_event(l->rd->cb, l->rd->ctx, EV_TAG_DETECTED, l->ctx, &ind);
     while (l->active && l->rd->alive && access(l->card, F_OK) == 0) usleep(50000);
-    if (l->active && l->rd->alive) l->rd->cb(l->rd->ctx, EV_TAG_REMOVED, l->ctx, NULL);
+    if (l->active && l->rd->alive) raise_event(l->rd->cb, l->rd->ctx, EV_TAG_REMOVED, l->ctx, NULL);
     return NULL;
 }
 
@@ -143,7 +152,7 @@ static void *run_reader(void *arg)
         ce_data_indication ind = { apdu, (uint16_t)parse_hex(line, apdu, sizeof apdu) };
         if (ind.length == 0) continue;
         l->resp_len = 0;
-        l->rd->cb(l->rd->ctx, EV_READER_REQUEST, l->ctx, &ind);
+        raise_event(l->rd->cb, l->rd->ctx, EV_READER_REQUEST, l->ctx, &ind);
         for (int i = 0; i < l->resp_len; i++) fprintf(o, "%02X", l->resp[i]);
         fputc('\n', o);
     }
@@ -420,7 +429,7 @@ static void *run_peer(void *arg)
     c->connected = f != NULL;
     ev = f ? EV_CONNECTED : c->closing ? EV_DISCONNECTED : EV_CONNECT_FAILED;
     pthread_mutex_unlock(&c->lock);
-    c->cb(c->ctx, ev, NULL, &status);
+    raise_event(c->cb, c->ctx, ev, NULL, &status);
     pthread_mutex_lock(&c->lock);
     while (c->connected && c->rd->alive) {
         while (sent == len && c->answered && fgets(line, sizeof line, f))
@@ -445,7 +454,7 @@ static void *run_peer(void *arg)
             continue;
         }
         pthread_mutex_unlock(&c->lock);
-        c->cb(c->ctx, ev, NULL, ev == EV_DATA_INDICATION ? (void *)&ind : &status);
+        raise_event(c->cb, c->ctx, ev, NULL, ev == EV_DATA_INDICATION ? (void *)&ind : &status);
         pthread_mutex_lock(&c->lock);
     }
     pthread_mutex_unlock(&c->lock);
