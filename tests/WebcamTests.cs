@@ -23,7 +23,7 @@ namespace Tests
 
         /// <summary>
         /// Runs the client with one camera per colour, A, B, ..., each a 40x20 frame whose left half has that colour
-        /// and whose right half is dark, and writes card 1234 on its serial reader when told to.
+        /// and whose right half is dark, and writes card 1234 on its serial reader when told to, then waits for its reply.
         /// </summary>
         static void WithCameras(Action<ClientHost, Action> test, Color[] colours, params string[] appSettings)
         {
@@ -50,7 +50,14 @@ namespace Tests
                 using (var host = new ClientHost(0, appSettings))
                 {
                     host.Ui("frmMain", (f, _) => new ttyshim.DataReceived() != null);
-                    test(host, () => File.WriteAllText("READER1", "1234\r\n"));
+                    int reads = 0;
+                    // a read ends once the reader view shows its reply: a client unloaded while it waits for one
+                    // takes the abort for a failed request, and its retry on ProcessURL2 keeps the unload waiting
+                    test(host, () =>
+                    {
+                        File.WriteAllText("READER1", "1234\r\n");
+                        host.WaitFor("frmMain", (f, n) => new[] { "lbName", "lbListName1" }.Take(int.Parse(n)).All(l => ClientHost.Text(f, l) == "홍길동"), (++reads).ToString());
+                    });
                 }
             }
             finally
