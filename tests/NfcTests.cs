@@ -67,10 +67,19 @@ namespace Tests
         /// <summary>Puts the card on the reader, starts the listener and waits for the detection.</summary>
         NfcTagEventArgs Detect(string card, Func<INfcListener> start)
         {
-            NfcTagEventArgs detected = null;
-            var seen = new ManualResetEvent(false);
-            NfcTagIndicationHandler onTag = (s, a) => { detected = a; seen.Set(); };
-            NfcNdefRecordHandler onNdef = (s, a) => { detected = a; seen.Set(); };
+            return Detect(card, start, false, out _);
+        }
+
+        /// <summary>
+        /// The same, and with both set it waits for a tag reader's detection (put in tag) and an NDEF reader's
+        /// (returned).
+        /// </summary>
+        NfcTagEventArgs Detect(string card, Func<INfcListener> start, bool both, out NfcTagEventArgs tag)
+        {
+            NfcTagEventArgs found = null, ndef = null;
+            var seen = new[] { new ManualResetEvent(false), new ManualResetEvent(false) };
+            NfcTagIndicationHandler onTag = (s, a) => { found = a; seen[0].Set(); };
+            NfcNdefRecordHandler onNdef = (s, a) => { ndef = a; seen[1].Set(); };
             NfcDiscoveryManager.OnTagDetected += onTag;
             NfcDiscoveryManager.OnNdefRecordDetected += onNdef;
             Environment.SetEnvironmentVariable("NFCAPI_CARD", TempFile(card));
@@ -79,8 +88,9 @@ namespace Tests
                 var listener = start();
                 if (listener != null)
                     mStarted.Add(listener);
-                Assert.True(seen.WaitOne(10000), "no tag detected");
-                return detected;
+                Assert.True(both ? WaitHandle.WaitAll(seen, 10000) : WaitHandle.WaitAny(seen, 10000) != WaitHandle.WaitTimeout, "no tag detected");
+                tag = found;
+                return ndef ?? found;
             }
             finally
             {
@@ -177,25 +187,12 @@ namespace Tests
         public void NdefMessageIsReadFromAndWrittenToATag()
         {
             // Both readers find the card, each told of it with its own type.
-            NfcTagEventArgs found = null, tag = null;
-            var seen = new[] { new ManualResetEvent(false), new ManualResetEvent(false) };
-            NfcTagIndicationHandler onTag = (s, a) => { found = a; seen[0].Set(); };
-            NfcNdefRecordHandler onNdef = (s, a) => { tag = a; seen[1].Set(); };
-            NfcDiscoveryManager.OnTagDetected += onTag;
-            NfcDiscoveryManager.OnNdefRecordDetected += onNdef;
-            Environment.SetEnvironmentVariable("NFCAPI_CARD", TempFile("type mifare1k\nuid 04112233\nndef D1 01 03 54 02 68 69\n"));
-            try
+            var tag = Detect("type mifare1k\nuid 04112233\nndef D1 01 03 54 02 68 69\n", () =>
             {
-                mStarted.Add(NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k));
+                var reader = NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k);
                 NfcDiscoveryManager.StartNdefReader();
-                Assert.True(WaitHandle.WaitAll(seen, 10000), "not detected by both readers");
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("NFCAPI_CARD", null);
-                NfcDiscoveryManager.OnTagDetected -= onTag;
-                NfcDiscoveryManager.OnNdefRecordDetected -= onNdef;
-            }
+                return reader;
+            }, true, out NfcTagEventArgs found);
             Assert.Throws<InvalidOperationException>(() => NfcDiscoveryManager.StartNdefReader());
             Assert.Equal(NfcTargetType.MifareStd1k, found.CardType);
             Assert.Equal(NfcTargetType.NdefMifareStd1k, tag.CardType);
