@@ -366,5 +366,17 @@ namespace Tests
             catch (Exception e) { result += " " + e.GetType().Name; }
             AppDomain.CurrentDomain.SetData("result", result);
         }
+
+        [Fact]
+        public void NdefRecordWithAnEmptyIdOrALongLengthPastItsDataFollowsItsHeader()
+        {
+            // IL set and ID length 0: the ID length byte is kept, and a new ID replaces it.
+            var record = new NdefRecord(Hex("D9 01 01 00 54 41"));
+            Assert.Equal(Hex("D9 01 01 00 54 41"), record.Data);
+            record.ID = Hex("07");
+            Assert.Equal(Hex("D9 01 01 01 54 07 41"), record.Data);
+            Assert.Throws<NfcIllegalArgumentException>(() => new NdefRecord(Hex("C1 01 80 00 00 01 54 41")));
+        }
+
     }
 }

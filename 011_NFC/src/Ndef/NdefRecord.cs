@@ -157,7 +157,7 @@ namespace NFC.Ndef
                 data[index++] = (byte)(mPayloadLength & 0xff);
             }
 
-            if (mIDLength != 0)
+            if ((mHeader & 0x08) != 0)
             {
                 data[index++] = mIDLength;
             }
@@ -432,7 +432,7 @@ namespace NFC.Ndef
                 mPayloadLength |= (data[offset++] << 16);
                 mPayloadLength |= (data[offset++] << 8);
                 mPayloadLength |= (data[offset++]);
-                if (mPayloadLength > available_len)
+                if (mPayloadLength < 0 || mPayloadLength > available_len)
                 {
                     throw new NfcIllegalArgumentException("! illegal payload size");
                 }
@@ -499,9 +499,9 @@ namespace NFC.Ndef
         private void setID(byte[] id)
         {
             int     length = 0;
-            if (mID != null)
+            if ((mHeader & 8) != 0)
             {
-                length = mID.Length + 1;
+                length = mIDLength + 1;
             }
             if (id != null)
             {
