@@ -27,5 +27,14 @@ namespace Tests
             Assert.Throws<InvalidOperationException>(() => new ConfigurationSettings(path));
             Assert.Throws<FileNotFoundException>(() => new ConfigurationSettings(path + ".missing"));
         }
+
+        [Fact]
+        public void LoadsASettingsFileThatAnotherReaderHoldsOpen()
+        {
+            var path = Path.GetTempFileName();
+            File.Copy(Path.Combine(Repo.Root, "003_CheckAiClientV3", "CheckAiSettings.xml"), path, true);
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.Equal("http://127.0.0.1:8080/check", new ConfigurationSettings(path).CheckAiSettings.ProcessURL);
+        }
     }
 }

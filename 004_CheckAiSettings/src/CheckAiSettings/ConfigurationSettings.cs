@@ -12,9 +12,9 @@ namespace CheckAiSettings {
         }
 
         public ConfigurationSettings(string strSettingFilePath) {
-            // FileMode.Open throws if the file is missing, and this opens for read and write, so a
-            // read-only or locked settings file fails here.
-            using (var objFileStream = System.IO.File.Open(strSettingFilePath, System.IO.FileMode.Open)) {
+            // Throws if the file is missing. It is opened for reading only, so a read-only settings
+            // file, or one that another reader holds open, loads too.
+            using (var objFileStream = System.IO.File.OpenRead(strSettingFilePath)) {
                 var objXmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(CheckAiSettingsXSD));
                 // The file must match the schema of CheckAiSettingsXSD, or Deserialize throws
                 // InvalidOperationException.
