@@ -378,5 +378,11 @@ namespace Tests
             Assert.Throws<NfcIllegalArgumentException>(() => new NdefRecord(Hex("C1 01 80 00 00 01 54 41")));
         }
 
+        [Fact]
+        public void NdefMessageOfRecordsMarksOnlyItsFirstAndLastRecord()
+        {
+            var message = new NdefMessage(new NdefRecord[] { new NdefRecordText("a"), new NdefRecordUri("http://x") });
+            Assert.Equal(Hex("91 01 04 54 02 65 6E 61 51 01 02 55 03 78"), message.Data);
+        }
     }
 }

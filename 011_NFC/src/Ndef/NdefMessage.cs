@@ -52,6 +52,8 @@ namespace NFC.Ndef
             }
             for (int index = 0; index < records.Length; index++)
             {
+                records[index].MessageBegin = (index == 0);
+                records[index].MessageEnd = (index == records.Length - 1);
                 this.Add(records[index]);
             }
         }
