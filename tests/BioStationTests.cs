@@ -146,5 +146,49 @@ namespace Tests
             }
             finally { controller.stopCapture(); }
         }
+
+        [Fact]
+        public void ALanTerminalThatDisconnectsIsDroppedAndTheOthersArePolledOn()
+        {
+            var dir = Terminals("USB", "127.0.0.2");
+            var controller = NewController();
+            controller.openConnection(new bool[8]);
+            controller.openSocket();
+            var observer = new Observer(controller);
+            controller.AddObserver(observer);
+            controller.startCapture();
+            try
+            {
+                File.AppendAllText(Path.Combine(dir, "127.0.0.2"), "-104\n");
+                Assert.True(WaitFor(() => controller.BioStation.Count == 1));
+                Assert.Equal("USB", ((BioStation)controller.BioStation[0]).Port);
+                File.AppendAllText(Path.Combine(dir, "USB"), "5\n");
+                Assert.True(WaitFor(() => { lock (observer.Seen) return observer.Seen.Count > 0; }));
+                lock (observer.Seen)
+                    Assert.Equal(new[] { "USB:5" }, observer.Seen);
+            }
+            finally { controller.stopCapture(); }
+        }
+
+        [Fact]
+        public void InitInstanceStopsThePollingAndClosesTheTerminals()
+        {
+            var dir = Terminals("127.0.0.2");
+            var instance = typeof(BioStationController).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var saved = instance.GetValue(null);
+            var controller = NewController();
+            controller.openSocket();
+            var station = (BioStation)controller.BioStation[0];
+            var observer = new Observer(controller);
+            controller.AddObserver(observer);
+            controller.startCapture();
+            try { controller.initInstance(); }
+            finally { instance.SetValue(null, saved); }
+            File.AppendAllText(Path.Combine(dir, "127.0.0.2"), "300\n");
+            Thread.Sleep(1000);
+            lock (observer.Seen)
+                Assert.Empty(observer.Seen);
+            Assert.Equal(-102, station.readLogCache()); // its handle was closed
+        }
     }
 }

@@ -25,6 +25,10 @@ public class BioStation {
         buf = System.Runtime.InteropServices.Marshal.AllocHGlobal(CACHESIZE * System.Runtime.InteropServices.Marshal.SizeOf(typeof(bs.biostation.sdk.BSSDK.BSLogRecord)));
     }
 
+    ~BioStation() {
+        System.Runtime.InteropServices.Marshal.FreeHGlobal(buf);
+    }
+
     /// <summary>
     /// The close call is chosen from the port label given to the constructor. Any label other than
     /// "USB", "TCP" or "1470" counts as serial.

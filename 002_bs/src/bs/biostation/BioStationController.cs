@@ -42,9 +42,12 @@ public class BioStationController : bs.observer.Subject {
     }
 
     /// <summary>
-    /// The static instance is set to null here, so getInstance returns null after this call.
+    /// Stops the polling first. The static instance is set to null here, so getInstance returns
+    /// null after this call.
     /// </summary>
     public void initInstance() {
+        stopCapture();
+        if (thread != null) thread.Join();
         closeConnection();
         instance = null;
     }
@@ -208,8 +211,9 @@ public class BioStationController : bs.observer.Subject {
                 System.Threading.Thread.Sleep(100);
             } catch (System.Exception ex) {
                 System.Console.WriteLine(ex);
-                // Any other error drops every station, and the loop then keeps running with
-                // nothing to poll.
+                // Any other error closes and drops every station, and the loop then keeps
+                // running with nothing to poll.
+                closeConnection();
                 bioStation.Clear();
             }
         }
@@ -232,9 +236,9 @@ public class BioStationController : bs.observer.Subject {
                     System.Console.WriteLine("바이오스테이션 재 연결 시도");
                     break;
                 case -104:
-                    // Closes every handle but keeps them all in the list, so polling goes on
-                    // against closed handles.
-                    closeConnection();
+                    // Closes the failed station and drops it; the others are polled on.
+                    tempBioStation.closeConnection();
+                    bioStation.Remove(tempBioStation);
                     System.Console.WriteLine("바이오스테이션 연결 해제");
                     break;
                 case -105:
@@ -243,8 +247,12 @@ public class BioStationController : bs.observer.Subject {
                     System.Console.WriteLine("바이오스테이션 재 연결 시도");
                     break;
                 }
-                // The failed station gives way to the terminals that openSocket found again.
-                if (bioStation.Count > stations) bioStation.Remove(tempBioStation);
+                // The failed station is closed and gives way to the terminals that openSocket
+                // found again.
+                if (bioStation.Count > stations) {
+                    tempBioStation.closeConnection();
+                    bioStation.Remove(tempBioStation);
+                }
                 // Set even when the code matched no case. The next round that reads records sets
                 // it back to 0.
                 State = -1;
