@@ -384,5 +384,33 @@ namespace Tests
             var message = new NdefMessage(new NdefRecord[] { new NdefRecordText("a"), new NdefRecordUri("http://x") });
             Assert.Equal(Hex("91 01 04 54 02 65 6E 61 51 01 02 55 03 78"), message.Data);
         }
+
+        [Fact]
+        public void TagReaderStartedAgainIsRegisteredOnce()
+        {
+            string before = null, after = null;
+            Detect("type mifare1k\nuid 04A1B2C3\n", () =>
+            {
+                before = Environment.GetEnvironmentVariable("NFCAPI_CARD");
+                return NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd1k);
+            });
+            Detect("type mifare1k\nuid 04A1B2C4\n", () =>
+            {
+                after = Environment.GetEnvironmentVariable("NFCAPI_CARD");
+                mStarted[0].Start();
+                return null;
+            });
+            var gone = new ManualResetEvent(false);
+            NfcTagIndicationHandler onRemoved = (s, a) => gone.Set();
+            NfcDiscoveryManager.OnTagRemoved += onRemoved;
+            try
+            {
+                // the card of the first start is no longer watched
+                File.Delete(before);
+                Assert.False(gone.WaitOne(1000), "the first registration is still there");
+            }
+            finally { NfcDiscoveryManager.OnTagRemoved -= onRemoved; }
+            Assert.Equal(Hex("04A1B2C4"), TakeAway(after).UID.Uid);
+        }
     }
 }

@@ -137,6 +137,8 @@ namespace NFC.Provider.Ixtanex
             NfcapiStatus status;
             uint eventMask = buildListenMask(mListenType);
 
+            // A listener started again gives up its previous registration first.
+            releaseListener();
             try
             {
                 // register listener //
@@ -149,12 +151,11 @@ namespace NFC.Provider.Ixtanex
             }
             catch (Exception e)
             {
-                Debug.WriteLine("! nfcListenStart() Exception, hInstance="+hReader.ToInt32()+" "+e.ToString ());
+                Debug.WriteLine("! nfcListenStart() Exception, hInstance="+hReader.ToInt64()+" "+e.ToString ());
                 status = NfcapiStatus.Failed;
             }
 
-            // Statuses other than Success and NotSupported, including Failed from a caught
-            // exception, fall through silently and leave hListener zero.
+            // Any status other than Success, including Failed from a caught exception, throws.
             switch (status)
             {
                 case NfcapiStatus.Success:
@@ -162,6 +163,10 @@ namespace NFC.Provider.Ixtanex
 
                 case NfcapiStatus.NotSupported:
                     throw new NotSupportedException("Given listener mask has unsupport entries");
+
+                default:
+                    validateStatus(status);
+                    break;
             }
         }
 
@@ -181,6 +186,11 @@ namespace NFC.Provider.Ixtanex
             {
                 nfcUnregisterListener(hListener);
                 hListener = IntPtr.Zero;
+            }
+            if (mListenParam != IntPtr.Zero)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(mListenParam);
+                mListenParam = IntPtr.Zero;
             }
         }
 
@@ -455,7 +465,8 @@ namespace NFC.Provider.Ixtanex
             uint eventMask = buildListenMask(mListenType);
 
             // The listen parameters must be written before registration, since their pointer is
-            // passed to nfcRegisterListener.
+            // passed to nfcRegisterListener; a previous registration is given up first.
+            releaseListener();
             setupListenParam(uid, sak, atqa);
 
             try
@@ -470,7 +481,7 @@ namespace NFC.Provider.Ixtanex
             }
             catch (Exception e)
             {
-                Debug.WriteLine("! nfcListenStart() Exception, hInstance="+hReader.ToInt32()+" "+e.ToString ());
+                Debug.WriteLine("! nfcListenStart() Exception, hInstance="+hReader.ToInt64()+" "+e.ToString ());
                 status = NfcapiStatus.Failed;
             }
 
@@ -481,6 +492,10 @@ namespace NFC.Provider.Ixtanex
 
                 case NfcapiStatus.NotSupported:
                     throw new NotSupportedException("Given listener mask has unsupport entries");
+
+                default:
+                    validateStatus(status);
+                    break;
             }
         }
 
@@ -495,8 +510,8 @@ namespace NFC.Provider.Ixtanex
             CEParam14443A param;
             int count;
 
-            // The 256-byte block is allocated once and reused on later starts; this class never
-            // frees it.
+            // The 256-byte block is allocated at each start and freed when the listener is
+            // released.
             if (mListenParam == IntPtr.Zero)
             {
                 mListenParam = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
