@@ -64,5 +64,72 @@ namespace Tests
                 File.Delete(peer + ".out");
             }
         }
+
+        [Fact]
+        public void FailedConnectOrFrameIsReportedAndSentFramesAreMatchedAndReused()
+        {
+            var peer = Path.GetTempFileName();
+            File.WriteAllText(peer, "uid 01FE0A0B0C0D0E0F\nsend 41\nsend 42\n");
+            NfcapiProvider provider = null;
+            NfcP2PEventArgs first = null, second = null;
+            int firstSize = 0;
+            var seen = new ManualResetEvent(false);
+            var failed = new ManualResetEvent(false);
+            var connected = new ManualResetEvent(false);
+            var indicated = new AutoResetEvent(false);
+            var transmitted = new AutoResetEvent(false);
+            NfcP2PHandler onPeer = (s, a) => { provider = (NfcapiProvider)s; seen.Set(); };
+            NfcDiscoveryManager.OnP2pPeerDetected += onPeer;
+            Environment.SetEnvironmentVariable("NFCAPI_PEER", peer);
+            IP2PListener listener = null;
+            try
+            {
+                listener = NfcDiscoveryManager.StartP2PInitiator();
+                Assert.True(seen.WaitOne(10000), "no peer detected");
+                var connection = provider.CreateConnection();
+                connection.OnConnectFailed += (s, a) => failed.Set();
+                connection.OnConnected += (s, a) => connected.Set();
+                connection.OnDataIndication += (s, a) => indicated.Set();
+                connection.OnDataTransmitted += (s, a) =>
+                {
+                    if (first == null) { first = a; firstSize = a.Size; } else second = a;
+                    transmitted.Set();
+                };
+                // the peer has left the field: the connect fails
+                File.Move(peer, peer + ".away");
+                connection.Connect(1, 128, 0x10, 0x20, false);
+                Assert.True(failed.WaitOne(10000), "connect failure not reported");
+                Assert.Equal(P2PState.idle, connection.State);
+
+                File.Move(peer + ".away", peer);
+                connection.Connect();
+                Assert.True(connected.WaitOne(10000) && indicated.WaitOne(10000), "not connected");
+                // a frame the peer cannot take is refused; the next one sent is reported as itself
+                Directory.CreateDirectory(peer + ".out");
+                Assert.ThrowsAny<Exception>(() => connection.Transmit(Encoding.ASCII.GetBytes("Hello!")));
+                Directory.Delete(peer + ".out");
+                connection.Transmit(Encoding.ASCII.GetBytes("Hi"));
+                Assert.True(transmitted.WaitOne(10000), "not transmitted");
+                Assert.Equal(2, firstSize);
+                // the peer's next message comes after the report of the sent frame has been handled
+                connection.DataResponse();
+                Assert.True(indicated.WaitOne(10000), "no second message");
+                connection.Transmit(Encoding.ASCII.GetBytes("Ho"));
+                Assert.True(transmitted.WaitOne(10000), "not transmitted");
+                Assert.Same(first, second);
+                Assert.Equal(new[] { "4869", "486F" }, File.ReadAllLines(peer + ".out"));
+                connection.Disconnect(0);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("NFCAPI_PEER", null);
+                NfcDiscoveryManager.OnP2pPeerDetected -= onPeer;
+                if (listener != null)
+                    NfcDiscoveryManager.FreeListener(listener);
+                File.Delete(peer);
+                File.Delete(peer + ".away");
+                File.Delete(peer + ".out");
+            }
+        }
     }
 }

@@ -65,7 +65,7 @@ namespace NFC.Provider.Ixtanex
             }
             catch (Exception e)
             {
-                System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + ((IntPtr)hInstance).ToInt32() + " " + e.ToString());
+                System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + ((IntPtr)hInstance).ToInt64() + " " + e.ToString());
                 // When the native call throws, the state returns to idle and ConnectFailed is
                 // raised with cause 12 in place of an exception.
                 mState = P2PState.idle;
@@ -107,7 +107,7 @@ namespace NFC.Provider.Ixtanex
             }
             catch (Exception e)
             {
-                System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + ((IntPtr)hInstance).ToInt32() + " " + e.ToString());
+                System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + ((IntPtr)hInstance).ToInt64() + " " + e.ToString());
                 // Unlike Connect, this path leaves mState pending when the native call throws.
                 onHandleConnectFailed(12);
                 return;
@@ -150,8 +150,13 @@ namespace NFC.Provider.Ixtanex
             // head of the queue, in FIFO order.
             mTransmitQueue.Add(node);
             status = nfcP2PDataRequest(hConnection, node.UmBuffer, length, mNfcReader.TransferOffset);
-            // If the request fails, the node stays in the transmit queue and later completion
-            // events can match the wrong node.
+            // A failed request takes its node back to the free pool, so later completion events
+            // are matched only to nodes that were sent.
+            if (status != NfcapiStatus.Success)
+            {
+                mTransmitQueue.Remove(node);
+                mTxFreeQueue.Add(node);
+            }
             validateStatus(status);
             mTransmitPendingCount++;
         }
@@ -334,13 +339,14 @@ namespace NFC.Provider.Ixtanex
             if (mTransmitQueue.Count > 0)
             {
                 node = mTransmitQueue[0];
-                // Completions are matched to nodes in FIFO order; the sent node is dropped, not
-                // returned to the tx free pool.
+                // Completions are matched to nodes in FIFO order; the sent node returns to the tx
+                // free pool once the handlers have run.
                 mTransmitQueue.Remove(node);
                 if (OnDataTransmitted != null)
                 {
                     OnDataTransmitted(this, node.Args);
                 }
+                mTxFreeQueue.Add(node);
             }
             else
             {
