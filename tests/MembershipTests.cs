@@ -288,5 +288,24 @@ namespace Tests
             Assert.True(Get(() => main.lbDemo.Visible));
             Assert.False(gv.AppFun.CheckProgramPassword());
         }
+
+        [Fact]
+        public void ACaptureTakesTheFingerPressedDownNotItsLanding()
+        {
+            Connect();
+            Touch(1);
+            Bitmap finger;
+            using (var b = new Bitmap(Directory.GetFiles("Finger").Single()))
+                finger = new Bitmap(b);
+            Post(() => main.btIdentify.PerformClick());
+            Wait(() => main.Picture1.Image != null);
+            Bitmap shown = Get(() => new Bitmap(main.Picture1.Image));
+            int differ = 0;
+            for (int y = 0; y < 256; y++)
+                for (int x = 0; x < 256; x++)
+                    if ((shown.GetPixel(x, y).R < 128) != (finger.GetPixel(x, y).R < 128))
+                        differ++;
+            Assert.True(differ < 256 * 256 / 100, differ + " pixels differ");
+        }
     }
 }

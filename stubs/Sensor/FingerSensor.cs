@@ -1,7 +1,9 @@
 // Stand-in for the fingerprint sensor, the ActiveX control behind JaldeZo._DSFEStandard, which this
 // machine can't have. A finger is an image file put in the folder Finger of the working folder (or
 // $FINGER_DIR): each file is one touch, which a Capture takes and removes once the file is complete
-// (unchanged for half a second and readable); the finger is then off the glass until the next file. A
+// (unchanged for half a second and readable). The finger lands first, less of it on the glass (that
+// capture shows its print at half size in the middle), is pressed down on the next capture, and is
+// then off the glass until the next file. A
 // template is the 32 x 32 block means of the 256 x 256 grey image behind a header (ID, finger number,
 // manager flag); two templates match when their block means correlate by 0.9 or more. The database file,
 // and a template file too, holds templates one after the other.
@@ -21,7 +23,7 @@ namespace Sensor
 		readonly List<GCHandle> buffers = new List<GCHandle>();
 		string db;
 		List<byte[]> records;
-		byte[] image;
+		byte[] image, pressed;
 		bool touched;
 		byte[][] samples = new byte[3][];
 
@@ -98,13 +100,15 @@ namespace Sensor
 		}
 
 		/// <summary>
-		/// Reads the glass: after a touch the finger is lifted once, then the first file in the folder
-		/// by name becomes the finger on the glass once it is complete.
+		/// Reads the glass: a landed finger is pressed down, after a touch the finger is lifted once,
+		/// then the first file in the folder by name lands on the glass once it is complete.
 		/// </summary>
 		public int Capture()
 		{
 			if (db == null) return ErrNotOpened;
-			image = null;
+			image = pressed;
+			pressed = null;
+			if (image != null) return 0;
 			if (touched)
 			{
 				touched = false;
@@ -121,13 +125,14 @@ namespace Sensor
 					return 0;
 				try
 				{
-					image = Grey(files[0]);
+					pressed = Grey(files[0]);
 				}
 				catch (Exception)
 				{
 					return 0;
 				}
 				File.Delete(files[0]);
+				image = Landing(pressed);
 			}
 			catch (Exception)
 			{
@@ -148,6 +153,18 @@ namespace Sensor
 					g[i] = (byte)(((c.R * 299 + c.G * 587 + c.B * 114) / 1000 * c.A + 255 * (255 - c.A)) / 255);
 				}
 			return g;
+		}
+
+		/// <summary>The print of a finger landing: half its size, in the middle of the glass, white around it.</summary>
+		static byte[] Landing(byte[] g)
+		{
+			byte[] l = new byte[Side * Side];
+			for (int i = 0; i < l.Length; i++)
+			{
+				int x = i % Side - Side / 4, y = i / Side - Side / 4;
+				l[i] = x < 0 || y < 0 || x >= Side / 2 || y >= Side / 2 ? (byte)255 : g[2 * y * Side + 2 * x];
+			}
+			return l;
 		}
 
 		/// <summary>No finger gives -1, a finger the share of dark pixels in percent.</summary>

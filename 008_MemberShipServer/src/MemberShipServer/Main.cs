@@ -222,7 +222,7 @@ namespace MemberShipServer
 		{
 			int retVal;
 			int q = -1;
-			int peakCount = 0;
+			int peakCount = -1;
 			
 			lbDate.Visible = true;
 
@@ -244,11 +244,11 @@ namespace MemberShipServer
 				}
 
 				// A non-negative IsFinger value ends the wait in two ways: a jump of at least 2
-				// above the best value seen so far, or any value above 45. For example, readings
-				// 10, 11, 13 stop at 13, because 13 >= 11 + 2.
+				// above the best value seen so far (the first value only sets it), or any value
+				// above 45. For example, readings 10, 11, 13 stop at 13, because 13 >= 11 + 2.
 				if ((q = SYTETORStandard1.IsFinger()) >= 0)
 				{
-					if (q >= peakCount + 2)
+					if (peakCount >= 0 && q >= peakCount + 2)
 						break;
 					// peakCount only rises, so a reading that drops and then climbs back by 2 over
 					// the earlier peak still ends the capture.
