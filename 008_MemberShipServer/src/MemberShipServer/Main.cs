@@ -261,16 +261,19 @@ namespace MemberShipServer
 
 			// The buffer is pinned so the scanner can write into it by address, and the address is
 			// passed as a 32-bit int, so this call assumes a 32-bit process.
-			int ptr = System.Runtime.InteropServices.GCHandle.Alloc(gv.Image256, System.Runtime.InteropServices.GCHandleType.Pinned).AddrOfPinnedObject().ToInt32();
+			System.Runtime.InteropServices.GCHandle hImage = System.Runtime.InteropServices.GCHandle.Alloc(gv.Image256, System.Runtime.InteropServices.GCHandleType.Pinned);
+			int ptr = hImage.AddrOfPinnedObject().ToInt32();
 			if ((retVal = SYTETORStandard1.GetImage(ref ptr)) < 0)
 			{
+				hImage.Free();
 				lbIdentifyMsg1.Text = gv.AppFun.DeviceError(ref retVal);
 				return false;
 			}
 			
 			// The 256 * 256 bytes copied here must match the size DrawImg reads, or the pixel loop
 			// runs past the data and falls into its catch.
-			System.Runtime.InteropServices.Marshal.Copy(System.Runtime.InteropServices.GCHandle.Alloc(gv.Image256, System.Runtime.InteropServices.GCHandleType.Pinned).AddrOfPinnedObject(), gv.ImageBytes, 0, 256 * 256);
+			System.Runtime.InteropServices.Marshal.Copy(hImage.AddrOfPinnedObject(), gv.ImageBytes, 0, 256 * 256);
+			hImage.Free();
 			DrawImg();
 			return true;
 		}
@@ -521,7 +524,8 @@ namespace MemberShipServer
 					System.Windows.Forms.MessageBox.Show(gv.AppFun.DeviceError(ref retVal));
 					return;
 				}
-	            ptr = System.Runtime.InteropServices.GCHandle.Alloc(gv.Template, System.Runtime.InteropServices.GCHandleType.Pinned).AddrOfPinnedObject().ToInt32();
+	            System.Runtime.InteropServices.GCHandle hTemplate = System.Runtime.InteropServices.GCHandle.Alloc(gv.Template, System.Runtime.InteropServices.GCHandleType.Pinned);
+	            ptr = hTemplate.AddrOfPinnedObject().ToInt32();
 
 				// Template files are named "<FingerID>-<FingerNum>.dat". Identify and the
 				// duplicate check rebuild the same name from the member arrays, so this format
@@ -530,6 +534,7 @@ namespace MemberShipServer
 
 				if ((retVal = SYTETORStandard1.TemplateGetFromDB(FingerID, FingerNum, ref ptr)) < 0)
 				{
+					hTemplate.Free();
 					System.Windows.Forms.MessageBox.Show(gv.AppFun.DeviceError(ref retVal));
 					return;
 				}
@@ -537,6 +542,7 @@ namespace MemberShipServer
 	            // The file is written before the duplicate check, because a failed check deletes
 	            // it again below.
 	            SYTETORStandard1.SaveTemplateToFile(uFullPath, ref ptr);
+	            hTemplate.Free();
 
 				// The check runs against members already stored. The new member is added only
 				// after it passes.
@@ -635,10 +641,12 @@ namespace MemberShipServer
             int ptr;
 			string sUserFingerData;
   
-            ptr = System.Runtime.InteropServices.GCHandle.Alloc(gv.Template, System.Runtime.InteropServices.GCHandleType.Pinned).AddrOfPinnedObject().ToInt32();
+            System.Runtime.InteropServices.GCHandle hTemplate = System.Runtime.InteropServices.GCHandle.Alloc(gv.Template, System.Runtime.InteropServices.GCHandleType.Pinned);
+            ptr = hTemplate.AddrOfPinnedObject().ToInt32();
 
 			if (SYTETORStandard1.TemplateGetFromDB(FingerID, FingerNum, ref ptr) < 0)
 			{
+				hTemplate.Free();
 				return false;
 			}
 			else
@@ -654,10 +662,12 @@ namespace MemberShipServer
                             MessageBox.Show("중복지문: 회원아이디:" + gv.sUserMemberShipID[i] + "  이름:" + gv.sUserName[i] + "  와 중복되었습니다. 확인하시거나, 다른 손가락으로 등록해 주십시요.");
                         else
                             MessageBox.Show("Duplicated Finger with MemberID :" + gv.sUserMemberShipID[i] + "  Name:" + gv.sUserName[i] + "  Please check");
+                        hTemplate.Free();
                         return false;
 					}
 				}
 			}
+			hTemplate.Free();
 			return true;
 		}
 
@@ -735,11 +745,13 @@ namespace MemberShipServer
 				this.lbIdentifyMsg2.Text = "<<<---";
 				Application.DoEvents();
 
-				ptr = System.Runtime.InteropServices.GCHandle.Alloc(gv.Template, System.Runtime.InteropServices.GCHandleType.Pinned).AddrOfPinnedObject().ToInt32();
+				System.Runtime.InteropServices.GCHandle hTemplate = System.Runtime.InteropServices.GCHandle.Alloc(gv.Template, System.Runtime.InteropServices.GCHandleType.Pinned);
+				ptr = hTemplate.AddrOfPinnedObject().ToInt32();
 				// A template that cannot be built from the image shows the error and waits for the
 				// next touch instead of ending identification.
 				if ((retVal = SYTETORStandard1.TemplateGetFromImage(ref ptr)) < 0)
 				{
+					hTemplate.Free();
 					lbIdentifyMsg1.Text = gv.AppFun.DeviceError(ref retVal);
 					continue;
 				}
@@ -812,6 +824,8 @@ namespace MemberShipServer
 						}
 					}
 				}
+
+				hTemplate.Free();
 
 				if (bIdentified == false)
 				{
