@@ -209,6 +209,8 @@ namespace MemberShipServer
                 MessageBox.Show("There was an error.Check 'PixelFormat' or 'Byte data'.");
             }
             // If the loop throws partway, the half-drawn bitmap is still shown.
+            if (Picture1.Image != null)
+                Picture1.Image.Dispose();
             Picture1.Image = drawArea;
         }  
 
@@ -382,7 +384,7 @@ namespace MemberShipServer
 			lbRegistMessage4.Enabled = true;
 			lbRegistMessage4.Text = "-----";
 
-			cmdEnroll.Enabled = true;
+			cmdEnroll.Enabled = false;
 			SetFocus(this.tbRegistMembershipID.Handle);
 
 			// The new finger ID is taken before the form is filled in, so a cancelled enrollment
@@ -1032,6 +1034,8 @@ namespace MemberShipServer
 			// After 5000 counted ms (13 ticks of 400) the last scan image and name are cleared.
 			if (gv.iEventDisplayedTime >= 5000)
 			{
+				if (Picture1.Image != null)
+					Picture1.Image.Dispose();
 				Picture1.Image = null;
 				lbIdentifyMsg2.Text = "-----";
 			}
