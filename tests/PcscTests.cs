@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Mifare_NFC_Controller;
 using Xunit;
 
@@ -67,6 +68,35 @@ namespace Tests
             Assert.True(nfc.writeData("87654321"));
             Assert.True(nfc.readDataBlock(4, 16, out string cardid));
             Assert.Equal("87654321", cardid.Trim('\x0'));
+        }
+
+        [Fact]
+        public void AKeyChangeSucceedsOnlyWhenSixBytesAreWrittenAsKeyA()
+        {
+            var nfc = Reader("4 3132333435363738");
+            Assert.Equal(0, nfc.ConnectToCard());
+            Assert.True(nfc.DoAuth('A', "7", "0"));
+            Assert.False(nfc.ChangeAuthKey(7, "ABC", "A"));
+            Assert.False(nfc.ChangeAuthKey(7, "ABCDEF", "B"));
+            Assert.False(nfc.ChangeAuthKey(11, "ABCDEF", "A")); // sector 2 is not authenticated: its trailer can't be read
+            Assert.Equal(new[] { "4 3132333435363738" }, File.ReadAllLines(card));
+            Assert.True(nfc.ChangeAuthKey(7, "ABCDEF", "A"));
+            Assert.Equal("7 414243444546FF078069FFFFFFFFFFFF", File.ReadAllLines(card).Last());
+
+            Assert.True(nfc.DoAuth('A', "0", "0"));
+            Assert.False(nfc.ChangeAuthKey(0, "ABCDEF", "A")); // block 0 can't be written
+        }
+
+        [Fact]
+        public void ABlockReadWithoutTheReadersOwnAuthenticationAndWithoutTheMarkerIsNoCardNumber()
+        {
+            var first = Reader("4 3132333435363738");
+            Assert.Equal(0, first.ConnectToCard());
+            Assert.True(first.DoAuth('A', "4", "0"));
+            var second = Reader(); // the same card, read by a reader object that has not authenticated (tag 0)
+            Assert.Equal(0, second.ConnectToCard());
+            Assert.False(second.readDataBlock(4, 16, out string cardid));
+            Assert.Equal("", cardid);
         }
     }
 }

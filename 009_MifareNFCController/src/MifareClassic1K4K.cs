@@ -306,11 +306,12 @@ namespace Mifare_NFC_Controller
             string strData = "";
             char[] keys = data.ToCharArray();
             char[] tmp = new char[6];
-            if (data.Length > 6)
+            if (data.Length != 6)
             {
                 return false;
             }
-            readDataBlock(block, MAXDEVICES, out strData);
+            if (!readDataBlock(block, MAXDEVICES, out strData))
+                return false;
             tmp = strData.ToCharArray();
 
             if (type.ToUpper() == "A")
@@ -325,10 +326,10 @@ namespace Mifare_NFC_Controller
 
                 strData = new string(tmp);
 
-                writeDataBlock(block, strData, MAXDEVICES);
+                return writeDataBlock(block, strData, MAXDEVICES);
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -439,7 +440,13 @@ namespace Mifare_NFC_Controller
                         s_msg += Convert.ToChar(buf.RecvBuff[(int)i]).ToString();
 
                     String[] tmp;
-                    tmp = Regex.Split(Regex.Split(s_msg, "artt/uuid")[1], @"þ");
+                    tmp = Regex.Split(s_msg, "artt/uuid");
+                    if (tmp.Length < 2)
+                    {
+                        data = "";
+                        return false;
+                    }
+                    tmp = Regex.Split(tmp[1], @"þ");
                     if (Regex.IsMatch(tmp[0], @"^\d+$", RegexOptions.Compiled) == false)
                     {
                         data = "";
