@@ -436,7 +436,7 @@ namespace Mifare_NFC_Controller
 
                 else
                 {
-                    for (i = 0; i <= buf.RecvLen; i++)
+                    for (i = 0; i <= buf.RecvLen - 3; i++)
                         s_msg += Convert.ToChar(buf.RecvBuff[(int)i]).ToString();
 
                     String[] tmp;
