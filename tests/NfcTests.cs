@@ -412,5 +412,50 @@ namespace Tests
             finally { NfcDiscoveryManager.OnTagRemoved -= onRemoved; }
             Assert.Equal(Hex("04A1B2C4"), TakeAway(after).UID.Uid);
         }
+
+        /// <summary>
+        /// The provider's native parameter structures as native code gets them: the last byte of
+        /// each listen parameter at its native offset, and the event parameter union read back.
+        /// </summary>
+        [Fact]
+        public void NativeParametersHaveTheNativeLayout()
+        {
+            Assert.Equal(5, ToNative("IP1Param", "generalBytesLength")[63]);
+            Assert.Equal(5, ToNative("CEParam14443B", "dataRateDirectionSupport")[54]);
+            var union = NativeType("NFCEventParam");
+            var p = System.Runtime.InteropServices.Marshal.AllocHGlobal(24);
+            try
+            {
+                System.Runtime.InteropServices.Marshal.Copy(Hex("40000000 04112233445566 000000000000000000 0700 0000"), 0, p, 24);
+                var param = System.Runtime.InteropServices.Marshal.PtrToStructure(p, union);
+                var tag = union.GetField("tagIndication").GetValue(param);
+                Assert.Equal(0x40u, union.GetField("cause").GetValue(param));
+                Assert.Equal((ushort)7, tag.GetType().GetField("uidLength").GetValue(tag));
+            }
+            finally { System.Runtime.InteropServices.Marshal.FreeHGlobal(p); }
+        }
+
+        static Type NativeType(string name)
+        {
+            return typeof(NfcNative).GetNestedType(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        }
+
+        /// <summary>Marshals a new NfcNative structure, the given byte field set to 5, and returns its bytes.</summary>
+        static byte[] ToNative(string type, string field)
+        {
+            var t = NativeType(type);
+            var value = Activator.CreateInstance(t, true);
+            t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                              | System.Reflection.BindingFlags.NonPublic).SetValue(value, (byte)5);
+            var bytes = new byte[System.Runtime.InteropServices.Marshal.SizeOf(t)];
+            var p = System.Runtime.InteropServices.Marshal.AllocHGlobal(bytes.Length);
+            try
+            {
+                System.Runtime.InteropServices.Marshal.StructureToPtr(value, p, false);
+                System.Runtime.InteropServices.Marshal.Copy(p, bytes, 0, bytes.Length);
+            }
+            finally { System.Runtime.InteropServices.Marshal.FreeHGlobal(p); }
+            return bytes;
+        }
     }
 }

@@ -421,7 +421,7 @@ namespace NFC.Provider.Ixtanex
         /// byte for byte, so fields cannot be reordered or resized.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-        internal class P2PDataParam
+        internal struct P2PDataParam
         {
             internal IntPtr pvData;
 
@@ -431,7 +431,7 @@ namespace NFC.Provider.Ixtanex
         }
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-        internal class P2PConnectParam
+        internal struct P2PConnectParam
         {
             internal ushort windowSize;
             internal ushort blockSize;
@@ -443,12 +443,11 @@ namespace NFC.Provider.Ixtanex
         /// exactly these offsets.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
-        internal class TagIndicationParam
+        internal unsafe struct TagIndicationParam
         {
             public UInt32 tagType;
 
-            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
-            public byte[] uid;
+            public fixed byte uid[16];
 
             public ushort uidLength;
 
@@ -458,7 +457,8 @@ namespace NFC.Provider.Ixtanex
 
         /// <summary>
         /// Models a native union. Every member starts at offset 0, so only the member that fits the
-        /// current event is meaningful.
+        /// current event is meaningful. The members are structures without references, which alone
+        /// may overlap.
         /// </summary>
         [StructLayout(LayoutKind.Explicit, Pack = 1)]
         internal class NFCEventParam
@@ -498,7 +498,7 @@ namespace NFC.Provider.Ixtanex
             internal byte[] pupi;
             internal byte applicationFamily;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
-            public byte atqBAdditionalData;
+            public byte[] atqBAdditionalData;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
             internal byte[] higherLayerResponse;
             internal byte higherLayerResponseLength;
@@ -543,7 +543,7 @@ namespace NFC.Provider.Ixtanex
             public byte[] nfcID;
             public byte nfcIDLength;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 48)]
-            public byte generalBytes;
+            public byte[] generalBytes;
             public byte generalBytesLength;
         }
 
