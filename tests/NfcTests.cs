@@ -413,6 +413,19 @@ namespace Tests
             Assert.Equal(Hex("04A1B2C4"), TakeAway(after).UID.Uid);
         }
 
+        [Fact]
+        public void ProviderInitWithAReaderNotFoundReportsInitFailed()
+        {
+            var provider = new NfcapiProvider();
+            NfcStatus status = NfcStatus.success;
+            var done = new ManualResetEvent(false);
+            provider.OnInitCompleted += (s, a) => { status = a.Status; done.Set(); };
+            provider.Init("ReaderType=ACR122");
+            Assert.True(done.WaitOne(10000), "init did not complete");
+            Assert.Equal(NfcStatus.initFailed, status);
+            provider.Dispose();
+        }
+
         /// <summary>
         /// The provider's native parameter structures as native code gets them: the last byte of
         /// each listen parameter at its native offset, and the event parameter union read back.

@@ -99,7 +99,7 @@ namespace NFC.Provider.Ixtanex
         private void onInit(object state)
         {
             NfcapiStatus status;
-            NfcStatus result;
+            NfcStatus result = NfcStatus.initFailed;
 
             try
             {
@@ -111,12 +111,14 @@ namespace NFC.Provider.Ixtanex
                     (status == NfcapiStatus.Success))
                 {
                     // create instance handle //
-                    nfcCreate(IntPtr.Zero,                      
+                    status = nfcCreate(IntPtr.Zero,                      
                                    eventHandler,
                                    out hInstance);
+                    validateStatus(status);
 
                     // fetch supported option codes of reader instance //
                     enumCapabilties();
+                    result = NfcStatus.success;
                 }
             }
             catch (Exception e)
@@ -124,11 +126,9 @@ namespace NFC.Provider.Ixtanex
                 Debug.WriteLine("! exception nfcCreate() call failed " + e.ToString());
             }
 
-            // OnInitCompleted always reports Success, even when initialization failed or threw;
-            // callers can tell failure only by the later "Reader not open" exception.
+            // OnInitCompleted reports Success only when every step succeeded, else initFailed.
             if (OnInitCompleted != null)
             {
-                result = NfcStatus.success;
                 OnInitCompleted(this, new NfcProviderEventArgs(result));
             }
         }
@@ -210,7 +210,7 @@ namespace NFC.Provider.Ixtanex
         {
             // The listener is removed before it is stopped so that native events arriving
             // meanwhile no longer find it.
-            mActiveListener.Remove(listener);
+            lock (mActiveListener) mActiveListener.Remove(listener);
             listener.Stop();
             listener.Dispose();
         }
@@ -327,7 +327,7 @@ namespace NFC.Provider.Ixtanex
         {
             if (listener != null)
             {
-                mActiveListener.Add(listener);
+                lock (mActiveListener) mActiveListener.Add(listener);
             }
         }
 
@@ -439,7 +439,7 @@ namespace NFC.Provider.Ixtanex
             {
                 throw new System.InsufficientMemoryException("not enough memory for unmanged access");
             }
-            nfcGetCapabilities(hInstance, pvBuffer, 256);
+            NfcapiStatus status = nfcGetCapabilities(hInstance, pvBuffer, 256);
 
             mMaxController = Marshal.ReadInt16(pvBuffer, 0);
             // The supported-listener mask is read as a 32-bit value at byte offset 2 of the
@@ -448,8 +448,9 @@ namespace NFC.Provider.Ixtanex
             mNfcapiSupportedListener = (UInt32)Marshal.ReadInt32(pvBuffer, 2);
 
             // The buffer is freed only on the normal path; if nfcGetCapabilities throws, the
-            // unmanaged memory is not released here.
+            // unmanaged memory is not released here. A failed call throws before its mask is decoded.
             Marshal.FreeHGlobal(pvBuffer);
+            validateStatus(status);
 
 
             UInt32 supportedEntriesMask = 1;
@@ -534,6 +535,8 @@ namespace NFC.Provider.Ixtanex
         private NfcapiListener searchListener(IntPtr hListenerContext)
         {
             NfcapiListener denMeinen;
+            // Native events come on their own thread while callers add and free listeners.
+            lock (mActiveListener)
             foreach (INfcListener listener in mActiveListener)
             {
                 // Every active listener must derive from NfcapiListener, or this cast throws.

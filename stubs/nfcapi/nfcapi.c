@@ -1,7 +1,7 @@
 /*
  * Stand-in for nfcapi.dll, the NFC reader maker's native API that 012_NFCProviderIxtanex calls
  * (built as libnfcapi.so, which is what Mono loads for it). There is no reader here: this library
- * simulates one reader with one card in its field, and only the calls the provider makes.
+ * simulates one reader, a PN532, with one card in its field, and only the calls the provider makes.
  *
  * The card is read from the text file named by $NFCAPI_CARD each time a listener registers:
  *   type mifare1k | mifare4k | ultralight | desfire | iso14443b | jewel
@@ -25,8 +25,8 @@
 #include <string.h>
 #include <unistd.h>
 
-enum { SUCCESS = 0, FAILED = 1, ALREADY_INITIALIZED = 3, INVALID_HANDLE = 5, INVALID_PARAMETER = 6,
-       AUTHENTICATION_FAILED = 8, NOT_SUPPORTED = 10, INVALID_STATE = 11 };
+enum { SUCCESS = 0, FAILED = 1, LOW_LAYER_NOT_FOUND = 2, ALREADY_INITIALIZED = 3, INVALID_HANDLE = 5,
+       INVALID_PARAMETER = 6, AUTHENTICATION_FAILED = 8, NOT_SUPPORTED = 10, INVALID_STATE = 11 };
 enum { EV_TAG_DETECTED = 1, EV_TAG_REMOVED = 2, EV_READER_REQUEST = 12 };
 /* listen mask bits and tag type bits, as NfcNative declares them */
 enum { LISTEN_14443A = 0x1, LISTEN_14443B = 0x2, LISTEN_JEWEL = 0x400, LISTEN_NDEF = 0x8000,
@@ -161,9 +161,12 @@ static void *run_reader(void *arg)
     return NULL;
 }
 
-int nfcInitialize(const void *param)
+/* The reader is a PN532: a parameter (UTF-16) asking for another reader type finds no low layer. */
+int nfcInitialize(const uint16_t *param)
 {
-    (void)param;
+    char text[64] = "";
+    for (int i = 0; param && param[i] && i < 63; i++) text[i] = (char)param[i];
+    if (strstr(text, "ReaderType=") && !strstr(text, "ReaderType=PN532")) return LOW_LAYER_NOT_FOUND;
     if (initialized) return ALREADY_INITIALIZED;
     initialized = 1;
     return SUCCESS;
