@@ -426,6 +426,18 @@ namespace Tests
             provider.Dispose();
         }
 
+        [Fact]
+        public void NdefConnectionReadsAndWritesTheTagsMessage()
+        {
+            Detect("type ultralight\nuid 04112233445566\nndef D1 01 03 54 02 68 69\n",
+                   () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareUL));
+            var handle = (IntPtr)mStarted[0].GetType().GetProperty("Handle").GetValue(mStarted[0]);
+            var card = new NfcapiNdefConnection((NfcapiProvider)Readers, handle);
+            Assert.Equal(Hex("02 68 69"), card.Message[0].PayLoad);
+            card.Message = new NdefMessage(Hex("D1 01 04 55 04 61 2E 62"));
+            Assert.Equal(Hex("D1 01 04 55 04 61 2E 62"), card.Message.Data);
+        }
+
         /// <summary>
         /// The provider's native parameter structures as native code gets them: the last byte of
         /// each listen parameter at its native offset, and the event parameter union read back.

@@ -49,8 +49,11 @@ namespace NFC.Provider.Ixtanex
                 throw new OutOfMemoryException("! Cannot alloc unmanaged memory");
             }
             NfcapiStatus status = nfcReadNdefMessage(mListener.Handle, pndefMsg, out length);
-            // validateStatus runs before the buffer is freed, so if it throws, the 4096-byte block
-            // is not released.
+            // A failed read frees the 4096-byte block before validateStatus throws.
+            if (status != NfcapiStatus.Success)
+            {
+                Marshal.FreeHGlobal(pndefMsg);
+            }
             validateStatus(status);
             // The length is checked against the allocation before copying so the copy never reads
             // past the 4096 bytes.
@@ -64,10 +67,10 @@ namespace NFC.Provider.Ixtanex
             IntPtr pb = pndefMsg;
             byte[] data = new byte[length];
             Marshal.Copy(pb, data, 0, length);
-            // The message is built from an exact-size managed copy, so the unmanaged block can be
-            // freed right after.
-            message = new NdefMessage(data);
+            // The message is built from an exact-size managed copy, so the unmanaged block is
+            // freed before it, also when the message does not parse.
             Marshal.FreeHGlobal(pndefMsg);
+            message = new NdefMessage(data);
             return message;
         }
         /*=======================================================================*/

@@ -116,7 +116,10 @@ namespace NFC.Provider.Ixtanex {
 	            pBuffer,
 	            out length);
 			// Checked before any copy, so length is only trusted after a successful read; a
-			// failure leaves the buffer unfreed.
+			// failure frees the buffer first.
+			if (status != NfcapiStatus.Success) {
+				Marshal.FreeHGlobal (pBuffer);
+			}
 			validateStatus (status);
 	        NdefMessage nm = null;
 
@@ -125,8 +128,8 @@ namespace NFC.Provider.Ixtanex {
 			IntPtr p = new IntPtr (pBuffer.ToInt64 () + mNfcReader.TransferOffset);
 			byte[] data = new byte[length];
 			Marshal.Copy (p, data, 0, length);
-	        nm = new NdefMessage(data);
             Marshal.FreeHGlobal (pBuffer);
+	        nm = new NdefMessage(data);
 
 	        return nm;
 	    }
@@ -137,7 +140,16 @@ namespace NFC.Provider.Ixtanex {
 			if (pBuffer == IntPtr.Zero) {
 				throw new OutOfMemoryException ("! Cannot alloc unmanaged memory");
 			}
+			// The message is written whole from the start of the buffer, as NfcapiNdefReader does.
+			byte[] data = message.ToByteArray ();
+			if (data.Length > 4096) {
+				Marshal.FreeHGlobal (pBuffer);
+				throw new NfcIllegalArgumentException ();
+			}
+			Marshal.Copy (data, 0, pBuffer, data.Length);
+			NfcapiStatus status = nfcWriteNdefMessage (this.hInstance, pBuffer, (ushort) data.Length);
             Marshal.FreeHGlobal (pBuffer);
+			validateStatus (status);
 	    }
 
 		#endregion
