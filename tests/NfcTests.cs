@@ -427,6 +427,16 @@ namespace Tests
         }
 
         [Fact]
+        public void UltralightReaderGivesOnlyTheRequestedBytes()
+        {
+            Detect("type ultralight\nuid 04112233445566\nmem 16 CAFEBABE 01020304\n",
+                   () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareUL));
+            var page = Hex("EEEE 00000000 EEEE");
+            Assert.True(Readers.CreateUltraligthReader((ITagListener)mStarted[0]).Read(4, page, 2, 4));
+            Assert.Equal(Hex("EEEE CAFEBABE EEEE"), page);
+        }
+
+        [Fact]
         public void NdefConnectionReadsAndWritesTheTagsMessage()
         {
             Detect("type ultralight\nuid 04112233445566\nndef D1 01 03 54 02 68 69\n",

@@ -5,8 +5,8 @@ using NFC;
 namespace NFC.Provider.Ixtanex
 {
     /// <summary>
-    /// Ultralight reader whose reads always return 16 bytes; writes are not performed and always
-    /// report false.
+    /// Ultralight reader whose reads return the requested bytes of one 16-byte read; writes are not
+    /// performed and always report false.
     /// </summary>
     class NfcapiUltralightReader : NfcapiReader, IMifareULReader
     {
@@ -20,15 +20,14 @@ namespace NFC.Provider.Ixtanex
         /*======================================================================*/
         public bool Read(int address, byte[] data, int offset, int length)
         {
-            // Reads 16 bytes from the given address whatever the requested length; the length
-            // parameter is ignored.
+            // Reads 16 bytes from the given address and gives the first length of them, at most 16.
             NfcapiStatus status = nfcUltralightRead(mListener.Handle, (ushort)address, mOutputBuffer, 16);
             if (status == NfcapiStatus.Success)
             {
                 Marshal.Copy(mOutputBuffer, mTransferBuffer, 0, 16);
-                // data must have at least 16 bytes free from offset, or Array.Copy throws
+                // data must have at least that many bytes free from offset, or Array.Copy throws
                 // ArgumentException.
-                Array.Copy(mTransferBuffer, 0, data, offset, 16);
+                Array.Copy(mTransferBuffer, 0, data, offset, Math.Min(length, 16));
                 return true;
             }
             // Any non-success status reports false without raising an exception.
