@@ -492,5 +492,19 @@ namespace Tests
             finally { System.Runtime.InteropServices.Marshal.FreeHGlobal(p); }
             return bytes;
         }
+
+        [Fact]
+        public void Type4CardEmulationTakesASelectWithLeAndReportsTheReaderLeaving()
+        {
+            var left = new ManualResetEvent(false);
+            NfcHostCeHandler onLeft = (s, a) => left.Set();
+            NfcDiscoveryManager.OnReaderRemoved += onLeft;
+            try
+            {
+                Emulate(new NdefMessage(Hex("D1 01 03 54 02 68 69")), "00A4040007D276000085010000\n", null, "9000");
+                Assert.True(left.WaitOne(10000), "no reader removal reported");
+            }
+            finally { NfcDiscoveryManager.OnReaderRemoved -= onLeft; }
+        }
     }
 }

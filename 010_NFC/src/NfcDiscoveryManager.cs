@@ -556,7 +556,10 @@ namespace NFC
 
     static void onReaderRemoved(object sender, NfcListenerEventArgs args)
     {
-      onTagListenerTargetRemoved(sender, args);
+      if (OnReaderRemoved != null)
+      {
+        OnReaderRemoved(mManager, new NfcHostCeEventArgs(args.CardType, sender as IHostCeListener));
+      }
     }
 
     /// <summary>

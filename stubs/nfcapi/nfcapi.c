@@ -14,7 +14,8 @@
  * listener it was reported to gets the removal event.
  * A host card emulation listener meets a simulated reader: it waits for the file named by
  * $NFCAPI_READER (one command APDU in hex a line), sends each command to the emulation and writes
- * the answers, one a line, to the same name plus ".out".
+ * the answers, one a line, to the same name plus ".out"; then the reader leaves the field, which the
+ * listener hears as the removal event.
  * A peer-to-peer listener or connection meets another NFC device, the peer of $NFCAPI_PEER (see
  * the end of this file).
  */
@@ -135,7 +136,7 @@ static void *report_tag(void *arg)
     return NULL;
 }
 
-/* The simulated reader talks to a host card emulation listener. */
+/* The simulated reader talks to a host card emulation listener, then leaves. */
 static void *run_reader(void *arg)
 {
     listener *l = arg;
@@ -158,6 +159,7 @@ static void *run_reader(void *arg)
     }
     fclose(f);
     if (o) { fclose(o); rename(tmp, out); }
+    if (l->active && l->rd->alive) raise_event(l->rd->cb, l->rd->ctx, EV_TAG_REMOVED, l->ctx, NULL);
     return NULL;
 }
 

@@ -183,7 +183,7 @@ namespace NFC.Ce
 				{
 					// select the NFC application ?
 					if(pdu[4] == 0x07) {
-						selectApplication(pdu, 5, pdu.Length-5);
+						selectApplication(pdu, 5, Math.Min(pdu[4], pdu.Length-5)); // Lc bytes, not a trailing Le
 					}
 					// select file ?
 					else if (pdu[4] == 0x02) {
