@@ -506,5 +506,17 @@ namespace Tests
             }
             finally { NfcDiscoveryManager.OnReaderRemoved -= onLeft; }
         }
+
+        [Fact]
+        public void UltralightOtpAndLockBitsAreWrittenToTheTag()
+        {
+            var tag = Detect("type ultralight\nuid 04112233445566\nmem 8 48000000 01000000\n",
+                             () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareUL));
+            var card = (MifareULConnection)tag.Connection;
+            card.OTP = Hex("00000010");
+            card.LockBlock(4);
+            card.LockBlock(10);
+            Assert.Equal(Hex("48001004 01000010"), card.Transceive(Hex("3002")).Take(8));
+        }
     }
 }

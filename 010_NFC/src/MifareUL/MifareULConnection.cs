@@ -195,6 +195,9 @@ namespace NFC.MifareUL
 
 		public void LockBlock(int blockNumber) 
 		{
+			// the lock bytes come from the tag
+			readSystemMemory();
+
 			if (blockNumber > 9)
 			{
 				if ((m_Lock0 & 0x04) != 0)
@@ -240,6 +243,16 @@ namespace NFC.MifareUL
 					break;
 				}
 			}
+
+			// Send the write command of page 2, its first two bytes as read
+			m_WritePdu[0] = 0xA2;
+			m_WritePdu[1] = 0x02;
+			m_WritePdu[2] = m_SystemArea[UL_LOCK_OFFSET - 2];
+			m_WritePdu[3] = m_SystemArea[UL_LOCK_OFFSET - 1];
+			m_WritePdu[4] = m_Lock0;
+			m_WritePdu[5] = m_Lock1;
+
+			m_Reader.Transceive(m_WritePdu);
 		}
 		
 		public bool[] LockBytes 
@@ -278,6 +291,8 @@ namespace NFC.MifareUL
 			}
 			set 
 			{
+				readSystemMemory();
+
 				// cache the OTP values
 				m_Otp = value;
 				
