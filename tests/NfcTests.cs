@@ -518,5 +518,15 @@ namespace Tests
             card.LockBlock(10);
             Assert.Equal(Hex("48001004 01000010"), card.Transceive(Hex("3002")).Take(8));
         }
+
+        [Fact]
+        public void Mifare4kConnectionHasThe4kTypeSectorsAndBlocks()
+        {
+            var tag = Detect("type mifare4k\nuid 04A1B2C3\n", () => NfcDiscoveryManager.StartTagReader(NfcTargetType.MifareStd4k));
+            var card = (MifareConnection)tag.Connection;
+            Assert.Equal(NfcTargetType.MifareStd4k, card.TagType);
+            Assert.Equal(40, card.NumberOfSectors);
+            Assert.Equal(256, card.NumberOfBlocks);
+        }
     }
 }

@@ -577,10 +577,10 @@ namespace NFC
       switch (((NfcTagEventArgs)args).CardType)
       {
         case NfcTargetType.MifareStd1k:
-          mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
+          mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID, NfcTargetType.MifareStd1k);
           break;
         case NfcTargetType.MifareStd4k:
-          mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
+          mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID, NfcTargetType.MifareStd4k);
           break;
         case NfcTargetType.MifareUL:
           mConnection = new MifareULConnection(mProvider.CreateUltraligthReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);

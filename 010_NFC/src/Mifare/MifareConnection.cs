@@ -6,19 +6,21 @@ namespace NFC.Mifare
   public class MifareConnection : NfcTagConnection
   {
     protected NFC.Provider.IMifareReader m_Reader;
-    public MifareConnection(NFC.Provider.IMifareReader reader, NfcUid uid)
+    protected NfcTargetType m_TagType;
+    public MifareConnection(NFC.Provider.IMifareReader reader, NfcUid uid, NfcTargetType tagType)
       : base(reader, uid)
     {
       m_Reader = reader;
+      m_TagType = tagType;
     }
 
     /// <summary>
-    /// Fixed to MifareStd1k, so the sector and block counts below always take their 1k branch, even
-    /// for a 4k tag.
+    /// The type the tag was detected with (MifareStd1k or MifareStd4k), which the sector and block
+    /// counts below follow.
     /// </summary>
     public override NfcTargetType TagType
     {
-      get { return NfcTargetType.MifareStd1k; }
+      get { return m_TagType; }
     }
     
     public override bool PollTag()
@@ -27,7 +29,7 @@ namespace NFC.Mifare
     }
 
     /// <summary>
-    /// Gives 16 for 1k, otherwise 48.
+    /// Gives 16 for 1k, otherwise 40 (32 of 4 blocks and 8 of 16).
     /// </summary>
     public int NumberOfSectors
     {
@@ -36,7 +38,7 @@ namespace NFC.Mifare
         if (TagType == NfcTargetType.MifareStd1k)
           return 16;
         else
-          return 48;
+          return 40;
       }
     }
 
