@@ -528,5 +528,30 @@ namespace Tests
             Assert.Equal(40, card.NumberOfSectors);
             Assert.Equal(256, card.NumberOfBlocks);
         }
+
+        [Fact]
+        public void ConcurrentCreatesShareOneManager()
+        {
+            NfcDiscoveryManager.ReleaseInstance();
+            try
+            {
+                for (int round = 0; round < 200; round++)
+                {
+                    var managers = new NfcDiscoveryManager[2];
+                    var start = new Barrier(2);
+                    var threads = Enumerable.Range(0, 2).Select(i => new Thread(() =>
+                    {
+                        start.SignalAndWait();
+                        managers[i] = NfcDiscoveryManager.CreateInstance();
+                    })).ToArray();
+                    foreach (var t in threads) t.Start();
+                    foreach (var t in threads) t.Join();
+                    NfcDiscoveryManager.ReleaseInstance();
+                    NfcDiscoveryManager.ReleaseInstance();
+                    Assert.Same(managers[0], managers[1]);
+                }
+            }
+            finally { Manager.Create(); }
+        }
     }
 }

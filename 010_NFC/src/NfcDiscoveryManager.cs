@@ -83,7 +83,7 @@ namespace NFC
       }
       // Counted on every call, including when an existing manager is returned; each call needs a
       // matching ReleaseInstance.
-      mInstanceCount++;
+      System.Threading.Interlocked.Increment(ref mInstanceCount);
       return mManager;
     }
 
@@ -92,8 +92,7 @@ namespace NFC
     /// </summary>
     public static void ReleaseInstance()
     {
-      mInstanceCount--;
-      if (mInstanceCount <= 0)
+      if (System.Threading.Interlocked.Decrement(ref mInstanceCount) <= 0)
       {
         mInstanceCount = 0;
         if (mProvider != null)
@@ -117,7 +116,6 @@ namespace NFC
     /// </summary>
     private NfcDiscoveryManager()
     {
-      mLock = new object();
       mNdefRecordList = new List<NdefRecordListener>();
       mListenerList = new List<INfcListener>();
       mListenTypes = new Dictionary<INfcListener, NfcTargetType>();
