@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using CheckAiClientV3;
@@ -264,6 +266,46 @@ namespace Tests
                 });
                 Assert.Equal(new[] { "/check2\t1234\tA1\t1\tsuc_1\t" }, Received(host, 1));
                 Assert.DoesNotContain("> ", host.Ui("frmMain", Page));
+            }
+        }
+
+        [Fact]
+        public void AnNfcCardWhoseCheckInOutlastsASerialReadIsCheckedInAgainWhenLaidAgain()
+        {
+            string card = Path.Combine(Path.GetTempPath(), "card-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("MODWINSCARD_CARD", card);
+            var silent = new TcpListener(IPAddress.Loopback, 0); // takes connections and never answers
+            silent.Start();
+            var socat = Process.Start(new ProcessStartInfo("socat", "pty,link=COM1,raw,echo=0 pty,link=READER1,raw,echo=0") { UseShellExecute = false });
+            try
+            {
+                for (int i = 0; i < 50 && !File.Exists("READER1"); i++)
+                    Thread.Sleep(100);
+                using (var host = new ClientHost(0, "Type=0", "AiCode=A1"))
+                {
+                    WaitForPage(host, "오늘의 출결");
+                    host.Ui("frmMain", (f, url) => { ((frmMain)f).cdv.Settings.ProcessURL = url; return new ttyshim.DataReceived() != null; }, "http://" + silent.LocalEndpoint + "/check");
+                    // each check-in waits 7 s for ProcessURL before ProcessURL2 takes it: the serial read comes meanwhile
+                    File.WriteAllText(card, "4 31323334\n");
+                    Thread.Sleep(2000);
+                    File.WriteAllText("READER1", "5678\r\n");
+                    WaitForPage(host, "|5678|");
+                    File.Delete(card);
+                    Thread.Sleep(1000);
+                    File.WriteAllText(card, "4 31323334\n");
+                    WaitForPage(host, "|suc_2')");
+                    Assert.Equal(new[] { "/check2\t1234\tA1\t1\tsuc_1\t", "/check2\t5678\tA1\t1\terr_notregcrd\t", "/check2\t1234\tA1\t1\tsuc_2\t" }, Received(host, 3));
+                }
+            }
+            finally
+            {
+                socat.Kill();
+                socat.WaitForExit();
+                silent.Stop();
+                File.Delete("COM1");
+                File.Delete("READER1");
+                Environment.SetEnvironmentVariable("MODWINSCARD_CARD", null);
+                File.Delete(card);
             }
         }
     }

@@ -216,8 +216,8 @@ namespace CheckAiClientV3
                     }
                     else
                     {
-                        nowProcNFCCard.Add(CardNumber);
-                        ExecuteCardNumber(CardNumber, Util.getValue("AiCode"), "1", null);
+                        lock (nowProcNFCCard) nowProcNFCCard.Add(cardid);
+                        ExecuteCardNumber(cardid, Util.getValue("AiCode"), "1", null);
                     }
 
                 }
@@ -1079,12 +1079,13 @@ namespace CheckAiClientV3
                 Logger.Instance.WriteException("ExecuteCardNumber", ex);
             }finally
             {
-                // The in-progress mark is looked up by the shared CardNumber field, not by
-                // strCardNumber.
-                if (nowProcNFCCard.Contains(CardNumber))
-                {
-                    nowProcNFCCard.Remove(CardNumber);
-                }
+                // The in-progress mark is that of this request's card: the shared CardNumber field
+                // may hold another reader's card by now.
+                lock (nowProcNFCCard)
+                    if (nowProcNFCCard.Contains(strCardNumber))
+                    {
+                        nowProcNFCCard.Remove(strCardNumber);
+                    }
             }
         }
         /// <summary>
