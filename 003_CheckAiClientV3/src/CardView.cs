@@ -124,7 +124,8 @@ namespace CheckAiClientV3
         NFC.Mifare.MifareConnection nfcMifaeConnection = null;
         public void captureCameraWithFS()
         {
-            new Thread(new ThreadStart(this.ExecuteCardNumberWithImages)) { IsBackground = true }.Start();
+            string strCardNumber = CardNumber, strPortNumber = _portNumber;
+            new Thread(() => ExecuteCardNumberWithImages(strCardNumber, strPortNumber, nWhatSerialPortRead)) { IsBackground = true }.Start();
         }
 
         private void nfcTimer_Tick(object sender, EventArgs e)
@@ -212,7 +213,7 @@ namespace CheckAiClientV3
                         {
                             _portNumber = "102";
                         }
-                        ExecuteCardNumberWithImages();
+                        ExecuteCardNumberWithImages(cardid, _portNumber, nWhatSerialPortRead);
                     }
                     else
                     {
@@ -761,7 +762,7 @@ namespace CheckAiClientV3
         #region Private Function
         /// <summary>
         /// Runs on the serial port's event thread, not the UI thread. The port number is recorded
-        /// first so that camera matching in ExecuteCardNumberWithImages sees it, and auto port
+        /// first, for the camera matching of later NFC and history-file reads, and auto port
         /// setting is reported before the card is sent.
         /// </summary>
         private void DataReceive(int port)
@@ -773,7 +774,7 @@ namespace CheckAiClientV3
 
             nWhatSerialPortRead = port;
 
-            CardNumber = "";
+            string strCardNumber = "";
 
             string strData = "";
             // ReadExisting returns only what is buffered now, so a card that arrives across two
@@ -835,23 +836,24 @@ namespace CheckAiClientV3
             {
                 string temp = strData.Substring(i, 1);
                 if (ValidCardNumber.IndexOf(temp) > -1)
-                    CardNumber += temp;
+                    strCardNumber += temp;
             }
+            CardNumber = strCardNumber;
 
             _portNumber = port.ToString();
 
 
-            // The camera path reads CardNumber and _portNumber from fields on its own thread, so a
-            // newer read that arrives first replaces both values.
+            // The camera path takes this read's card and port to its own thread, so a read on
+            // another port meanwhile does not replace them.
             if (frmcamwindow1 != null && !frmcamwindow1.IsDisposed)
             {
-                th = new Thread(new ThreadStart(ExecuteCardNumberWithImages));
+                th = new Thread(() => ExecuteCardNumberWithImages(strCardNumber, port.ToString(), port));
                 th.IsBackground = true;
                 th.Start();
             }
             else
             {
-                ExecuteCardNumber(CardNumber, Util.getValue("AiCode"), port.ToString(), null);
+                ExecuteCardNumber(strCardNumber, Util.getValue("AiCode"), port.ToString(), null);
             }
 
 
@@ -1117,21 +1119,21 @@ namespace CheckAiClientV3
         }
         /// <summary>
         /// images[0] belongs to camera 1 and images[1] to camera 2. A camera contributes only when
-        /// its nPortNum is 0 or equals nWhatSerialPortRead. For NFC and history-file input, that
-        /// field holds whatever the last serial read left, or 0 if there was none.
+        /// its nPortNum is 0 or equals nReadPort, the serial port read. For NFC and history-file
+        /// input, that is nWhatSerialPortRead: whatever the last serial read left, or 0.
         /// </summary>
-        private void ExecuteCardNumberWithImages()
+        private void ExecuteCardNumberWithImages(string strCardNumber, string strPortNumber, int nReadPort)
         {
             try
             {
-                Console.WriteLine("PortNumber: {0}", _portNumber);
+                Console.WriteLine("PortNumber: {0}", strPortNumber);
 
                 Image[] images = new Image[2];
 
                 if (frmcamwindow1 != null)
                 {
                     #region 이미지 획득
-                    if (frmcamwindow1.nPortNum == 0 || frmcamwindow1.nPortNum == this.nWhatSerialPortRead)
+                    if (frmcamwindow1.nPortNum == 0 || frmcamwindow1.nPortNum == nReadPort)
                     {
                         // Up to ten attempts. An InvalidOperationException off the UI thread
                         // retries the read through Invoke; on the UI thread the loop simply tries
@@ -1174,9 +1176,9 @@ namespace CheckAiClientV3
                 if (frmcamwindow2 != null)
                 {
                     #region 이미지 획득:카메라2
-                    if (frmcamwindow2.nPortNum == 0 || frmcamwindow2.nPortNum == this.nWhatSerialPortRead)
+                    if (frmcamwindow2.nPortNum == 0 || frmcamwindow2.nPortNum == nReadPort)
                     {
-                        Console.WriteLine("Win2 PortNum: {0}, Read: {1}", frmcamwindow2.nPortNum, nWhatSerialPortRead);
+                        Console.WriteLine("Win2 PortNum: {0}, Read: {1}", frmcamwindow2.nPortNum, nReadPort);
                         // Same retry rules as camera 1.
                         for (int i = 0; i < 10; i++)
                         {
@@ -1213,7 +1215,7 @@ namespace CheckAiClientV3
                 }
 
 
-                ExecuteCardNumber(CardNumber, Util.getValue("AiCode"), _portNumber, images);
+                ExecuteCardNumber(strCardNumber, Util.getValue("AiCode"), strPortNumber, images);
             }
             catch (Exception ex)
             {
@@ -1674,10 +1676,9 @@ namespace CheckAiClientV3
                                             break;
                                     }
                                     dCaptureCameraWithFS captureCameraWithFS = new dCaptureCameraWithFS(g_cv.captureCameraWithFS);
-                                    // Invoke waits for the UI thread, which only starts a
-                                    // background capture thread. That thread reads CardNumber and
-                                    // _portNumber later, so the next line can replace them before
-                                    // it runs.
+                                    // Invoke waits for the UI thread, which starts a background
+                                    // capture thread with CardNumber and _portNumber as they are,
+                                    // so the next line does not replace them before it runs.
                                     g_cv.Invoke(captureCameraWithFS);
                                     
                                 }
