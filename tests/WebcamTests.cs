@@ -5,7 +5,9 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using CheckAiClientV3;
 using Xunit;
@@ -260,6 +262,28 @@ namespace Tests
                     Box(host);
                 Assert.Equal("{Width=40, Height=20} FF606060 FF081018", Shown(host));
             }, new[] { Grey }, "Type=3", "AiCode=A1");
+        }
+
+        [Fact]
+        public void FramesOfTwoCamerasBrightenedAtTheSameTimeKeepTheirOwnPixels()
+        {
+            // as the camera threads of two windows do, here with the brightness 0: each frame stays as it is
+            var frames = new[] { Grey, Red }.Select(c => new Bitmap(800, 600, PixelFormat.Format24bppRgb)).ToArray();
+            for (int round = 0; round < 20; round++)
+                Task.WaitAll(frames.Select((f, i) => Task.Run(() =>
+                {
+                    using (var g = Graphics.FromImage(f))
+                        g.Clear(i == 0 ? Grey : Red);
+                    frmCamWindow.setBrightness(f);
+                })).ToArray());
+            Assert.Equal(new[] { "100", "0 200" }, frames.Select(f =>
+            {
+                BitmapData data = f.LockBits(new Rectangle(Point.Empty, f.Size), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                var bytes = new byte[data.Stride * data.Height];
+                Marshal.Copy(data.Scan0, bytes, 0, bytes.Length);
+                f.UnlockBits(data);
+                return string.Join(" ", bytes.Distinct().OrderBy(b => b));
+            }));
         }
     }
 }

@@ -60,8 +60,6 @@ namespace CheckAiClientV3
         // 밝기 조절
         private static int nBrightness;
 
-        private static int nVal;
-
         public Point OriginLocation;
 
         public Size OriginSize;
@@ -97,12 +95,12 @@ namespace CheckAiClientV3
             }
             set
             {
-                if(nVal< 0)
+                if(value < 0)
                 {
                     value = 0;
                 }
                 
-                if(nVal > 255)
+                if(value > 255)
                 {
                     value = 255;
                 }
@@ -866,7 +864,7 @@ namespace CheckAiClientV3
                 {
                     for (int x = 0; x < nWidth; ++x)
                     {
-                        nVal = pSrc[0] + nBrightness;
+                        int nVal = pSrc[0] + nBrightness;
 
                         if (nVal < 0) { nVal = 0; }
                         if (nVal > 255) { nVal = 255; }
