@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -284,6 +285,30 @@ namespace Tests
                 f.UnlockBits(data);
                 return string.Join(" ", bytes.Distinct().OrderBy(b => b));
             }));
+        }
+
+        [Fact]
+        public void ImagesSavedOneAfterAnotherGoIntoTheFolderUnderTheYearAndMonthWhateverTheCulture()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "saved-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            string month = DateTime.Now.ToString("yyyy-MM-", CultureInfo.InvariantCulture);
+            Directory.CreateDirectory(folder);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE"); // the day first, the year last
+            try
+            {
+                frmCamWindow.strRoot = folder;
+                using (var window = new frmCamWindow(null, 1, false))
+                using (var image = new Bitmap(40, 20))
+                    Assert.Equal(new[] { 1, 1 }, new[] { "A.jpg", "B.jpg" }.Select(name => window.saveImageToLocal(image, name)));
+                Assert.Equal(new[] { month + "A.jpg", month + "B.jpg" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                frmCamWindow.strRoot = null;
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

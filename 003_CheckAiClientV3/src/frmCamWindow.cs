@@ -804,12 +804,11 @@ namespace CheckAiClientV3
             try
             {
                 DateTime dt = System.DateTime.Now;
-                DateTimeConverter dc = new DateTimeConverter();
-                // The date prefix is the first 8 characters of the converter's text, whose layout
-                // follows the current culture.
-                strRoot = strRoot + dc.ConvertToString(dt).Substring(0,8);
+                // The date prefix is the year and month, "yyyy-MM-" (the first 8 characters of a
+                // Korean date), whatever the current culture; strRoot stays the folder.
+                string strPath = strRoot + dt.ToString("yyyy-MM-", System.Globalization.CultureInfo.InvariantCulture);
 
-                strRoot += stuName;
+                strPath += stuName;
 
                 // JPEG quality on GDI+'s 0..100 scale.
                 long quality = 50;
@@ -817,7 +816,7 @@ namespace CheckAiClientV3
                 myEncoderParameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
                 ImageCodecInfo jgpEncoder = GetEncoderInfo("image/jpeg");
 
-                img.Save(strRoot, jgpEncoder , myEncoderParameters);
+                img.Save(strPath, jgpEncoder , myEncoderParameters);
 
                 // Returns 1 on success and 0 after logging and showing the error.
                 return 1;
