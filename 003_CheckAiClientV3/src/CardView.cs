@@ -567,11 +567,12 @@ namespace CheckAiClientV3
                     try
                     {
                         // The watchdog thread starts on the first non-null assignment only; later
-                        // assignments leave the running thread in place.
+                        // assignments leave the running thread in place. It is a background thread,
+                        // so it does not keep the process alive once the main form has closed.
                         if (mThreadSend == null)
                         {
 
-                            mThreadSend = new Thread(new ThreadStart(DummySend));
+                            mThreadSend = new Thread(new ThreadStart(DummySend)) { IsBackground = true };
                             if (mThreadSend != null) mThreadSend.Start();
                         }
                     }
