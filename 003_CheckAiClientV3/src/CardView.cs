@@ -1058,6 +1058,7 @@ namespace CheckAiClientV3
                     // The body is decoded with Encoding.Default, the machine's ANSI code page, not
                     // UTF-8.
                     string strReceiveData = new StreamReader(objResponse.GetResponseStream(), Encoding.Default).ReadToEnd();
+                    objResponse.Close();
                     SetLogMessage("RspValue", strReceiveData);
 
                     string[] arrParams = new string[2];
@@ -1074,6 +1075,7 @@ namespace CheckAiClientV3
                 else
                 {
                     Logger.Instance.WriteLog("페이지 호출 오류 : " + objResponse.StatusCode.ToString());
+                    objResponse.Close();
                 }
 
             }

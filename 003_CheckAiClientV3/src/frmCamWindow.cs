@@ -260,6 +260,7 @@ namespace CheckAiClientV3
                 {
                     var dlg = new CamSelectForm(this, strCamInfo) { StartPosition = FormStartPosition.CenterScreen };
                     dlg.Show();
+                    bDeviceExist = true;
                 }
                 else
                 {

@@ -494,8 +494,9 @@ namespace CheckAiClientV3
 
 
             _lanoption.Location = new Point(0, 0);
-            // The shared form t hosts the panel and is reused on every click. ShowDialog blocks
-            // until it is closed.
+            // The shared form t hosts the panel and is reused on every click: the last click's
+            // panel goes first. ShowDialog blocks until it is closed.
+            while (t.Controls.Count > 0) t.Controls[0].Dispose();
             _lanoption.Parent = t;
             _lanoption.BringToFront();
             t.Size = _lanoption.Size;
