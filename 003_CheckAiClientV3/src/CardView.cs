@@ -1237,9 +1237,9 @@ namespace CheckAiClientV3
             if (!(Directory.Exists(folderPath)))
                 Directory.CreateDirectory(folderPath);
 
-            // File names carry the time only to hundredths of a second, so two captures within the
-            // same 10 ms share a name and the second overwrites the first.
-            string imagePath = Path.Combine(folderPath, DateTime.Now.ToString("yyyyMMddHHmmssff") + ".jpg");
+            // File names carry the time to hundredths of a second and the check-in's thread, so
+            // check-ins sent at the same time do not write and read back each other's file.
+            string imagePath = Path.Combine(folderPath, DateTime.Now.ToString("yyyyMMddHHmmssff") + "-" + Thread.CurrentThread.ManagedThreadId + ".jpg");
 
             // A null image is reported to the operator, and the literal "fail" is sent as the
             // image value.
