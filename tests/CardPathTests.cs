@@ -85,6 +85,34 @@ namespace Tests
             }
         }
 
+        /// <summary>Runs test with one camera, a blank image file in $CAMERA_DIR.</summary>
+        static void WithCamera(Action test)
+        {
+            string cameras = Path.Combine(Path.GetTempPath(), "cameras-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(cameras);
+            using (var bitmap = new Bitmap(64, 48))
+                bitmap.Save(Path.Combine(cameras, "cam.png"));
+            Environment.SetEnvironmentVariable("CAMERA_DIR", cameras);
+            try
+            {
+                test();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CAMERA_DIR", null);
+                Directory.Delete(cameras, true);
+                if (Directory.Exists("CAMImage")) // where the client saves the images it sends
+                    Directory.Delete("CAMImage", true);
+            }
+        }
+
+        /// <summary>Opens camera window 1, for the serial port given (0: every port), and waits for its first frame.</summary>
+        static void ShowCamera(ClientHost host, string port = "0")
+        {
+            host.Ui("frmMain", (f, p) => { ((frmMain)f).cdv.ShowWebcam1((frmMain)f, false); ((frmMain)f).cdv.frmcamwindow1.nPortNum = int.Parse(p); return 0; }, port);
+            host.WaitFor("frmMain", (f, _) => ((PictureBox)((frmMain)f).cdv.frmcamwindow1.Controls.Find("pictureBox1", true)[0]).Image != null);
+        }
+
         [Fact]
         public void ASerialReaderSendsTheValidCharactersWithItsPortAndThePageShowsTheReply()
         {
@@ -178,28 +206,14 @@ namespace Tests
         [Fact]
         public void WithACameraWindowTheFps200HistoryLineSendsTheMemberIdOfField3()
         {
-            string cameras = Path.Combine(Path.GetTempPath(), "cameras-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(cameras);
-            using (var bitmap = new Bitmap(64, 48))
-                bitmap.Save(Path.Combine(cameras, "cam.png"));
-            Environment.SetEnvironmentVariable("CAMERA_DIR", cameras);
-            try
+            WithCamera(() => WithPolling(Fps200History, host =>
             {
-                WithPolling(Fps200History, host =>
-                {
-                    // the camera belongs to serial port 5, so it adds no image to this check-in
-                    host.Ui("frmMain", (f, _) => { ((frmMain)f).cdv.ShowWebcam1((frmMain)f, false); ((frmMain)f).cdv.frmcamwindow1.nPortNum = 5; return 0; });
-                    host.WaitFor("frmMain", (f, _) => ((PictureBox)((frmMain)f).cdv.frmcamwindow1.Controls.Find("pictureBox1", true)[0]).Image != null);
-                    WriteHistory(Fps200History, "2024-05-02,09:00:00,Access Granted,0001234,홍길동,-");
-                    Assert.Equal(new[] { "/check\t1234\tA1\t1\tsuc_1\t" }, Received(host, 1));
-                    host.WaitFor("frmMain", (f, _) => ClientHost.Text(f, "lbName") == "홍길동");
-                }, "Type=3", "AiCode=A1", "KJType=1");
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("CAMERA_DIR", null);
-                Directory.Delete(cameras, true);
-            }
+                // the camera belongs to serial port 5, so it adds no image to this check-in
+                ShowCamera(host, "5");
+                WriteHistory(Fps200History, "2024-05-02,09:00:00,Access Granted,0001234,홍길동,-");
+                Assert.Equal(new[] { "/check\t1234\tA1\t1\tsuc_1\t" }, Received(host, 1));
+                host.WaitFor("frmMain", (f, _) => ClientHost.Text(f, "lbName") == "홍길동");
+            }, "Type=3", "AiCode=A1", "KJType=1"));
         }
 
         [Fact]
@@ -312,78 +326,53 @@ namespace Tests
         [Fact]
         public void CardsReadOnTwoSerialPortsAtOnceGoEachWithItsOwnPortWithOrWithoutACamera()
         {
-            string cameras = Path.Combine(Path.GetTempPath(), "cameras-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(cameras);
-            using (var bitmap = new Bitmap(64, 48))
-                bitmap.Save(Path.Combine(cameras, "cam.png"));
-            Environment.SetEnvironmentVariable("CAMERA_DIR", cameras);
-            var socats = new[] { 1, 2 }.Select(n => Process.Start(new ProcessStartInfo("socat", "pty,link=COM" + n + ",raw,echo=0 pty,link=READER" + n + ",raw,echo=0") { UseShellExecute = false })).ToArray();
-            try
+            WithCamera(() =>
             {
-                for (int i = 0; i < 50 && !(File.Exists("READER1") && File.Exists("READER2")); i++)
-                    Thread.Sleep(100);
-                using (var host = new ClientHost(0, "Type=0", "AiCode=A1", "UsePort2=Yes"))
+                var socats = new[] { 1, 2 }.Select(n => Process.Start(new ProcessStartInfo("socat", "pty,link=COM" + n + ",raw,echo=0 pty,link=READER" + n + ",raw,echo=0") { UseShellExecute = false })).ToArray();
+                try
                 {
-                    WaitForPage(host, "오늘의 출결"); // the ports are open
-                    host.Ui("frmMain", (f, _) => new ttyshim.DataReceived() != null);
-                    for (int read = 1; read <= 6; read++)
+                    for (int i = 0; i < 50 && !(File.Exists("READER1") && File.Exists("READER2")); i++)
+                        Thread.Sleep(100);
+                    using (var host = new ClientHost(0, "Type=0", "AiCode=A1", "UsePort2=Yes"))
                     {
-                        if (read == 4) // the next reads with a camera window: each is sent from a thread of its own
+                        WaitForPage(host, "오늘의 출결"); // the ports are open
+                        host.Ui("frmMain", (f, _) => new ttyshim.DataReceived() != null);
+                        for (int read = 1; read <= 6; read++)
                         {
-                            host.Ui("frmMain", (f, _) => { ((frmMain)f).cdv.ShowWebcam1((frmMain)f, false); return 0; });
-                            host.WaitFor("frmMain", (f, _) => ((PictureBox)((frmMain)f).cdv.frmcamwindow1.Controls.Find("pictureBox1", true)[0]).Image != null);
+                            if (read == 4) // the next reads with a camera window: each is sent from a thread of its own
+                                ShowCamera(host);
+                            File.WriteAllText("READER1", "1234\r\n");
+                            File.WriteAllText("READER2", "5678\r\n");
+                            host.WaitFor("frmMain", (f, n) => Page(f, null).Split(new[] { "> RecvEvent" }, StringSplitOptions.None).Length > int.Parse(n), (2 * read).ToString());
                         }
-                        File.WriteAllText("READER1", "1234\r\n");
-                        File.WriteAllText("READER2", "5678\r\n");
-                        host.WaitFor("frmMain", (f, n) => Page(f, null).Split(new[] { "> RecvEvent" }, StringSplitOptions.None).Length > int.Parse(n), (2 * read).ToString());
+                        Assert.Equal(Enumerable.Repeat("1234 1", 6).Concat(Enumerable.Repeat("5678 2", 6)),
+                            Received(host, 12).Select(l => l.Split('\t')[1] + " " + l.Split('\t')[3]).OrderBy(l => l));
                     }
-                    Assert.Equal(Enumerable.Repeat("1234 1", 6).Concat(Enumerable.Repeat("5678 2", 6)),
-                        Received(host, 12).Select(l => l.Split('\t')[1] + " " + l.Split('\t')[3]).OrderBy(l => l));
                 }
-            }
-            finally
-            {
-                foreach (Process socat in socats)
+                finally
                 {
-                    socat.Kill();
-                    socat.WaitForExit();
+                    foreach (Process socat in socats)
+                    {
+                        socat.Kill();
+                        socat.WaitForExit();
+                    }
+                    foreach (string file in new[] { "COM1", "READER1", "COM2", "READER2" })
+                        File.Delete(file);
                 }
-                foreach (string file in new[] { "COM1", "READER1", "COM2", "READER2" })
-                    File.Delete(file);
-                Environment.SetEnvironmentVariable("CAMERA_DIR", null);
-                Directory.Delete(cameras, true);
-                if (Directory.Exists("CAMImage")) // where the client saves the images it sends
-                    Directory.Delete("CAMImage", true);
-            }
+            });
         }
 
         [Fact]
         public void WithACameraWindowEachLineOfAHistoryFileSendsItsOwnCard()
         {
-            string cameras = Path.Combine(Path.GetTempPath(), "cameras-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(cameras);
-            using (var bitmap = new Bitmap(64, 48))
-                bitmap.Save(Path.Combine(cameras, "cam.png"));
-            Environment.SetEnvironmentVariable("CAMERA_DIR", cameras);
-            try
+            WithCamera(() => WithPolling(SfHistory, host =>
             {
-                WithPolling(SfHistory, host =>
-                {
-                    host.Ui("frmMain", (f, _) => { ((frmMain)f).cdv.ShowWebcam1((frmMain)f, false); return 0; });
-                    host.WaitFor("frmMain", (f, _) => ((PictureBox)((frmMain)f).cdv.frmcamwindow1.Controls.Find("pictureBox1", true)[0]).Image != null);
-                    WriteHistory(SfHistory, "2024-05-02,09:00:00,Access Granted,7,Door 1,00001234",
-                        "2024-05-02,09:00:01,Access Granted,7,Door 1,5678", "2024-05-02,09:00:02,Access Granted,7,Door 1,0099");
-                    Assert.Equal(new[] { "1234 1", "5678 1", "99 1" }, Received(host, 3).Select(l => l.Split('\t')[1] + " " + l.Split('\t')[3]).OrderBy(l => l));
-                    host.WaitFor("frmMain", (f, _) => string.Join(",", new[] { "lbName", "lbListName1", "lbListName2" }.Select(n => ClientHost.Text(f, n)).OrderBy(n => n)) == "이름 없음,이름 없음,홍길동");
-                }, "Type=3", "AiCode=A1", "KJType=0");
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("CAMERA_DIR", null);
-                Directory.Delete(cameras, true);
-                if (Directory.Exists("CAMImage"))
-                    Directory.Delete("CAMImage", true);
-            }
+                ShowCamera(host);
+                WriteHistory(SfHistory, "2024-05-02,09:00:00,Access Granted,7,Door 1,00001234",
+                    "2024-05-02,09:00:01,Access Granted,7,Door 1,5678", "2024-05-02,09:00:02,Access Granted,7,Door 1,0099");
+                Assert.Equal(new[] { "1234 1", "5678 1", "99 1" }, Received(host, 3).Select(l => l.Split('\t')[1] + " " + l.Split('\t')[3]).OrderBy(l => l));
+                host.WaitFor("frmMain", (f, _) => string.Join(",", new[] { "lbName", "lbListName1", "lbListName2" }.Select(n => ClientHost.Text(f, n)).OrderBy(n => n)) == "이름 없음,이름 없음,홍길동");
+            }, "Type=3", "AiCode=A1", "KJType=0"));
         }
     }
 }

@@ -18,25 +18,14 @@ namespace Tests
         [Fact]
         public void InitiatorIsToldOfThePeerAndExchangesData()
         {
-            var peer = Path.GetTempFileName();
-            File.WriteAllText(peer, "uid 01FE0A0B0C0D0E0F\nsend " + BitConverter.ToString(Encoding.ASCII.GetBytes("Hello")) + "\n");
-            NfcapiProvider provider = null;
-            NfcTagEventArgs detected = null;
             string received = null;
-            var seen = new ManualResetEvent(false);
             var connected = new ManualResetEvent(false);
             var indicated = new ManualResetEvent(false);
             var transmitted = new ManualResetEvent(false);
             var disconnected = new ManualResetEvent(false);
-            NfcP2PHandler onPeer = (s, a) => { provider = (NfcapiProvider)s; detected = a; seen.Set(); };
-            NfcDiscoveryManager.OnP2pPeerDetected += onPeer;
-            Environment.SetEnvironmentVariable("NFCAPI_PEER", peer);
-            IP2PListener listener = null;
-            try
+            WithPeer("uid 01FE0A0B0C0D0E0F\nsend " + BitConverter.ToString(Encoding.ASCII.GetBytes("Hello")) + "\n", (provider, detected, peer) =>
             {
-                listener = NfcDiscoveryManager.StartP2PInitiator();
                 Assert.Throws<InvalidOperationException>(() => NfcDiscoveryManager.StartP2PTarget());
-                Assert.True(seen.WaitOne(10000), "no peer detected");
                 Assert.Equal(new byte[] { 0x01, 0xFE, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F }, detected.UID.Uid);
 
                 var connection = provider.CreateConnection();
@@ -53,39 +42,20 @@ namespace Tests
                 Assert.Equal(new[] { "4869" }, File.ReadAllLines(peer + ".out"));
                 connection.Disconnect(0);
                 Assert.True(disconnected.WaitOne(10000), "not disconnected");
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("NFCAPI_PEER", null);
-                NfcDiscoveryManager.OnP2pPeerDetected -= onPeer;
-                if (listener != null)
-                    NfcDiscoveryManager.FreeListener(listener);
-                File.Delete(peer);
-                File.Delete(peer + ".out");
-            }
+            });
         }
 
         [Fact]
         public void FailedConnectOrFrameIsReportedAndSentFramesAreMatchedAndReused()
         {
-            var peer = Path.GetTempFileName();
-            File.WriteAllText(peer, "uid 01FE0A0B0C0D0E0F\nsend 41\nsend 42\n");
-            NfcapiProvider provider = null;
             NfcP2PEventArgs first = null, second = null;
             int firstSize = 0;
-            var seen = new ManualResetEvent(false);
             var failed = new ManualResetEvent(false);
             var connected = new ManualResetEvent(false);
             var indicated = new AutoResetEvent(false);
             var transmitted = new AutoResetEvent(false);
-            NfcP2PHandler onPeer = (s, a) => { provider = (NfcapiProvider)s; seen.Set(); };
-            NfcDiscoveryManager.OnP2pPeerDetected += onPeer;
-            Environment.SetEnvironmentVariable("NFCAPI_PEER", peer);
-            IP2PListener listener = null;
-            try
+            WithPeer("uid 01FE0A0B0C0D0E0F\nsend 41\nsend 42\n", (provider, detected, peer) =>
             {
-                listener = NfcDiscoveryManager.StartP2PInitiator();
-                Assert.True(seen.WaitOne(10000), "no peer detected");
                 var connection = provider.CreateConnection();
                 connection.OnConnectFailed += (s, a) => failed.Set();
                 connection.OnConnected += (s, a) => connected.Set();
@@ -119,6 +89,29 @@ namespace Tests
                 Assert.Same(first, second);
                 Assert.Equal(new[] { "4869", "486F" }, File.ReadAllLines(peer + ".out"));
                 connection.Disconnect(0);
+            });
+        }
+
+        /// <summary>
+        /// Runs test(provider, detection, peer file) once a P2P initiator has found the peer device
+        /// that lines describe.
+        /// </summary>
+        static void WithPeer(string lines, Action<NfcapiProvider, NfcTagEventArgs, string> test)
+        {
+            var peer = Path.GetTempFileName();
+            File.WriteAllText(peer, lines);
+            NfcapiProvider provider = null;
+            NfcTagEventArgs detected = null;
+            var seen = new ManualResetEvent(false);
+            NfcP2PHandler onPeer = (s, a) => { provider = (NfcapiProvider)s; detected = a; seen.Set(); };
+            NfcDiscoveryManager.OnP2pPeerDetected += onPeer;
+            Environment.SetEnvironmentVariable("NFCAPI_PEER", peer);
+            IP2PListener listener = null;
+            try
+            {
+                listener = NfcDiscoveryManager.StartP2PInitiator();
+                Assert.True(seen.WaitOne(10000), "no peer detected");
+                test(provider, detected, peer);
             }
             finally
             {
