@@ -136,15 +136,14 @@ namespace NFC.Provider.Ixtanex {
 
 	    /// <param name="message"></param>
 	    private void writeNdefMessage (NdefMessage message) {
-			var pBuffer = Marshal.AllocHGlobal (4096);
-			if (pBuffer == IntPtr.Zero) {
-				throw new OutOfMemoryException ("! Cannot alloc unmanaged memory");
-			}
 			// The message is written whole from the start of the buffer, as NfcapiNdefReader does.
 			byte[] data = message.ToByteArray ();
 			if (data.Length > 4096) {
-				Marshal.FreeHGlobal (pBuffer);
 				throw new NfcIllegalArgumentException ();
+			}
+			var pBuffer = Marshal.AllocHGlobal (4096);
+			if (pBuffer == IntPtr.Zero) {
+				throw new OutOfMemoryException ("! Cannot alloc unmanaged memory");
 			}
 			Marshal.Copy (data, 0, pBuffer, data.Length);
 			NfcapiStatus status = nfcWriteNdefMessage (this.hInstance, pBuffer, (ushort) data.Length);
