@@ -39,7 +39,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(Dir, "server", "members.txt"), "1234\t홍길동\n");
 
             SettingsFile = Path.Combine(Dir, "CheckAiSettings.xml");
-            string settings = File.ReadAllText(Path.Combine(Repo.Root, "003_CheckAiClientV3", "CheckAiSettings.xml"));
+            string settings = File.ReadAllText(Path.Combine(Repo.Root, "CheckAiClientV3", "CheckAiSettings.xml"));
             var config = XDocument.Load(Path.Combine(Repo.Bin, "CheckAiClientV3.exe.config"));
             foreach (string pair in appSettings.Concat(new[] { "SettingFilePath=" + SettingsFile }))
             {

@@ -50,7 +50,7 @@ namespace Tests
         [Fact]
         public void ASecondStartOfTheExeOnlyShowsTheWarning()
         {
-            var start = new ProcessStartInfo("mono", "CheckAiClientV3.exe") { UseShellExecute = false, WorkingDirectory = Path.Combine(Repo.Root, "003_CheckAiClientV3", "bin", "Debug") };
+            var start = new ProcessStartInfo("mono", "CheckAiClientV3.exe") { UseShellExecute = false, WorkingDirectory = Path.Combine(Repo.Root, "CheckAiClientV3", "bin", "Debug") };
             Process first = Process.Start(start), second = null;
             try
             {

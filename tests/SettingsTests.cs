@@ -10,7 +10,7 @@ namespace Tests
         [Fact]
         public void LoadsTheShippedSettingsFile()
         {
-            var s = new ConfigurationSettings(Path.Combine(Repo.Root, "003_CheckAiClientV3", "CheckAiSettings.xml")).CheckAiSettings;
+            var s = new ConfigurationSettings(Path.Combine(Repo.Root, "CheckAiClientV3", "CheckAiSettings.xml")).CheckAiSettings;
             Assert.Equal("http://127.0.0.1:8080/check", s.ProcessURL);
             Assert.Equal("http://127.0.0.1:8080/check2", s.ProcessURL2);
             Assert.Equal("http://127.0.0.1:8080/result", s.ResultURL);
@@ -32,7 +32,7 @@ namespace Tests
         public void LoadsASettingsFileThatAnotherReaderHoldsOpen()
         {
             var path = Path.GetTempFileName();
-            File.Copy(Path.Combine(Repo.Root, "003_CheckAiClientV3", "CheckAiSettings.xml"), path, true);
+            File.Copy(Path.Combine(Repo.Root, "CheckAiClientV3", "CheckAiSettings.xml"), path, true);
             using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
                 Assert.Equal("http://127.0.0.1:8080/check", new ConfigurationSettings(path).CheckAiSettings.ProcessURL);
         }
