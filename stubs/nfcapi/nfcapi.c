@@ -1,5 +1,5 @@
 /*
- * Stand-in for nfcapi.dll, the NFC reader maker's native API that 012_NFCProviderIxtanex calls
+ * Stand-in for nfcapi.dll, the NFC reader maker's native API that nfc.Provider.Ixtanex calls
  * (built as libnfcapi.so, which is what Mono loads for it). There is no reader here: this library
  * simulates one reader, a PN532, with one card in its field, and only the calls the provider makes.
  *
