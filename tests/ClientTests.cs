@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The check-in client (003) run as its exe starts it, one at a time.</summary>
+    /// <summary>The check-in client (CheckAiClientV3) run as its exe starts it, one at a time.</summary>
     [Collection("client")]
     public class ClientTests
     {
