@@ -355,7 +355,7 @@ namespace Mifare_NFC_Controller
             buf.SendBuff[4] = (byte)blockLength;  //Lc
 
             for (i = 0; i <= s_msg.Length - 1; i++)
-                buf.SendBuff[i + 5] = (byte)s_msg[(int)i];
+                buf.SendBuff[i + 5] = (byte)s_msg[i];
 
             buf.SendLen = buf.SendBuff[4] + 5;
             buf.RecvLen = 2;
@@ -428,7 +428,7 @@ namespace Mifare_NFC_Controller
                 if (tag == 90)
                 {
                     for (i = 0; i <= buf.RecvLen - 3; i++)
-                        s_msg += Convert.ToChar(buf.RecvBuff[(int)i]).ToString();
+                        s_msg += Convert.ToChar(buf.RecvBuff[i]).ToString();
 
                     data = s_msg;
                     return true;
@@ -437,7 +437,7 @@ namespace Mifare_NFC_Controller
                 else
                 {
                     for (i = 0; i <= buf.RecvLen - 3; i++)
-                        s_msg += Convert.ToChar(buf.RecvBuff[(int)i]).ToString();
+                        s_msg += Convert.ToChar(buf.RecvBuff[i]).ToString();
 
                     String[] tmp;
                     tmp = Regex.Split(s_msg, "artt/uuid");
@@ -575,7 +575,7 @@ namespace Mifare_NFC_Controller
                     {
 
                         byte CompareByte = ATRVal[j];
-                        CompareByte = (byte)((byte)CompareByte >> 4);
+                        CompareByte = (byte)(CompareByte >> 4);
                         if (j == 0x31 && CompareByte == 0x8)
                         {
                             AtrString.Append("8X");
