@@ -187,28 +187,28 @@ namespace NFC.Ndef
             return data;
         }
         /// <summary>
-        /// length is the exclusive end index into data. An offset past it, or fewer than 3 bytes
+        /// end is the exclusive end index into data. An offset past it, or fewer than 3 bytes
         /// remaining, is rejected.
         /// </summary>
-        private void createMessage(byte[] data, int offset, int length)
+        private void createMessage(byte[] data, int offset, int end)
         {
             if (data == null)
             {
                 throw new NullReferenceException("Cannot create message from NULL reference data");
             }
-            if (offset < 0 || offset > length)
+            if (offset < 0 || offset > end)
             {
                 throw new NfcIllegalArgumentException("Offset value < 0 or greather input data");
             }
-            if ((length - offset) < 3)
+            if ((end - offset) < 3)
             {
                 throw new NfcIllegalArgumentException("Not enough data for valid NDEF record");
             }
             // Parses while at least a minimal 3-byte record fits. Each record advances the offset
             // by its own Length.
-            while( offset + 3 <= length)
+            while( offset + 3 <= end)
             {
-                NdefRecord      record = new NdefRecord(data, offset, length - offset);
+                NdefRecord      record = new NdefRecord(data, offset, end - offset);
                 base.Add(record);
                 offset += record.Length;
             }
