@@ -412,7 +412,7 @@ namespace NFC.Ndef
             mPayloadLength = 0;
             mRecordSize = 2; // header and type length
             // SR bit (bit 4) set means the payload length is a single byte.
-            if ((mHeader & (byte)(1 << 4)) != 0)      // payload length contains one byte
+            if ((mHeader & (1 << 4)) != 0)      // payload length contains one byte
             {
                 mPayloadLength = data[offset++];
                 if (mPayloadLength > available_len)
@@ -442,7 +442,7 @@ namespace NFC.Ndef
             Debug.WriteLine(" - Payload size " + mPayloadLength);
             mIDLength = 0;
             // IL bit (bit 3) means an ID length byte follows the payload length.
-            if ((mHeader & (byte)(1 << 3)) != 0)
+            if ((mHeader & (1 << 3)) != 0)
             {
                 // if ID field is valid, IDLength field must be present
                 mIDLength = data[offset++];
