@@ -86,14 +86,14 @@ namespace NFC.Ndef
             }
         }
 
-        /// <summary>
-        /// Returns a copy. Changing the array does not change the message.
-        /// </summary>
         public int Length
         {
             get { return packRecords().Length; }
         }
 
+        /// <summary>
+        /// Returns a copy. Changing the array does not change the message.
+        /// </summary>
         public NdefRecord[] Records
         {
             get
