@@ -8,7 +8,7 @@ namespace Mifare_NFC_Controller
 
     public class MifareClassic1K4K : NFC
     {
-        const Int32 MAXDEVICES = 16;
+        const Int32 BLOCKLENGTH = 16;
 
         string Device = "";
         private class Buffer
@@ -310,7 +310,7 @@ namespace Mifare_NFC_Controller
             {
                 return false;
             }
-            if (!readDataBlock(block, MAXDEVICES, out strData))
+            if (!readDataBlock(block, BLOCKLENGTH, out strData))
                 return false;
             tmp = strData.ToCharArray();
 
@@ -326,7 +326,7 @@ namespace Mifare_NFC_Controller
 
                 strData = new string(tmp);
 
-                return writeDataBlock(block, strData, MAXDEVICES);
+                return writeDataBlock(block, strData, BLOCKLENGTH);
             }
 
             return false;
@@ -381,7 +381,7 @@ namespace Mifare_NFC_Controller
         /// <returns></returns>
         public bool writeData(string data)
         {
-            return writeDataBlock(4, data, MAXDEVICES);
+            return writeDataBlock(4, data, BLOCKLENGTH);
         }
 
         /// <summary>
