@@ -34,8 +34,7 @@ namespace AxJaldeZo
             // naming the member while the control is not attached. Otherwise it forwards the
             // arguments and returns the control's int result unchanged, without interpreting it.
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SaveTemplateToFile", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.SaveTemplateToFile(strTemplFileName, ref pTemplate);
-            return value;
+            return ocx.SaveTemplateToFile(strTemplFileName, ref pTemplate);
         }
 
         /// <summary>
@@ -49,8 +48,7 @@ namespace AxJaldeZo
 
         public virtual int LedControl(int nType, int nCount, int nInterval) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("LedControl", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.LedControl(nType, nCount, nInterval);
-            return value;
+            return ocx.LedControl(nType, nCount, nInterval);
         }
 
         public virtual void AboutBox() {
@@ -64,38 +62,32 @@ namespace AxJaldeZo
         /// </summary>
         public virtual int Open(string strDBFileName, int nSensorType, int nSensorBrAdjust) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Open", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.Open(strDBFileName, nSensorType, nSensorBrAdjust);
-            return value;
+            return ocx.Open(strDBFileName, nSensorType, nSensorBrAdjust);
         }
 
         public virtual int Close() {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Close", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.Close();
-            return value;
+            return ocx.Close();
         }
 
         public virtual int GetEnrollCount() {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetEnrollCount", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.GetEnrollCount();
-            return value;
+            return ocx.GetEnrollCount();
         }
 
         public virtual int Delete(int nID, int nFingerNum) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Delete", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.Delete(nID, nFingerNum);
-            return value;
+            return ocx.Delete(nID, nFingerNum);
         }
 
         public virtual int DeleteID(int nID) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("DeleteID", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.DeleteID(nID);
-            return value;
+            return ocx.DeleteID(nID);
         }
 
         public virtual int DeleteAll() {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("DeleteAll", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.DeleteAll();
-            return value;
+            return ocx.DeleteAll();
         }
 
         /// <summary>
@@ -105,56 +97,47 @@ namespace AxJaldeZo
         /// </summary>
         public virtual int SearchID(ref int pnID) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SearchID", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.SearchID(ref pnID);
-            return value;
+            return ocx.SearchID(ref pnID);
         }
 
         public virtual int SearchFingerNum(int nID, ref int pnFingerNum) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SearchFingerNum", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.SearchFingerNum(nID, ref pnFingerNum);
-            return value;
+            return ocx.SearchFingerNum(nID, ref pnFingerNum);
         }
 
         public virtual int CheckID(int nID) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("CheckID", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.CheckID(nID);
-            return value;
+            return ocx.CheckID(nID);
         }
 
         public virtual int CheckFingerNum(int nID, int nFingerNum) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("CheckFingerNum", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.CheckFingerNum(nID, nFingerNum);
-            return value;
+            return ocx.CheckFingerNum(nID, nFingerNum);
         }
 
         public virtual int CheckManager(int nID, int nFingerNum) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("CheckManager", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.CheckManager(nID, nFingerNum);
-            return value;
+            return ocx.CheckManager(nID, nFingerNum);
         }
 
         public virtual int CheckManagerID(int nID, ref int pnFingerNum) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("CheckManagerID", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.CheckManagerID(nID, ref pnFingerNum);
-            return value;
+            return ocx.CheckManagerID(nID, ref pnFingerNum);
         }
 
         public virtual int AdjustSensor() {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("AdjustSensor", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.AdjustSensor();
-            return value;
+            return ocx.AdjustSensor();
         }
 
         public virtual int Capture() {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Capture", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.Capture();
-            return value;
+            return ocx.Capture();
         }
 
         public virtual int IsFinger() {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("IsFinger", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.IsFinger();
-            return value;
+            return ocx.IsFinger();
         }
 
         /// <summary>
@@ -164,104 +147,87 @@ namespace AxJaldeZo
         /// </summary>
         public virtual int GetImage(ref int pImage) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.GetImage(ref pImage);
-            return value;
+            return ocx.GetImage(ref pImage);
         }
 
         public virtual int SetImage(ref int pImage) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SetImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.SetImage(ref pImage);
-            return value;
+            return ocx.SetImage(ref pImage);
         }
 
         public virtual int EnrollStart() {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("EnrollStart", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.EnrollStart();
-            return value;
+            return ocx.EnrollStart();
         }
 
         public virtual int EnrollNth(int nNth) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("EnrollNth", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.EnrollNth(nNth);
-            return value;
+            return ocx.EnrollNth(nNth);
         }
 
         public virtual int EnrollEnd(int nID, int nFingerNum, int manager) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("EnrollEnd", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.EnrollEnd(nID, nFingerNum, manager);
-            return value;
+            return ocx.EnrollEnd(nID, nFingerNum, manager);
         }
 
         public virtual int Identify(ref int pnID, ref int pnFingerNum) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Identify", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.Identify(ref pnID, ref pnFingerNum);
-            return value;
+            return ocx.Identify(ref pnID, ref pnFingerNum);
         }
 
         public virtual int Verify(int nID, int nFingerNum) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Verify", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.Verify(nID, nFingerNum);
-            return value;
+            return ocx.Verify(nID, nFingerNum);
         }
 
         public virtual int VerifyID(int nID, ref int pnFingerNum) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("VerifyID", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.VerifyID(nID, ref pnFingerNum);
-            return value;
+            return ocx.VerifyID(nID, ref pnFingerNum);
         }
 
         public virtual int TemplateGetFromImage(ref int pTemplate) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TemplateGetFromImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.TemplateGetFromImage(ref pTemplate);
-            return value;
+            return ocx.TemplateGetFromImage(ref pTemplate);
         }
 
         public virtual int TemplateGetFromDB(int nID, int nFingerNum, ref int pTemplate) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TemplateGetFromDB", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.TemplateGetFromDB(nID, nFingerNum, ref pTemplate);
-            return value;
+            return ocx.TemplateGetFromDB(nID, nFingerNum, ref pTemplate);
         }
 
         public virtual int TemplateEnroll(int nID, int nFingerNum, int manager, ref int pTemplate) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TemplateEnroll", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.TemplateEnroll(nID, nFingerNum, manager, ref pTemplate);
-            return value;
+            return ocx.TemplateEnroll(nID, nFingerNum, manager, ref pTemplate);
         }
 
         public virtual int TemplateIdentify(ref int pnID, ref int pnFingerNum, ref int pTemplate) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TemplateIdentify", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.TemplateIdentify(ref pnID, ref pnFingerNum, ref pTemplate);
-            return value;
+            return ocx.TemplateIdentify(ref pnID, ref pnFingerNum, ref pTemplate);
         }
 
         public virtual int TemplateVerify(int nID, int nFingerNum, ref int pTemplate) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TemplateVerify", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.TemplateVerify(nID, nFingerNum, ref pTemplate);
-            return value;
+            return ocx.TemplateVerify(nID, nFingerNum, ref pTemplate);
         }
 
         public virtual int TemplateVerifyID(int nID, ref int pnFingerNum, ref int pTemplate) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TemplateVerifyID", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.TemplateVerifyID(nID, ref pnFingerNum, ref pTemplate);
-            return value;
+            return ocx.TemplateVerifyID(nID, ref pnFingerNum, ref pTemplate);
         }
 
         public virtual int LoadImageFromFile(string strImageFileName, ref int pImage) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("LoadImageFromFile", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.LoadImageFromFile(strImageFileName, ref pImage);
-            return value;
+            return ocx.LoadImageFromFile(strImageFileName, ref pImage);
         }
 
         public virtual int SaveImageToFile(string strImageFileName, ref int pImage) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SaveImageToFile", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.SaveImageToFile(strImageFileName, ref pImage);
-            return value;
+            return ocx.SaveImageToFile(strImageFileName, ref pImage);
         }
 
         public virtual int LoadTemplateFromFile(string strTemplFileName, ref int pTemplate) {
             if (ocx == null) throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("LoadTemplateFromFile", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
-            int value = ocx.LoadTemplateFromFile(strTemplFileName, ref pTemplate);
-            return value;
+            return ocx.LoadTemplateFromFile(strTemplFileName, ref pTemplate);
         }
         /// <summary>
         /// Exceptions are swallowed, so a control whose event connection cannot be made is still
