@@ -10,7 +10,6 @@ namespace JaldeZo {
         private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
         
         private void Init() {
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
             // The connection point is looked up by this interface ID, so these bytes must match
             // the event interface.
             System.Guid _DSFEStandardEvents_Event_IID = new System.Guid(new byte[] {
@@ -30,8 +29,7 @@ namespace JaldeZo {
                         15,
                         168,
                         235});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref _DSFEStandardEvents_Event_IID, out tmp);
-            this.m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmp));
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref _DSFEStandardEvents_Event_IID, out this.m_ConnectionPoint);
             // The listener list is created only once a connection point has been found.
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
