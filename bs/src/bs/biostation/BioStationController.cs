@@ -15,7 +15,7 @@ public class BioStationController : bs.observer.Subject {
     private int i;
     private BioStation tempBioStation;
     public int DeviceNumber = 1;
-    public int State = -1;
+    public int State = (int)checkState.disconnected;
     public uint[] m_DeviceID;
     public int[] m_DeviceType;
     public uint[] m_DeviceAddr;
@@ -23,7 +23,7 @@ public class BioStationController : bs.observer.Subject {
     private int m_NumOfDevice;
 
     private BioStationController() {
-        State = 0;
+        State = (int)checkState.connected;
         numOfLog = 0;
         bioStation = new System.Collections.ArrayList();
         logRecord = new System.Collections.ArrayList();
@@ -106,7 +106,7 @@ public class BioStationController : bs.observer.Subject {
         ret = bs.biostation.sdk.BSSDK.BS_SearchDeviceInLAN(handle, ref m_NumOfDevice, m_DeviceID, m_DeviceType, m_DeviceAddr);
         if (ret == 0) {
             // Allocates and frees a buffer again straight away. ipConfig is never used after that.
-            System.IntPtr configBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(64 * System.Runtime.InteropServices.Marshal.SizeOf(typeof(bs.biostation.sdk.BSSDK.BSLogRecord)));
+            System.IntPtr configBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(bs.biostation.BioStation.CACHESIZE * System.Runtime.InteropServices.Marshal.SizeOf(typeof(bs.biostation.sdk.BSSDK.BSLogRecord)));
             bs.biostation.sdk.BSSDK.BSIPConfig ipConfig = (bs.biostation.sdk.BSSDK.BSIPConfig)System.Runtime.InteropServices.Marshal.PtrToStructure(configBuffer, typeof(bs.biostation.sdk.BSSDK.BSIPConfig));
             System.Runtime.InteropServices.Marshal.FreeHGlobal(configBuffer);
         }
@@ -130,7 +130,7 @@ public class BioStationController : bs.observer.Subject {
     /// </summary>
     public int TCPIP(int ret, ref int handle) {
         if (ret == 0) {
-            System.IntPtr configBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(64 * System.Runtime.InteropServices.Marshal.SizeOf(typeof(bs.biostation.sdk.BSSDK.BSLogRecord)));
+            System.IntPtr configBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(bs.biostation.BioStation.CACHESIZE * System.Runtime.InteropServices.Marshal.SizeOf(typeof(bs.biostation.sdk.BSSDK.BSLogRecord)));
             bs.biostation.sdk.BSSDK.BSIPConfig ipConfig = (bs.biostation.sdk.BSSDK.BSIPConfig)System.Runtime.InteropServices.Marshal.PtrToStructure(configBuffer, typeof(bs.biostation.sdk.BSSDK.BSIPConfig));
             System.Runtime.InteropServices.Marshal.FreeHGlobal(configBuffer);
         }
@@ -198,7 +198,7 @@ public class BioStationController : bs.observer.Subject {
                         // The station is added only when records came back. Listeners then read
                         // LogRecord from each station in the list.
                         logRecord.Add(bioStation[i]);
-                        State = 0;
+                        State = (int)checkState.connected;
                     }
                     // Runs for every station. Only a negative count starts a reconnect or a close.
                     LanCheck(numOfLog);
@@ -255,7 +255,7 @@ public class BioStationController : bs.observer.Subject {
                 }
                 // Set even when the code matched no case. The next round that reads records sets
                 // it back to 0.
-                State = -1;
+                State = (int)checkState.disconnected;
             } catch (System.Exception ex) {
                 string prefix = "바이오스테이션 연결 끊김 : ";
                 string detail;
