@@ -112,7 +112,7 @@ public class BioStationController : bs.observer.Subject {
         }
         if (ret == 0) {
             for (int device = 0; device < m_DeviceID.Length; device++) {
-                addr = new System.Net.IPAddress((long)m_DeviceAddr[device]);
+                addr = new System.Net.IPAddress(m_DeviceAddr[device]);
                 if (addr.ToString() != "0.0.0.0") {
                     ret = bs.biostation.sdk.BSSDK.BS_OpenSocket(addr.ToString(), 1470, ref handle);
                     if (ret == 0) {
@@ -135,7 +135,7 @@ public class BioStationController : bs.observer.Subject {
             System.Runtime.InteropServices.Marshal.FreeHGlobal(configBuffer);
         }
         if (ret == 0) {
-            addr = new System.Net.IPAddress((long)m_DeviceAddr[0]);
+            addr = new System.Net.IPAddress(m_DeviceAddr[0]);
             if (addr.ToString() != "0.0.0.0" && ret == 0) {
                 bioStation.Add(new BioStation(handle, "TCP"));
             }

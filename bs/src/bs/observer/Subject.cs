@@ -13,8 +13,8 @@ public abstract class Subject {
     }
     public void Notify() {
         // Update is always given null, so an observer has to pull records from the subject.
-        foreach (object item in observers) {
-            ((bs.observer.IObserver)item).Update(null);
+        foreach (bs.observer.IObserver observer in observers) {
+            observer.Update(null);
         }
     }
     private System.Collections.ArrayList observers = new System.Collections.ArrayList();
