@@ -257,14 +257,7 @@ public class BioStationController : bs.observer.Subject {
                 // it back to 0.
                 State = (int)checkState.disconnected;
             } catch (System.Exception ex) {
-                string prefix = "바이오스테이션 연결 끊김 : ";
-                string detail;
-                if (ex == null) {
-                    detail = null;
-                } else {
-                    detail = ex.ToString();
-                }
-                System.Console.WriteLine(prefix + detail);
+                System.Console.WriteLine("바이오스테이션 연결 끊김 : " + ex);
             }
         }
     }
