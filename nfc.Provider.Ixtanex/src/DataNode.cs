@@ -25,7 +25,7 @@ namespace NFC.Provider.Ixtanex
                     throw new OutOfMemoryException("! Cannot alloc unmanaged memory");
                 }
                 // mUmData points past the reserved prefix; ToInt64 keeps 64-bit pointers whole.
-                mUmData = new IntPtr(((IntPtr)mUmBuffer).ToInt64() + offset);
+                mUmData = new IntPtr(mUmBuffer.ToInt64() + offset);
             }
             else
             {

@@ -652,7 +652,7 @@ namespace NFC.Provider.Ixtanex
 
                     // The length word sits at offset 20. The UID bytes begin at offset 4, and the
                     // fixed array holds 16 bytes.
-                    UInt16 len = ( UInt16 ) this.readWord(20);
+                    UInt16 len = this.readWord(20);
                     byte[] result = new byte[len];
 
                     // If the stored length is greater than 16, the loop reads past the uid field

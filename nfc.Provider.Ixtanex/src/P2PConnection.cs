@@ -65,7 +65,7 @@ namespace NFC.Provider.Ixtanex
             }
             catch (Exception e)
             {
-                System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + ((IntPtr)hInstance).ToInt64() + " " + e.ToString());
+                System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + hInstance.ToInt64() + " " + e.ToString());
                 // When the native call throws, the state returns to idle and ConnectFailed is
                 // raised with cause 12 in place of an exception.
                 mState = P2PState.idle;
@@ -107,7 +107,7 @@ namespace NFC.Provider.Ixtanex
             }
             catch (Exception e)
             {
-                System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + ((IntPtr)hInstance).ToInt64() + " " + e.ToString());
+                System.Diagnostics.Debug.WriteLine("! P2PConnection::Connect(), Exception, hInstance=" + hInstance.ToInt64() + " " + e.ToString());
                 // Unlike Connect, this path leaves mState pending when the native call throws.
                 onHandleConnectFailed(12);
                 return;
