@@ -63,10 +63,8 @@ namespace NFC.Provider.Ixtanex
                 throw new NfcContactlessException("NFCAPI nfcReadNdefMessage() returned invalid length " + length);
             }
             NdefMessage message;
-            // The pointer is kept whole, so the copy is correct in a 32-bit and a 64-bit process.
-            IntPtr pb = pndefMsg;
             byte[] data = new byte[length];
-            Marshal.Copy(pb, data, 0, length);
+            Marshal.Copy(pndefMsg, data, 0, length);
             // The message is built from an exact-size managed copy, so the unmanaged block is
             // freed before it, also when the message does not parse.
             Marshal.FreeHGlobal(pndefMsg);
@@ -87,12 +85,10 @@ namespace NFC.Provider.Ixtanex
             {
                 throw new OutOfMemoryException("! Cannot alloc unmanaged memory");
             }
-            // The pointer is kept whole, as in readNdefMessage.
-            IntPtr pb = pdata;
             UInt16 length = (UInt16)message.Length;
             // Assumes ToByteArray returns at least message.Length bytes; a shorter array throws
             // before the native call.
-            Marshal.Copy(message.ToByteArray(), 0, pb, length);
+            Marshal.Copy(message.ToByteArray(), 0, pdata, length);
             NfcapiStatus status = nfcWriteNdefMessage(mListener.Handle, pdata, length);
             // The buffer is freed before validateStatus so a failed status does not leak it.
             Marshal.FreeHGlobal(pdata);
