@@ -16,7 +16,7 @@ namespace NFC.Provider.Ixtanex
         {
             // The cast throws InvalidCastException when the listener is not an NfcapiListener, so
             // derived readers only work with listeners of that type.
-            mListener = mListener = (NfcapiListener)listener;
+            mListener = (NfcapiListener)listener;
             mInputBuffer = Marshal.AllocHGlobal(IoBufferSize);
             mOutputBuffer = Marshal.AllocHGlobal(IoBufferSize);
             // Both buffers are checked together; if only one allocation failed, the other stays
