@@ -213,11 +213,11 @@ namespace NFC.Provider.Ixtanex
                          NfcTargetType.Desfire |
                          NfcTargetType.Iso14443A)) != 0)
             {
-                eventMask |= 1;
+                eventMask |= (uint)NfcapiListenType.tag14443A_106;
             }
             if ((type & NfcTargetType.Iso14443B) != 0)
             {
-                eventMask |= 2;
+                eventMask |= (uint)NfcapiListenType.tag14443B_106;
             }
             if ((type & NfcTargetType.Iso14443_3) != 0)
             {
@@ -229,13 +229,13 @@ namespace NFC.Provider.Ixtanex
             }
             if ((type & NfcTargetType.Jewel) != 0)
             {
-                eventMask |= 1024;
+                eventMask |= (uint)NfcapiListenType.tagJEWEL_106;
             }
             // Bit 15 is requested only for NDEF; enumCapabilities never reports it as a supported
             // target type.
             if ((type & NfcTargetType.Ndef) != 0)
             {
-                eventMask |= 32768;
+                eventMask |= (uint)NfcapiListenType.typeNDEF;
             }
             if ((type & NfcTargetType.Felica_212) != 0)
             {
@@ -255,11 +255,11 @@ namespace NFC.Provider.Ixtanex
             }
             if ((type & NfcTargetType.P2PInitiator) != 0)
             {
-                eventMask |= 4096;
+                eventMask |= (uint)NfcapiListenType.typeP2PInitiator;
             }
             if ((type & NfcTargetType.P2PTarget) != 0)
             {
-                eventMask |= 8192;
+                eventMask |= (uint)NfcapiListenType.typeP2PTarget;
             }
             if ((type & NfcTargetType.HostCe14443A) != 0)
             {

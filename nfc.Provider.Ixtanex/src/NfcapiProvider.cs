@@ -472,7 +472,7 @@ namespace NFC.Provider.Ixtanex
             // The count is reused as the write index, so every branch below must stay within the
             // size computed above or the array write throws IndexOutOfRangeException.
             supportCount = 0;
-            if ((mNfcapiSupportedListener & 1) != 0)
+            if ((mNfcapiSupportedListener & (uint)NfcapiListenType.tag14443A_106) != 0)
             {
                 /* ISO 14443 A */
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.Desfire;
@@ -481,7 +481,7 @@ namespace NFC.Provider.Ixtanex
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.MifareUL;
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443A;
             }
-            if ((mNfcapiSupportedListener & 2) != 0)
+            if ((mNfcapiSupportedListener & (uint)NfcapiListenType.tag14443B_106) != 0)
             {
                 /* ISO 14443 B */
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443B;
@@ -490,7 +490,7 @@ namespace NFC.Provider.Ixtanex
             {
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443_3;
             }
-            if ((mNfcapiSupportedListener & 1024) != 0)
+            if ((mNfcapiSupportedListener & (uint)NfcapiListenType.tagJEWEL_106) != 0)
             {
                 /* Jewel */
                mSupportedTargetTypes[supportCount++] = NfcTargetType.Jewel;
@@ -515,12 +515,12 @@ namespace NFC.Provider.Ixtanex
                 /* ISO 14443 */
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.Iso14443_4B;
             }
-            if ((mNfcapiSupportedListener & 4096) != 0)
+            if ((mNfcapiSupportedListener & (uint)NfcapiListenType.typeP2PInitiator) != 0)
             {
                 /* ECMA 340 INITIATOR */
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.P2PInitiator;
             }
-            if ((mNfcapiSupportedListener & 8192) != 0)
+            if ((mNfcapiSupportedListener & (uint)NfcapiListenType.typeP2PTarget) != 0)
             {
                 /* ECMA 340 TARGET*/
                 mSupportedTargetTypes[supportCount++] = NfcTargetType.P2PTarget;
