@@ -384,11 +384,11 @@ namespace NFC.Provider.Ixtanex
         /// <param name="uid">unique id of the tag</param>
         protected virtual void onTagDetectedHandler(IntPtr hListenerContext, NfcapiTagType tagType, NfcUid uid)
         {
-            NfcapiListener denMeinen = searchListener(hListenerContext);
+            NfcapiListener nfcapiListener = searchListener(hListenerContext);
 
-            if (denMeinen != null)
+            if (nfcapiListener != null)
             {
-                denMeinen.dispatchTagIndication(tagType, uid, mTransferOffset);
+                nfcapiListener.dispatchTagIndication(tagType, uid, mTransferOffset);
             }
         }
 
@@ -399,11 +399,11 @@ namespace NFC.Provider.Ixtanex
         /// <param name="hListenerContext">context of listener</param>
         protected virtual void onTagRemovedHandler(IntPtr hListenerContext)
         {
-            NfcapiListener denMeinen = searchListener(hListenerContext);
+            NfcapiListener nfcapiListener = searchListener(hListenerContext);
 
-            if (denMeinen != null)
+            if (nfcapiListener != null)
             {
-                denMeinen.dispatchTagRemove();
+                nfcapiListener.dispatchTagRemove();
             }
         }
 
@@ -418,11 +418,11 @@ namespace NFC.Provider.Ixtanex
             // The direct cast assumes that the context of a reader request belongs to a host CE
             // listener; any other listener type throws InvalidCastException, which the event
             // callback catches.
-            NfcapiHostCeListener denMeinen = (NfcapiHostCeListener)searchListener(hListenerContext);
+            NfcapiHostCeListener hostCeListener = (NfcapiHostCeListener)searchListener(hListenerContext);
 
-            if (denMeinen != null)
+            if (hostCeListener != null)
             {
-                denMeinen.DispatchPdu(data);
+                hostCeListener.DispatchPdu(data);
             }
         }
 
@@ -534,16 +534,16 @@ namespace NFC.Provider.Ixtanex
         /// <returns></returns>
         private NfcapiListener searchListener(IntPtr hListenerContext)
         {
-            NfcapiListener denMeinen;
+            NfcapiListener nfcapiListener;
             // Native events come on their own thread while callers add and free listeners.
             lock (mActiveListener)
             foreach (INfcListener listener in mActiveListener)
             {
                 // Every active listener must derive from NfcapiListener, or this cast throws.
-                denMeinen = (NfcapiListener)listener;
-                if (denMeinen.IsEqual(hListenerContext))
+                nfcapiListener = (NfcapiListener)listener;
+                if (nfcapiListener.IsEqual(hListenerContext))
                 {
-                    return denMeinen;
+                    return nfcapiListener;
                 }
             }
             // ToInt32 throws OverflowException on 64-bit processes when the context value does not
