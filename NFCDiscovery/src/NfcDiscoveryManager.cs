@@ -572,35 +572,35 @@ namespace NFC
       }
       // Picks a connection class by the reported card type; both Mifare sizes share
       // MifareConnection, and ISO 14443-4A is treated as DESFire.
-      switch (((NfcTagEventArgs)args).CardType)
+      switch (args.CardType)
       {
         case NfcTargetType.MifareStd1k:
-          mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID, NfcTargetType.MifareStd1k);
+          mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), args.UID, NfcTargetType.MifareStd1k);
           break;
         case NfcTargetType.MifareStd4k:
-          mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), ((NfcTagEventArgs)args).UID, NfcTargetType.MifareStd4k);
+          mConnection = new MifareConnection(mProvider.CreateMifareReader(sender as ITagListener), args.UID, NfcTargetType.MifareStd4k);
           break;
         case NfcTargetType.MifareUL:
-          mConnection = new MifareULConnection(mProvider.CreateUltraligthReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
+          mConnection = new MifareULConnection(mProvider.CreateUltraligthReader(sender as ITagListener), args.UID);
           break;
         case NfcTargetType.Desfire:
-          mConnection = new DesfireConnection(mProvider.CreateDesfireReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
+          mConnection = new DesfireConnection(mProvider.CreateDesfireReader(sender as ITagListener), args.UID);
           break;
         case NfcTargetType.Iso14443B:
-          mConnection = new Iso14443Connection (mProvider.CreateIso144443BReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
+          mConnection = new Iso14443Connection (mProvider.CreateIso144443BReader(sender as ITagListener), args.UID);
           break;
         case NfcTargetType.Jewel:
-          mConnection = new JewelConnection(mProvider.CreateJewelReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
+          mConnection = new JewelConnection(mProvider.CreateJewelReader(sender as ITagListener), args.UID);
           break;
         case NfcTargetType.Felica:
-          mConnection = new FelicaConnection(mProvider.CreateFelicaReader(sender as ITagListener), ((NfcTagEventArgs)args).UID);
+          mConnection = new FelicaConnection(mProvider.CreateFelicaReader(sender as ITagListener), args.UID);
           break;
         default:
             throw new NfcContactlessException("! unknown TAG type detected");
       }
       // The new connection is kept in the shared mConnection field, so each detection replaces the
       // previous one.
-      OnTagDetected(mManager, new NfcTagEventArgs(((NfcTagEventArgs)args).CardType, ((NfcTagEventArgs)args).UID, mConnection));
+      OnTagDetected(mManager, new NfcTagEventArgs(args.CardType, args.UID, mConnection));
 
       // Polling is requested only when the provider cannot check tag presence itself.
       if (!mProvider.TagPollTagSupported)
@@ -618,7 +618,7 @@ namespace NFC
 
 
       // A new NDEF connection is built for each detection and is not stored by the manager.
-      IRfidTagConnection conn = new NdefConnection(mProvider.CreateNdefReader(sender as INdefListener), (((NfcTagEventArgs)args).CardType), ((NfcTagEventArgs)args).UID);
+      IRfidTagConnection conn = new NdefConnection(mProvider.CreateNdefReader(sender as INdefListener), args.CardType, args.UID);
       // Record readers on this listener are told only of messages holding one of their record types.
       lock (mLock)
       {
@@ -634,7 +634,7 @@ namespace NFC
         }
       }
 
-      OnNdefRecordDetected(mManager, new NfcTagEventArgs(((NfcTagEventArgs)args).CardType, ((NfcTagEventArgs)args).UID, conn));
+      OnNdefRecordDetected(mManager, new NfcTagEventArgs(args.CardType, args.UID, conn));
 
       if (!mProvider.TagPollTagSupported)
       {
@@ -652,7 +652,7 @@ namespace NFC
             throw new NfcContactlessException("! Host CE listen started without installed OnReaderDetected delegate");
         }
         // The listener itself is handed to the application as the emulation endpoint.
-        OnReaderDetected(mManager, new NfcHostCeEventArgs(((NfcTagEventArgs)args).CardType, sender as IHostCeListener));
+        OnReaderDetected(mManager, new NfcHostCeEventArgs(args.CardType, sender as IHostCeListener));
     }
     static void onP2PListenerTargetDetected(object sender, NfcListenerEventArgs args)
     {

@@ -108,12 +108,12 @@ namespace NFC.Ce
     }
 
     /// <summary>
-    /// Expects the event arguments to be NfcTagEventArgs that carry an IHostCeConnection; any other
-    /// type throws on the cast.
+    /// Expects the event arguments to carry an IHostCeConnection; a connection of any other type
+    /// throws on the cast.
     /// </summary>
     private void onTargetDetected(object sender, NfcListenerEventArgs args)
     {
-      mConnection = (IHostCeConnection)((NfcTagEventArgs)args).Connection;
+      mConnection = (IHostCeConnection)args.Connection;
     }
 
     private void onTargetRemoved(object sender, NfcListenerEventArgs args)
