@@ -380,7 +380,7 @@ namespace NFC.Ce
 						}
 						else
 						{
-							OnTagContentsChanged(this, new NfcTagContentsChangeArgs(new NdefMessage(mMemory, 15 + 2, bytesWritten))); // +2 header
+							OnTagContentsChanged(this, new NfcTagContentsChangeArgs(new NdefMessage(mMemory, NFC_PAYLOAD_OFFSET + 2, bytesWritten))); // +2 header
 						}
 					}
 				}
