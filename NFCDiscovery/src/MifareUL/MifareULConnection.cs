@@ -353,11 +353,11 @@ namespace NFC.MifareUL
 		private void writeCache(int address, int length)
 		{
 			// first block and the block behind the last one touched by the range
-			int block = address / UL_OTP_SIZE;
-			int max = (address + length + UL_OTP_SIZE - 1) / UL_OTP_SIZE;
+			int block = address / UL_BLOCK_SIZE;
+			int max = (address + length + UL_BLOCK_SIZE - 1) / UL_BLOCK_SIZE;
 
 			// start writing at the block boundary
-			address = block * UL_OTP_SIZE;
+			address = block * UL_BLOCK_SIZE;
 			
 			do
 			{	
@@ -383,7 +383,7 @@ namespace NFC.MifareUL
 				if (!m_CacheLineValid[block])
 				{
 					// the next address to read 4 bytes from
-					int rxAddress = (block * 4) + 4;
+					int rxAddress = (block * 4) + UL_SYSTEM_BLOCKS;
 
 					Debug.WriteLine("Cache line " + block + " not valid, read block " + rxAddress);
 
