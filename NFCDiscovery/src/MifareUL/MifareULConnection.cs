@@ -388,7 +388,7 @@ namespace NFC.MifareUL
 					Debug.WriteLine("Cache line " + block + " not valid, read block " + rxAddress);
 
 					// read two times 8 bytes #-|
-					m_ReadPdu[0] = UL_USER_SIZE;
+					m_ReadPdu[0] = 0x30;
 					// offset is relative to start of user area
 					m_ReadPdu[1] = (byte)rxAddress;
 
@@ -427,7 +427,7 @@ namespace NFC.MifareUL
 			// Read system area if not cached
 			if (m_SystemArea == null)
 			{
-				m_ReadPdu[0] = UL_USER_SIZE;
+				m_ReadPdu[0] = 0x30;
 				m_ReadPdu[1] = 0;
 
 				m_SystemArea = m_Reader.Transceive(m_ReadPdu);
