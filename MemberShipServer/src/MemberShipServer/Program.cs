@@ -16,7 +16,7 @@ namespace MemberShipServer
 
 		/// <summary>
 		/// Builds the program's window and hands the sensor to its AxHost. There is no COM here, so the
-		/// sensor's stand-in goes where the control's instance would, 001's wrapper attaches it, and the
+		/// sensor's stand-in goes where the control's instance would, AxJaldeZo's wrapper attaches it, and the
 		/// field is cleared again so that Dispose does not release it as a COM object.
 		/// </summary>
 		public static Main Start()
