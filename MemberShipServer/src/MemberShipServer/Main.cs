@@ -197,7 +197,7 @@ namespace MemberShipServer
                     for (j = 0; j < 256; j++)
                     {
                         // The same byte fills R, G and B, so each value 0..255 gives a grey level.
-                        color = Color.FromArgb(255, (int)gv.ImageBytes[i * 256 + j], (int)gv.ImageBytes[i * 256 + j], (int)gv.ImageBytes[i * 256 + j]);
+                        color = Color.FromArgb(255, gv.ImageBytes[i * 256 + j], gv.ImageBytes[i * 256 + j], gv.ImageBytes[i * 256 + j]);
                         // Rows are written bottom-up (255 - i), so the first byte row of the scan
                         // becomes the bottom row of the bitmap.
                         drawArea.SetPixel(j, 255 - i, color);
