@@ -288,7 +288,6 @@ namespace MemberShipServer
 		public bool DoWaitForTakeOff()
 		{
 			int retVal = 0;
-			int q = 0;
 
 			while (true)
 			{
@@ -305,7 +304,7 @@ namespace MemberShipServer
 
 				// Only a negative IsFinger value counts as the finger being lifted. Any error from
 				// Capture returns false instead.
-				if ((q = SYTETORStandard1.IsFinger()) < 0)
+				if (SYTETORStandard1.IsFinger() < 0)
 					break;
 			}
 			
@@ -765,7 +764,6 @@ namespace MemberShipServer
 				for (int i = 0; i < gv.iUserTotal; i++)
 				{
                     string uFullPath;
-					int  tmpIndex;
 
 					uFullPath = ".\\DataBase\\" + gv.sUserFingerID[i] + "-" + gv.sUserFingerNum[i] + ".dat";
  
@@ -776,14 +774,13 @@ namespace MemberShipServer
 					if (retVal == 0)
 					{
 						MessageBeep(0);
-						tmpIndex = i;
 
-						// tmpIndex is always i here, so this condition always holds.
-						if (tmpIndex >= 0)
+						// i is never negative here, so this condition always holds.
+						if (i >= 0)
 						{
 							gv.iEventDisplayedTime = 0;
 
-							lbIdentifyMsg2.Text = gv.sUserName[tmpIndex];
+							lbIdentifyMsg2.Text = gv.sUserName[i];
 
 							Application.DoEvents();
 
@@ -796,13 +793,13 @@ namespace MemberShipServer
 
 							gv.sEventDate = String.Format("{0:0000}", System.DateTime.Now.Year) + "-" + String.Format("{0:00}", System.DateTime.Now.Month) + "-" + String.Format("{0:00}", System.DateTime.Now.Day);
 							gv.sEventTime = String.Format("{0:00}", System.DateTime.Now.Hour) + ":" + String.Format("{0:00}", System.DateTime.Now.Minute) + ":" + String.Format("{0:00}", System.DateTime.Now.Second);
-							gv.sEventMemberShipID = gv.sUserMemberShipID[tmpIndex];
-							gv.sEventFingerID = gv.sUserFingerID[tmpIndex];
-							gv.sEventName = gv.sUserName[tmpIndex];
-							gv.sEventResidentNumber = gv.sUserResidentNumber[tmpIndex];
-							gv.sEventMobilePhone = gv.sUserMobilePhone[tmpIndex];
-							gv.sEventAddress = gv.sUserAddress[tmpIndex];
-							gv.sEventGender = gv.sUserGender[tmpIndex];
+							gv.sEventMemberShipID = gv.sUserMemberShipID[i];
+							gv.sEventFingerID = gv.sUserFingerID[i];
+							gv.sEventName = gv.sUserName[i];
+							gv.sEventResidentNumber = gv.sUserResidentNumber[i];
+							gv.sEventMobilePhone = gv.sUserMobilePhone[i];
+							gv.sEventAddress = gv.sUserAddress[i];
+							gv.sEventGender = gv.sUserGender[i];
 
 							AddEvent();
                             string GrantedAccessFullPath = Application.StartupPath + "\\History\\" + "HGrantedAccess.TXT";
