@@ -224,7 +224,7 @@ namespace MemberShipServer
 		{
 			int retVal;
 			int q = -1;
-			int peakCount = -1;
+			int peakValue = -1;
 			
 			lbDate.Visible = true;
 
@@ -250,12 +250,12 @@ namespace MemberShipServer
 				// above 45. For example, readings 10, 11, 13 stop at 13, because 13 >= 11 + 2.
 				if ((q = SYTETORStandard1.IsFinger()) >= 0)
 				{
-					if (peakCount >= 0 && q >= peakCount + 2)
+					if (peakValue >= 0 && q >= peakValue + 2)
 						break;
-					// peakCount only rises, so a reading that drops and then climbs back by 2 over
+					// peakValue only rises, so a reading that drops and then climbs back by 2 over
 					// the earlier peak still ends the capture.
-					if (q > peakCount)
-						peakCount = q;
+					if (q > peakValue)
+						peakValue = q;
 					if (q > 45)
 						break;
 				}
@@ -856,11 +856,11 @@ namespace MemberShipServer
 
 		private void btManagement_Click(object sender, EventArgs e)
 		{
-			POINTAPI pObject = new POINTAPI();
+			POINTAPI ptCursor = new POINTAPI();
 
-			GetCursorPos(ref pObject);
+			GetCursorPos(ref ptCursor);
 			// The menu opens just below the cursor and 174 pixels to its left.
-			this.btManagement.ContextMenuStrip.Show(pObject.x - 174, pObject.y + 2);
+			this.btManagement.ContextMenuStrip.Show(ptCursor.x - 174, ptCursor.y + 2);
 		}
 
 		private void menuViewMember_Click(System.Object sender, System.EventArgs e)
