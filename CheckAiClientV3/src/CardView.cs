@@ -84,7 +84,7 @@ namespace CheckAiClientV3
         public frmCamWindow frmcamwindow2 = null;
 
         private CheckAiClientV3.Class.RawInputReceiverWindow window = new CheckAiClientV3.Class.RawInputReceiverWindow();
-        string temp_str = "";
+        string usbCardNumber = "";
 
         public string SettingsFilePath = Util.getValue("SettingFilePath");
         string ValidCardNumber = Util.getValue("ValidCardNumber");
@@ -121,7 +121,7 @@ namespace CheckAiClientV3
 
         #region NFC
         NFC.ITagListener nfcTagListener;
-        NFC.Mifare.MifareConnection nfcMifaeConnection = null;
+        NFC.Mifare.MifareConnection nfcMifareConnection = null;
         public void captureCameraWithFS()
         {
             string strCardNumber = CardNumber, strPortNumber = _portNumber;
@@ -241,7 +241,7 @@ namespace CheckAiClientV3
 
         private void nfcTagListener_OnTargetRemoved(object sender, NFC.NfcListenerEventArgs args)
         {
-            nfcMifaeConnection = null;
+            nfcMifareConnection = null;
         }
 
         private void nfcTagListener_OnTargetDetected(object sender, NFC.NfcListenerEventArgs args)
@@ -249,19 +249,19 @@ namespace CheckAiClientV3
             //It is detected for every card type and we must ignore ones we don't want.
             if (((NFC.NfcTagEventArgs)args).CardType == NFC.NfcTargetType.MifareStd1k)
             {
-                nfcMifaeConnection = (NFC.Mifare.MifareConnection)((NFC.NfcTagEventArgs)args).Connection;
-                (nfcMifaeConnection as NFC.NfcTagConnection).Transceive(new byte[0]);
+                nfcMifareConnection = (NFC.Mifare.MifareConnection)((NFC.NfcTagEventArgs)args).Connection;
+                (nfcMifareConnection as NFC.NfcTagConnection).Transceive(new byte[0]);
             }
         }
 
 
         private void NfcDiscoveryManager_OnTagRemoved(object sender, NFC.NfcTagEventArgs args)
         {
-            nfcMifaeConnection = null;
+            nfcMifareConnection = null;
         }
 
         /// <summary>
-        /// Only a Mifare Classic 1K connection is kept in nfcMifaeConnection. OnTagRemoved sets it
+        /// Only a Mifare Classic 1K connection is kept in nfcMifareConnection. OnTagRemoved sets it
         /// back to null, so null means no card is connected.
         /// </summary>
         private void NfcDiscoveryManager_OnTagDetected(object sender, NFC.NfcTagEventArgs args)
@@ -269,8 +269,8 @@ namespace CheckAiClientV3
             //It is detected for every card type and we must ignore ones we don't want.
             if (args.CardType == NFC.NfcTargetType.MifareStd1k)
             {
-                nfcMifaeConnection = (NFC.Mifare.MifareConnection)args.Connection;
-                (nfcMifaeConnection as NFC.NfcTagConnection).Transceive(new byte[0]);
+                nfcMifareConnection = (NFC.Mifare.MifareConnection)args.Connection;
+                (nfcMifareConnection as NFC.NfcTagConnection).Transceive(new byte[0]);
             }
         }
         #endregion
@@ -323,12 +323,12 @@ namespace CheckAiClientV3
                                 // sends an empty card number.
                                 if (int.Parse(match.Groups[3].Value) == 13)
                                 {
-                                    tempClass tempclass = new tempClass(temp_str, Util.getValue("AiCode"), "1");
-                                    Logger.Instance.WriteLog("ExecuteCardNumber Start cardNumber :: " + temp_str);
-                                    ExecuteCardNumber(tempclass);
+                                    CheckInRequest request = new CheckInRequest(usbCardNumber, Util.getValue("AiCode"), "1");
+                                    Logger.Instance.WriteLog("ExecuteCardNumber Start cardNumber :: " + usbCardNumber);
+                                    ExecuteCardNumber(request);
 
 
-                                    temp_str = "";
+                                    usbCardNumber = "";
                                     Logger.Instance.WriteLog("ExecuteCardNumber End");
                                 }
                                 else
@@ -336,7 +336,7 @@ namespace CheckAiClientV3
                                     // The key code is turned straight into a character, which
                                     // holds for digits and capital letters: key 49 becomes '1' and
                                     // key 65 becomes 'A'.
-                                    temp_str += Convert.ToChar(int.Parse(match.Groups[3].Value)).ToString();
+                                    usbCardNumber += Convert.ToChar(int.Parse(match.Groups[3].Value)).ToString();
                                 }
                             }
 
@@ -585,10 +585,10 @@ namespace CheckAiClientV3
                     // value seen last time. Otherwise the existing view keeps its old Settings.
                     if (readerView != null)
                     {
-                        var temp = Util.getValue("OnlyReaderViewOption");
-                        if (!temp.Equals(readerViewOption))
+                        var option = Util.getValue("OnlyReaderViewOption");
+                        if (!option.Equals(readerViewOption))
                         {
-                            readerViewOption = temp;
+                            readerViewOption = option;
                             readerView.Dispose();
                             readerView = new ReaderView();
                             this.Controls.Add(readerView);
@@ -835,9 +835,9 @@ namespace CheckAiClientV3
             // survives, an empty card number is still sent.
             for (int i = 0; i < strData.Length; i++)
             {
-                string temp = strData.Substring(i, 1);
-                if (ValidCardNumber.IndexOf(temp) > -1)
-                    strCardNumber += temp;
+                string character = strData.Substring(i, 1);
+                if (ValidCardNumber.IndexOf(character) > -1)
+                    strCardNumber += character;
             }
             CardNumber = strCardNumber;
 
@@ -1094,7 +1094,7 @@ namespace CheckAiClientV3
             }
         }
         /// <summary>
-        /// Entry point for ParameterizedThreadStart, so obj must be a tempClass. The message box
+        /// Entry point for ParameterizedThreadStart, so obj must be a CheckInRequest. The message box
         /// appears only if the cast or the field reads fail, because the inner overload catches its
         /// own errors.
         /// </summary>
@@ -1102,10 +1102,10 @@ namespace CheckAiClientV3
         {
             try
             {
-                tempClass tempclass = (tempClass)obj;
-                string strCardNumber = tempclass.strCardNumber;
-                string strAICode = tempclass.strAICode;
-                string strPortNumber = tempclass.strPortNumber;
+                CheckInRequest request = (CheckInRequest)obj;
+                string strCardNumber = request.strCardNumber;
+                string strAICode = request.strAICode;
+                string strPortNumber = request.strPortNumber;
 
                 ExecuteCardNumber(strCardNumber, strAICode, strPortNumber, null);
 
@@ -1280,13 +1280,13 @@ namespace CheckAiClientV3
             // The file is read back from disk, so the bytes sent are exactly the saved JPEG.
             string base64 = Convert.ToBase64String(File.ReadAllBytes(imagePath));
 
-            Encoding euckr = Encoding.UTF8;
+            Encoding utf8 = Encoding.UTF8;
             string str = "";
             // Every byte of the base64 text is percent-encoded, including '+', '/' and '=', which
             // a form body would otherwise misread ('+' reads as a space). Base64 is ASCII, so each
             // character is one byte and becomes three characters: 4 base64 characters turn into
             // 12.
-            foreach (byte s in euckr.GetBytes(base64))
+            foreach (byte s in utf8.GetBytes(base64))
             {
                 str += string.Format("%{0:x2}", s);
             }
@@ -1419,10 +1419,10 @@ namespace CheckAiClientV3
         /// sets bCheckMultiReadEnable. A window attaches only when Util.Fixed1 or Fixed2 is exactly
         /// "true".
         /// </summary>
-        public void ShowWebcamf(frmMain frmmain, string temp, bool isReconn)
+        public void ShowWebcamf(frmMain frmmain, string camSelect, bool isReconn)
         {
             bCheckMultiReadEnable = true;
-            if (temp == "1")
+            if (camSelect == "1")
             {
                 frmcamwindow1 = new frmCamWindow(frmmain, 1, isReconn);
                 frmcamwindow1.Show();
@@ -1432,7 +1432,7 @@ namespace CheckAiClientV3
                     frmcamwindow1.WindowAttach();
                 }
             }
-            else if (temp == "2")
+            else if (camSelect == "2")
             {
                 frmcamwindow1 = new frmCamWindow(frmmain, 1, isReconn);
                 frmcamwindow1.Show();
@@ -1530,12 +1530,12 @@ namespace CheckAiClientV3
         /// Bundles the three arguments into a single object so they can pass through
         /// ParameterizedThreadStart.
         /// </summary>
-        public class tempClass
+        public class CheckInRequest
         {
             public string strCardNumber;
             public string strAICode;
             public string strPortNumber;
-            public tempClass(string _strCardNumber, string _strAICode, string _strPortNumber)
+            public CheckInRequest(string _strCardNumber, string _strAICode, string _strPortNumber)
             {
                 strCardNumber = _strCardNumber;
                 strAICode = _strAICode;
@@ -1628,25 +1628,25 @@ namespace CheckAiClientV3
                                 // in field 5 and FPS200 in field 3; KARAK also names the door in
                                 // field 3. Leading zeros are dropped: "00012345" becomes "12345",
                                 // and "0000" becomes empty.
-                                String[] temp = sr.ReadLine().Split(',');
+                                String[] fields = sr.ReadLine().Split(',');
 
                                 switch (g_type)
                                 {
                                     case KJTECHType.SF20003000:
-                                        temp[5] = temp[5].TrimStart('0');
+                                        fields[5] = fields[5].TrimStart('0');
                                         break;
                                     case KJTECHType.FPS200:
-                                        temp[3] = temp[3].TrimStart('0');
+                                        fields[3] = fields[3].TrimStart('0');
                                         break;
                                     case KJTECHType.KARAK:
-                                        temp[5] = temp[5].TrimStart('0');
+                                        fields[5] = fields[5].TrimStart('0');
                                         break;
                                 }
 
 
                                 if (g_cv.frmcamwindow1 != null && !g_cv.frmcamwindow1.IsDisposed)
                                 {
-                                    g_cv.CardNumber = g_type == KJTECHType.FPS200 ? temp[3] : temp[5];
+                                    g_cv.CardNumber = g_type == KJTECHType.FPS200 ? fields[3] : fields[5];
                                     switch (g_type)
                                     {
                                         case KJTECHType.SF20003000:
@@ -1664,11 +1664,11 @@ namespace CheckAiClientV3
                                         case KJTECHType.KARAK:
                                             // FrontDoor and any unrecognised door map to "1000",
                                             // and BackDoor maps to "2000".
-                                            if (temp[3] == "FrontDoor")
+                                            if (fields[3] == "FrontDoor")
                                             {
                                                 g_cv._portNumber = "1000";
                                             }
-                                            else if (temp[3] == "BackDoor")
+                                            else if (fields[3] == "BackDoor")
                                             {
                                                 g_cv._portNumber = "2000";
                                             }
@@ -1687,23 +1687,23 @@ namespace CheckAiClientV3
                                 }
                                 else
                                 {
-                                    tempClass temp_tempClass = null;
+                                    CheckInRequest request = null;
 
 
                                     switch (g_type)
                                     {
                                         case KJTECHType.SF20003000:
-                                            temp_tempClass = new tempClass(temp[5], Util.getValue("AiCode"), "1");
+                                            request = new CheckInRequest(fields[5], Util.getValue("AiCode"), "1");
                                             break;
                                         case KJTECHType.FPS200:
-                                            temp_tempClass = new tempClass(temp[3], Util.getValue("AiCode"), "1");
+                                            request = new CheckInRequest(fields[3], Util.getValue("AiCode"), "1");
                                             break;
                                         case KJTECHType.KARAK:
                                             
                                             string portNumber = "";
 
 
-                                            if (temp[3] == "BackDoor")
+                                            if (fields[3] == "BackDoor")
                                             {
                                                 portNumber = "2000";
                                             }
@@ -1711,7 +1711,7 @@ namespace CheckAiClientV3
                                             {
                                                 portNumber = "1000";
                                             }
-                                            temp_tempClass = new tempClass(temp[5], Util.getValue("AiCode"), portNumber);
+                                            request = new CheckInRequest(fields[5], Util.getValue("AiCode"), portNumber);
 
                                             break;
 
@@ -1721,7 +1721,7 @@ namespace CheckAiClientV3
 
                                     // Without a camera, each line gets its own background thread,
                                     // so the requests from one file may finish in any order.
-                                    new Thread(new ParameterizedThreadStart(g_cv.ExecuteCardNumber)) { IsBackground = true }.Start(temp_tempClass);
+                                    new Thread(new ParameterizedThreadStart(g_cv.ExecuteCardNumber)) { IsBackground = true }.Start(request);
                                 }
                             }
                             sr.Close();
