@@ -36,7 +36,7 @@ namespace CheckAiClientV3
         /// <summary>
         /// Written on the UI thread by the rotate menu and read by NewFrame for every frame.
         /// </summary>
-        private tCameraCheck tCurrentCameraCheck;
+        private tCameraRotation tCurrentCameraRotation;
 
         private FilterInfoCollection videoDevices;
 
@@ -46,7 +46,7 @@ namespace CheckAiClientV3
 
         private Image switchImg2;
 
-        private Delegate_setPictureBoxImage df;
+        private Delegate_setPictureBoxImage setPictureBoxImage;
 
         // Frame
         public Bitmap lastbmp = new Bitmap(1,1);
@@ -55,7 +55,7 @@ namespace CheckAiClientV3
         public int nPortNum;
 
         // 현재 창 번호
-        public int frmCanWindowNum;
+        public int frmCamWindowNum;
 
         // 밝기 조절
         private static int nBrightness;
@@ -113,7 +113,7 @@ namespace CheckAiClientV3
 
         private delegate void Delegate_setPictureBoxImage(PictureBox pb, Image img);
 
-        private enum tCameraCheck
+        private enum tCameraRotation
         {
             rotate0,
             rotate90,
@@ -126,7 +126,7 @@ namespace CheckAiClientV3
             InitializeComponent();
 
             Text = Text + num.ToString();
-            frmCanWindowNum = num;
+            frmCamWindowNum = num;
             frmmain = main;
             // isReconn decides which failure message Shown displays if no camera is found.
             this.isReconn = isReconn;
@@ -161,7 +161,7 @@ namespace CheckAiClientV3
                     // The timer stops before the restart request so that the next ticks do not
                     // request it again every second.
                     tm.Stop();
-                    frmmain.restartFrmCamWindow(frmCanWindowNum);
+                    frmmain.restartFrmCamWindow(frmCamWindowNum);
                     return;
                 }
                 else
@@ -198,9 +198,9 @@ namespace CheckAiClientV3
 
             // Util.RotateFlipType is expected to hold 0..3, in enum order, as written by the
             // rotate menu as Tag - 1.
-            tCurrentCameraCheck = (frmCamWindow.tCameraCheck)Util.RotateFlipType;
+            tCurrentCameraRotation = (frmCamWindow.tCameraRotation)Util.RotateFlipType;
 
-            switch (frmCanWindowNum)
+            switch (frmCamWindowNum)
             {
                 case 1:
                     {
@@ -282,7 +282,7 @@ namespace CheckAiClientV3
                     {
                         // With a single camera only window 1 opens it; window 2 shows a message
                         // and closes.
-                        if (frmCanWindowNum == 1)
+                        if (frmCamWindowNum == 1)
                         {
                             setCamWindow(0);
                         }
@@ -341,7 +341,7 @@ namespace CheckAiClientV3
             tm.Interval = 1000;
             tm.Tick += new EventHandler(tm_Tick);
             tm.Start();
-            frmmain.camOpen(frmCanWindowNum);
+            frmmain.camOpen(frmCamWindowNum);
         }
 
         //REQ
@@ -491,7 +491,7 @@ namespace CheckAiClientV3
             // camera and ask frmmain to restart a window that is closing.
             tm.Stop();
             CloseVideoSource();
-            frmmain.camClose(frmCanWindowNum);
+            frmmain.camClose(frmCamWindowNum);
         }
 
         //REQ
@@ -526,16 +526,16 @@ namespace CheckAiClientV3
                 switch (Convert.ToInt32(menuitem.Tag))
                 {
                     case 1:
-                        tCurrentCameraCheck = tCameraCheck.rotate0;
+                        tCurrentCameraRotation = tCameraRotation.rotate0;
                         break;
                     case 2:
-                        tCurrentCameraCheck = tCameraCheck.rotate90;
+                        tCurrentCameraRotation = tCameraRotation.rotate90;
                         break;
                     case 3:
-                        tCurrentCameraCheck = tCameraCheck.rotate180;
+                        tCurrentCameraRotation = tCameraRotation.rotate180;
                         break;
                     case 4:
-                        tCurrentCameraCheck = tCameraCheck.rotate270;
+                        tCurrentCameraRotation = tCameraRotation.rotate270;
                         break;
                 }
             }
@@ -555,7 +555,7 @@ namespace CheckAiClientV3
             // nPortNum.
             if (menuitem.Checked)
             {
-                switch (frmCanWindowNum)
+                switch (frmCamWindowNum)
                 {
                     case 1:
                         Util.USB1 = "-1";
@@ -570,7 +570,7 @@ namespace CheckAiClientV3
             }
             else
             {
-                switch (frmCanWindowNum)
+                switch (frmCamWindowNum)
                 {
                     case 1:
                         Util.USB1 = strCamInfo;
@@ -599,7 +599,7 @@ namespace CheckAiClientV3
             // cleared and the window closes.
             if (retValue == 0 || selectedIndex < 0)
             {
-                switch (frmCanWindowNum)
+                switch (frmCamWindowNum)
                 {
                     case 1:
                         Util.USB1 = "-1";
@@ -684,26 +684,26 @@ namespace CheckAiClientV3
                 // 90 or 270 swaps the frame's width and height.
                 Bitmap bImg = MyWebCam.LastFrame;
 
-                switch (tCurrentCameraCheck)
+                switch (tCurrentCameraRotation)
                 {
-                    case tCameraCheck.rotate90:
+                    case tCameraRotation.rotate90:
                         bImg.RotateFlip(RotateFlipType.Rotate90FlipNone);
                         break;
-                    case tCameraCheck.rotate180:
+                    case tCameraRotation.rotate180:
                         bImg.RotateFlip(RotateFlipType.Rotate180FlipNone);
                         break;
-                    case tCameraCheck.rotate270:
+                    case tCameraRotation.rotate270:
                         bImg.RotateFlip(RotateFlipType.Rotate270FlipNone);
                         break;
-                    case tCameraCheck.rotate0:
+                    case tCameraRotation.rotate0:
                         break;
                 }
 
                 setBrightness(bImg);
 
-                if (df == null)
+                if (setPictureBoxImage == null)
                 {
-                    df = new Delegate_setPictureBoxImage(Delegate_setPictureBoxImage_Method);
+                    setPictureBoxImage = new Delegate_setPictureBoxImage(Delegate_setPictureBoxImage_Method);
                 }
 
                 // Two clones alternate. The new frame goes into the empty slot and is shown first;
@@ -712,7 +712,7 @@ namespace CheckAiClientV3
                 if(switchImg1 == null)
                 {
                     switchImg1 = bImg.Clone() as Image;
-                    Invoke(df, pictureBox1, switchImg1);
+                    Invoke(setPictureBoxImage, pictureBox1, switchImg1);
 
                     if (switchImg2 != null)
                     {
@@ -723,7 +723,7 @@ namespace CheckAiClientV3
                 else
                 {
                     switchImg2 = bImg.Clone() as Image;
-                    Invoke(df, pictureBox1, switchImg2);
+                    Invoke(setPictureBoxImage, pictureBox1, switchImg2);
 
                     if (switchImg1 != null)
                     {
@@ -984,21 +984,21 @@ namespace CheckAiClientV3
         public void AttachToMainForm()
         {
             // Docks only when this window's Fixed setting is exactly "true".
-            if (frmCanWindowNum == 1 && !Util.Fixed1.Equals("true")) return;
-            if (frmCanWindowNum == 2 && !Util.Fixed2.Equals("true")) return;
+            if (frmCamWindowNum == 1 && !Util.Fixed1.Equals("true")) return;
+            if (frmCamWindowNum == 2 && !Util.Fixed2.Equals("true")) return;
 
             int width = SystemInformation.BorderSize.Width;
             int height = SystemInformation.CaptionHeight;
             int border = SystemInformation.BorderSize.Height;
 
-            if (frmCanWindowNum == 1)
+            if (frmCamWindowNum == 1)
             {
                 // Window 1 sits at the main form's right edge, top aligned. Window 2 sits one
                 // window height lower. For example, with main at (100,50), 800 wide, and this
                 // window 290 high: window 1 goes to (900,50) and window 2 to (900,340).
                 Location = new Point(frmmain.Location.X + frmmain.Size.Width, frmmain.Location.Y);
             }
-            else if (frmCanWindowNum == 2)
+            else if (frmCamWindowNum == 2)
             {
                 Location = new Point(frmmain.Location.X + frmmain.Size.Width, frmmain.Location.Y + this.Size.Height);
             }
@@ -1014,11 +1014,11 @@ namespace CheckAiClientV3
             // CheckOnClick is set, so Checked has already flipped when this runs.
             if (창붙이기ToolStripMenuItem.Checked)
             {
-                if (frmCanWindowNum == 1)
+                if (frmCamWindowNum == 1)
                 {
                     Util.Fixed1 = "true";
                 }
-                else if (frmCanWindowNum == 2)
+                else if (frmCamWindowNum == 2)
                 {
                     Util.Fixed2 = "true";
                 }
@@ -1036,12 +1036,12 @@ namespace CheckAiClientV3
             }
             else
             {
-                if (frmCanWindowNum == 1)
+                if (frmCamWindowNum == 1)
                 {
                     Util.Fixed1 = "false";
 
                 }
-                else if (frmCanWindowNum == 2)
+                else if (frmCamWindowNum == 2)
                 {
                     Util.Fixed2 = "false";
                 }
