@@ -63,16 +63,16 @@ namespace Tests
                 {
                     host.WaitFor("frmMain", (f, _) => Page(f).Contains("오늘의 출결"));
                     host.Ui("frmMain", (f, _) => { f.BeginInvoke(new MethodInvoker(() => ((frmMain)f).슈프리마AToolStripMenuItem.PerformClick())); return 0; });
-                    host.WaitFor("frmMain", (f, _) => ((frmMain)f).t.Visible);
+                    host.WaitFor("frmMain", (f, _) => ((frmMain)f).lanOptionForm.Visible);
                     string list = host.Ui("frmMain", (f, _) =>
                     {
-                        Control lan = ((frmMain)f).t.Controls.Find("LanOption", true).Last();
+                        Control lan = ((frmMain)f).lanOptionForm.Controls.Find("LanOption", true).Last();
                         ((Button)lan.Controls["btnSearch"]).PerformClick();
                         ListView devices = (ListView)lan.Controls["lvDevices"];
                         string found = string.Join("/", devices.Items.Cast<ListViewItem>().Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))));
                         devices.Items[1].Selected = true;
                         Button select = (Button)lan.Controls["btnSelect"];
-                        found += " " + ((frmMain)f).t.ClientRectangle.Contains(select.Bounds);
+                        found += " " + ((frmMain)f).lanOptionForm.ClientRectangle.Contains(select.Bounds);
                         select.PerformClick();
                         return found;
                     });

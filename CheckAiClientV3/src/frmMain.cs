@@ -46,7 +46,7 @@ namespace CheckAiClientV3
             캠보기ToolStripMenuItem_Click(temp);
         }
 
-        public Form t = new Form();
+        public Form lanOptionForm = new Form();
         private string temp_str = "";
 
         public frmMain()
@@ -494,16 +494,16 @@ namespace CheckAiClientV3
 
 
             _lanoption.Location = new Point(0, 0);
-            // The shared form t hosts the panel and is reused on every click: the last click's
-            // panel goes first. ShowDialog blocks until it is closed.
-            while (t.Controls.Count > 0) t.Controls[0].Dispose();
-            _lanoption.Parent = t;
+            // The shared form lanOptionForm hosts the panel and is reused on every click: the last
+            // click's panel goes first. ShowDialog blocks until it is closed.
+            while (lanOptionForm.Controls.Count > 0) lanOptionForm.Controls[0].Dispose();
+            _lanoption.Parent = lanOptionForm;
             _lanoption.BringToFront();
-            t.Size = _lanoption.Size;
+            lanOptionForm.Size = _lanoption.Size;
             _lanoption.Show();
 
-            t.Text = "슈프리마 랜 설정";
-            t.ShowDialog();
+            lanOptionForm.Text = "슈프리마 랜 설정";
+            lanOptionForm.ShowDialog();
         }
 
 

@@ -61,7 +61,7 @@ namespace CheckAiClientV3.View
             {
                 fingerPrintView.ConnectLan(deviceID[i], deviceType[i], deviceAddr[i]);
             }
-            mainForm.t.Close();
+            mainForm.lanOptionForm.Close();
         }
 
         private void InitializeComponent()
