@@ -250,7 +250,7 @@ namespace CheckAiClientV3
             if (((NFC.NfcTagEventArgs)args).CardType == NFC.NfcTargetType.MifareStd1k)
             {
                 nfcMifareConnection = (NFC.Mifare.MifareConnection)((NFC.NfcTagEventArgs)args).Connection;
-                (nfcMifareConnection as NFC.NfcTagConnection).Transceive(new byte[0]);
+                nfcMifareConnection.Transceive(new byte[0]);
             }
         }
 
@@ -270,7 +270,7 @@ namespace CheckAiClientV3
             if (args.CardType == NFC.NfcTargetType.MifareStd1k)
             {
                 nfcMifareConnection = (NFC.Mifare.MifareConnection)args.Connection;
-                (nfcMifareConnection as NFC.NfcTagConnection).Transceive(new byte[0]);
+                nfcMifareConnection.Transceive(new byte[0]);
             }
         }
         #endregion
@@ -1103,11 +1103,8 @@ namespace CheckAiClientV3
             try
             {
                 CheckInRequest request = (CheckInRequest)obj;
-                string strCardNumber = request.strCardNumber;
-                string strAICode = request.strAICode;
-                string strPortNumber = request.strPortNumber;
 
-                ExecuteCardNumber(strCardNumber, strAICode, strPortNumber, null);
+                ExecuteCardNumber(request.strCardNumber, request.strAICode, request.strPortNumber, null);
 
             }
             catch (Exception ex)

@@ -962,7 +962,7 @@ namespace CheckAiClientV3
             {
                 // Writes the static field directly, bypassing _nBrightness, so Util.Brightness is
                 // left unchanged. The value is static and so shared by every camera window.
-                nBrightness = Convert.ToInt32(toolStripTextBox_Brightness.Text);
+                nBrightness = brighter;
             }
             else
             {

@@ -40,10 +40,7 @@ namespace CheckAiClientV3
         
         public void setCamInit(setCamInitDele _callBackFunc)
         {
-            string temp = Util.getValue("CamSelect");
-
-            System.EventArgs e = new EventArgs();
-            캠보기ToolStripMenuItem_Click(temp);
+            캠보기ToolStripMenuItem_Click(Util.getValue("CamSelect"));
         }
 
         public Form lanOptionForm = new Form();
@@ -403,9 +400,9 @@ namespace CheckAiClientV3
                 cdv.CloseWebcam1();
         }
 
-        internal void 캠보기ToolStripMenuItem_Click(string temp)
+        internal void 캠보기ToolStripMenuItem_Click(string camSelect)
         {
-            cdv.ShowWebcamf(this, temp, isReconn);
+            cdv.ShowWebcamf(this, camSelect, isReconn);
 
         }
 

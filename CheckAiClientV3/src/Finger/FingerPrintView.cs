@@ -83,7 +83,7 @@ namespace CheckAiClientV3.Finger
             int handle = 0;
             bioStationController.LoadLanOption(new uint[] { deviceID }, new int[] { deviceType }, new uint[] { deviceAddr });
             BSSDK.BS_InitSDK();
-            int ret = BSSDK.BS_OpenSocket(new IPAddress((long)deviceAddr).ToString(), 1470, ref handle);
+            int ret = BSSDK.BS_OpenSocket(new IPAddress(deviceAddr).ToString(), 1470, ref handle);
             if (ret == 0)
                 new BioStation(handle, "TCP").readLogCache(); // drops the older records, as startCapture does at the start
             bioStationController.TCPIP(ret, ref handle);

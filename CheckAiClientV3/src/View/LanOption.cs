@@ -43,7 +43,7 @@ namespace CheckAiClientV3.View
             }
             for (int i = 0; i < numOfDevice && i < MAX_DEVICE; i++)
             {
-                lvDevices.Items.Add(new ListViewItem(new string[] { deviceID[i].ToString(), deviceType[i].ToString(), new IPAddress((long)deviceAddr[i]).ToString() }));
+                lvDevices.Items.Add(new ListViewItem(new string[] { deviceID[i].ToString(), deviceType[i].ToString(), new IPAddress(deviceAddr[i]).ToString() }));
             }
         }
 
