@@ -321,7 +321,7 @@ namespace CheckAiClientV3
                                 // synchronously on the receiver window's thread with port "1",
                                 // then the buffer is cleared. An Enter with nothing collected
                                 // sends an empty card number.
-                                if (int.Parse(match.Groups[3].Value) == 13)
+                                if (int.Parse(match.Groups[3].Value) == (int)Keys.Enter)
                                 {
                                     CheckInRequest request = new CheckInRequest(usbCardNumber, Util.getValue("AiCode"), "1");
                                     Logger.Instance.WriteLog("ExecuteCardNumber Start cardNumber :: " + usbCardNumber);
